@@ -1,0 +1,6 @@
+namespace BELNEREN.Patient.Views.Appointment
+{
+    public partial class TeleconsultacyUpdateView
+    {
+    }
+}
