@@ -17,7 +17,7 @@ namespace BELNEREN.Patient.Repositories
             this.settingsService = settingsService;
         }
 
-        protected string BaseUrl => "https://clinicportal.example:8181";
+        protected string BaseUrl => settingsService.ServerUrl;
         protected string MobileEndpoint => "api/mobile";
         /// <summary>
         /// Joined with a single slash, so neither part may carry its own leading or trailing slash.

@@ -4,7 +4,6 @@ using BELNEREN.Patient.Models;
 using BELNEREN.Patient.Models.APIModels;
 using BELNEREN.Patient.Networking.Interfaces;
 using BELNEREN.Patient.Repositories.Interfaces;
-using BELNEREN.Patient.Responses.APIResponse;
 using BELNEREN.Patient.Services.Interfaces;
 using GalaSoft.MvvmLight.Ioc;
 using System;

@@ -1,5 +1,6 @@
 using BELNEREN.Patient.Helpers;
 using BELNEREN.Patient.Models;
+using BELNEREN.Patient.Models.APIModels;
 using BELNEREN.Patient.Networking.Interfaces;
 using BELNEREN.Patient.Repositories.Interfaces;
 using BELNEREN.Patient.Services.Interfaces;

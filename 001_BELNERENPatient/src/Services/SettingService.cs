@@ -36,6 +36,10 @@ namespace BELNEREN.Patient.Services
         private const string SubaccountKey = "subaccount_key";
         private const string TokenDefault = "";
         private const string TokenKey = "token_key";
+        private const string ServerUrlDefault = "https://clinicportal.example:8181";
+        private const string ServerUrlKey = "server_url_key";
+        private const string DirectionsUrlDefault = "https://maps.googleapis.com";
+        private const string DirectionsUrlKey = "directions_url_key";
 
         /// <summary>
         /// Writes each default back instead of removing keys, so later reads return the same values
@@ -113,6 +117,21 @@ namespace BELNEREN.Patient.Services
         {
             get => AppSettings.GetValueOrDefault(TokenKey, TokenDefault);
             set => AppSettings.AddOrUpdateValue(TokenKey, value);
+        }
+
+        /// <summary>
+        /// The clinic's server and the directions service; left out of Clear.
+        /// </summary>
+        public string ServerUrl
+        {
+            get => AppSettings.GetValueOrDefault(ServerUrlKey, ServerUrlDefault);
+            set => AppSettings.AddOrUpdateValue(ServerUrlKey, value);
+        }
+
+        public string DirectionsUrl
+        {
+            get => AppSettings.GetValueOrDefault(DirectionsUrlKey, DirectionsUrlDefault);
+            set => AppSettings.AddOrUpdateValue(DirectionsUrlKey, value);
         }
 
         /// <summary>

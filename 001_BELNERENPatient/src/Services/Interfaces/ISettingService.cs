@@ -64,6 +64,12 @@ namespace BELNEREN.Patient.Services.Interfaces {
 		string Token { get; set; }
 
 		/// <summary>
+		/// The clinic server's and the directions service's base addresses.
+		/// </summary>
+		string ServerUrl { get; set; }
+		string DirectionsUrl { get; set; }
+
+		/// <summary>
 		/// Gets or sets a value indicating whether this <see cref="T:BELNEREN.Patient.Services.Interfaces.ISettingService"/> verified.
 		/// </summary>
 		/// <value><c>true</c> if verified; otherwise, <c>false</c>.</value>

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Linq;
 using System.Threading.Tasks;
-using BELNEREN.Patient.Extensions;
 using BELNEREN.Patient.Helpers;
 using BELNEREN.Patient.Models;
 using BELNEREN.Patient.Models.APIModels;

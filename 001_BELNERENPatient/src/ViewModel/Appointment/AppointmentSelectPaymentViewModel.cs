@@ -6,7 +6,6 @@ using GalaSoft.MvvmLight.Ioc;
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using BELNEREN.Patient.Helpers.Setting;
 using Xamarin.Common.Concurrency;
 using Xamarin.Common.Testing;
 using Xamarin.Essentials;

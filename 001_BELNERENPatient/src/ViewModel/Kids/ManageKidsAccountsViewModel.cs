@@ -4,7 +4,6 @@ using BELNEREN.Patient.Services.Interfaces;
 using System.Collections.ObjectModel;
 using BELNEREN.Patient.Models;
 using GalaSoft.MvvmLight.Command;
-using BELNEREN.Patient.Extensions;
 using Plugin.Connectivity;
 using Xamarin.Common.Testing;
 

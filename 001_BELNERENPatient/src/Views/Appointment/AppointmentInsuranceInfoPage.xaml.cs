@@ -1,4 +1,3 @@
-using BELNEREN.Patient.Constats;
 using BELNEREN.Patient.Models.APIModels;
 using BELNEREN.Patient.ViewModel;
 using Xamarin.Common.Testing;

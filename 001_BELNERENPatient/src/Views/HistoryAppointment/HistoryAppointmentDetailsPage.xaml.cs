@@ -2,7 +2,6 @@ using BELNEREN.Patient.Helpers;
 using BELNEREN.Patient.ViewModel;
 using System;
 using System.Diagnostics.CodeAnalysis;
-using BELNEREN.Patient.BusinessUnit;
 using BELNEREN.Patient.Models;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
