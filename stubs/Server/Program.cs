@@ -72,7 +72,14 @@ public class Clinic(Db db)
     const string Exc = "com.quaveto.core.exceptions.";
     readonly object gate = new();
     static readonly Random Rnd = new();
-    public static readonly JsonSerializerOptions Opt = new() { PropertyNamingPolicy = null, Encoder = JavaScriptEncoder.UnsafeRelaxedJsonEscaping };
+    public static readonly JsonSerializerOptions Opt = new() { PropertyNamingPolicy = null, Encoder = JavaScriptEncoder.UnsafeRelaxedJsonEscaping, Converters = { new LocalTime() } };
+
+    /// Clinic times are local wall-clock times, written without an offset (as the clinic's server does).
+    class LocalTime : System.Text.Json.Serialization.JsonConverter<DateTime>
+    {
+        public override DateTime Read(ref Utf8JsonReader r, Type t, JsonSerializerOptions o) => DateTime.Parse(r.GetString(), CultureInfo.InvariantCulture);
+        public override void Write(Utf8JsonWriter w, DateTime v, JsonSerializerOptions o) => w.WriteStringValue(v.ToString("yyyy-MM-dd'T'HH:mm:ss", CultureInfo.InvariantCulture));
+    }
 
     static IResult Msg(int code, string text, string exception = null) => Results.Json(new { message = text, exception }, Opt, statusCode: code);
     static string Code() => Rnd.Next(100000, 1000000).ToString();
@@ -101,19 +108,22 @@ public class Clinic(Db db)
         return null;
     }
 
-    async Task<IResult> Run(HttpContext c, bool auth, Func<Ctx, object> h)
+    async Task Run(HttpContext c, bool auth, Func<Ctx, object> h)
     {
         string raw = "";
         if (c.Request.Method is "POST" or "PUT") { using var sr = new StreamReader(c.Request.Body, Encoding.UTF8); raw = await sr.ReadToEndAsync(); }
         JsonNode body = null;
         try { if (raw.Trim().Length > 0) body = JsonNode.Parse(raw, new JsonNodeOptions { PropertyNameCaseInsensitive = true }); } catch { }
+        IResult res;
         lock (gate)
         {
             var x = new Ctx { Http = c, Raw = raw, Body = body };
-            if (auth && Auth(x) is { } err) return err;
-            try { var r = h(x); return r as IResult ?? Results.Json(r, Opt); }
-            catch (Exception e) { Console.WriteLine(e); return Msg(500, e.Message, e.GetType().Name); }
+            if (auth && Auth(x) is { } err) res = err;
+            else
+                try { var r = h(x); res = r as IResult ?? Results.Json(r, Opt); }
+                catch (Exception e) { Console.WriteLine(e); res = Msg(500, e.Message, e.GetType().Name); }
         }
+        await res.ExecuteAsync(c);
     }
 
     void Get(WebApplication app, string p, Func<Ctx, object> h, bool auth = true) => app.MapGet(p, (HttpContext c) => Run(c, auth, h));
@@ -378,9 +388,10 @@ public class Clinic(Db db)
         Post(app, M + "/profile/{pesel}/appointments/list", x =>
         {
             var day = x.Body?.D("date"); var search = x.Body?.S("search");
-            var list = db.Visits.Where(v => v.Pesel == x.P.Pesel && v.Status != "2" && (day == null || v.Date.Date == day.Value.Date)).OrderByDescending(v => v.Date).Select(db.VisitJson).ToList();
-            if (!string.IsNullOrEmpty(search))
-                list = list.Where(o => JsonSerializer.Serialize(o, Opt).Contains(search, StringComparison.OrdinalIgnoreCase)).ToList();
+            bool Hit(Visit v) => string.IsNullOrEmpty(search) || new[] { db.Svc(v.OptionId)?.Name, db.Br(v.Branch)?.Name,
+                db.Doctors.Find(d => d.Id == v.Doctor) is { } d ? d.First + " " + d.Last : null }.Any(t => t != null && t.Contains(search, StringComparison.OrdinalIgnoreCase));
+            var list = db.Visits.Where(v => v.Pesel == x.P.Pesel && v.Status != "2" && (day == null || v.Date.Date == day.Value.Date) && Hit(v))
+                .OrderByDescending(v => v.Date).Select(db.VisitJson);
             return Db.Page(list, x.QI("page", 0), x.QI("size", 1000));
         });
         Get(app, M + "/profile/{pesel}/appointments/left", x => Math.Max(0, TotalLimit - Pending(x.P).Count()));
@@ -466,7 +477,7 @@ public class Clinic(Db db)
         {
             var v = db.Visits.Find(v => v.Id == int.Parse(x.R("aid")) && v.Pesel == x.P.Pesel);
             if (v == null) return Msg(404, "Nie znaleziono wizyty");
-            if (db.Svc(v.OptionId)?.Tele != true || v.Status == "2") return Results.Json((object)null);
+            if (db.Svc(v.OptionId)?.Tele != true || v.Status == "2") return Results.Content("null", "application/json");
             bool online = DateTime.Now >= v.Date.AddMinutes(-10) && DateTime.Now <= v.Date.AddMinutes(30);
             var join = v.Date.AddMinutes(-10); var leave = v.Date.AddDays(-1);
             return new { appointmentIcId = v.Id, doctorJoinDate = join, doctorLastJoinDate = join, doctorLeaveDate = leave, doctorLastLeaveDate = leave, doctorOnline = online };
@@ -536,6 +547,7 @@ public class Clinic(Db db)
             static (double, double)? P(string s)
             {
                 var parts = (s ?? "").Split(',');
+                if (parts.Length == 4) parts = [parts[0] + "." + parts[1], parts[2] + "." + parts[3]]; // decimal commas (pl-PL ToString)
                 return parts.Length == 2 && double.TryParse(parts[0], NumberStyles.Float, CultureInfo.InvariantCulture, out var a) && double.TryParse(parts[1], NumberStyles.Float, CultureInfo.InvariantCulture, out var b) ? (a, b) : null;
             }
             var o = P(x.Q("origin")); var d = P(x.Q("destination"));

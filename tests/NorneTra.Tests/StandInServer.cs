@@ -1,0 +1,49 @@
+using System;
+using System.Linq;
+using System.Threading.Tasks;
+using BELNEREN.Patient.Networking;
+using BELNEREN.Patient.Services;
+using Microsoft.AspNetCore.Builder;
+using Xunit;
+using ClinicServer;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace NorneTra.Tests
+{
+    /// <summary>
+    /// The server stand-in started in-process on a free loopback port, with fresh seed data, and
+    /// the app's settings pointed at it.
+    /// </summary>
+    public sealed class StandInServer : IAsyncDisposable
+    {
+        public const string Pesel = "85031201837", Password = "Haslo123!";
+
+        private readonly WebApplication app;
+
+        private StandInServer(WebApplication app)
+        {
+            this.app = app;
+            Url = app.Urls.First();
+            StandIn.Device.Settings.Clear();
+            Settings.ServerUrl = Url;
+            Settings.DirectionsUrl = Url;
+        }
+
+        public string Url { get; }
+        public SettingService Settings { get; } = new SettingService();
+        public NetworkClient Client => new NetworkClient(Plugin.Connectivity.CrossConnectivity.Current, Settings);
+
+        public static StandInServer Start() => new StandInServer(ServerHost.Start("http://127.0.0.1:0"));
+
+        /// <summary>Stores the session of a logged-in patient as the log-in does.</summary>
+        public void LogIn(string pesel = Pesel, string password = Password)
+        {
+            Settings.Pesel = pesel;
+            Settings.ParentPesel = pesel;
+            Settings.Token = BELNEREN.Patient.Helpers.TokenHelper.GenerateToken(pesel, password);
+        }
+
+        public async ValueTask DisposeAsync() => await app.StopAsync();
+    }
+}
