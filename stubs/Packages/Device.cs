@@ -18,5 +18,7 @@ namespace StandIn
         public static bool IsConnected = true;
         /// <summary>The settings storage of the device.</summary>
         public static readonly Dictionary<string, object> Settings = new Dictionary<string, object>();
+        /// <summary>The installed app's version (its manifest's versionName); the host sets it.</summary>
+        public static string InstalledVersion;
     }
 }

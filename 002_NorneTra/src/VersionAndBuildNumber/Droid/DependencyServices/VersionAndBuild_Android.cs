@@ -3,6 +3,7 @@ using Xamarin.Forms;
 using Android.Content.PM;
 
 using BELNEREN.Patient.Helpers;
+[assembly: Xamarin.Forms.Dependency(typeof(VersionAndBuildNumber.Droid.DependencyServices.VersionAndBuild_Android))]
 
 namespace VersionAndBuildNumber.Droid.DependencyServices
 {
