@@ -1,6 +1,5 @@
 using BELNEREN.Patient.CustomRenderers;
 using BELNEREN.Patient.Helpers;
-using BELNEREN.Patient.ModelView;
 using BELNEREN.Patient.Networking;
 using BELNEREN.Patient.Networking.Interfaces;
 using BELNEREN.Patient.Repositories;
@@ -15,6 +14,7 @@ using BELNEREN.Patient.Views.Login;
 using BELNEREN.Patient.Views.Menu;
 using BELNEREN.Patient.Views.Register;
 using BELNEREN.Patient.Views.Settings;
+using BELNEREN.Patient.Views.VideoChat;
 using Acr.UserDialogs;
 using GalaSoft.MvvmLight.Ioc;
 using Newtonsoft.Json;

@@ -8,7 +8,7 @@ using System.Threading.Tasks;
 namespace Xamarin.Common.Testing
 {
     /// <summary>Marks code that coverage reports leave out.</summary>
-    [AttributeUsage(AttributeTargets.All, Inherited = false)]
+    [AttributeUsage(AttributeTargets.All, Inherited = false, AllowMultiple = true)]
     public sealed class ExcludeFromCoverageAttribute : Attribute
     {
     }

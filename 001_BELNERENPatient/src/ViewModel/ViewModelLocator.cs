@@ -139,7 +139,7 @@ namespace BELNEREN.Patient.ViewModel
             // This runs on every call so that ServiceLocator.Current, which backs every static
             // property above, resolves from SimpleIoc.Default. If a property is read before this
             // has run, it has no provider to resolve from.
-            ServiceLocator.SetLocatorProvider(() => SimpleIoc.Default);
+            ServiceLocator.SetLocatorProvider(() => SimpleIocServiceLocator.Default);
 
             // Each registration is guarded, so Register can be called more than once, for example
             // on each app start, without SimpleIoc rejecting a duplicate registration. A type that
@@ -332,7 +332,7 @@ namespace BELNEREN.Patient.ViewModel
 		/// </summary>
 		public static void RegisterRelogin()
 		{
-            ServiceLocator.SetLocatorProvider(() => SimpleIoc.Default);
+            ServiceLocator.SetLocatorProvider(() => SimpleIocServiceLocator.Default);
 
             // A fresh registration with no cached instance, so the first access after login
             // constructs a new view model.

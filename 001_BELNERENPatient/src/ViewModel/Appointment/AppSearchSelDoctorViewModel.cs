@@ -45,7 +45,7 @@ namespace BELNEREN.Patient.ViewModel.Appointment
                 {
                     doctorselected = null;
                     Xamarin.Forms.MessagingCenter.Send<BaseViewModel, DoctorDto>(this, "DoctorSelected", value);
-                    NavService.GoBack();
+                    NavigationService.GoBack();
                 }
                 else
                 {
@@ -100,7 +100,7 @@ namespace BELNEREN.Patient.ViewModel.Appointment
         /// </summary>
         public void OnParametersArrived(ObservableCollection<DoctorDto> list)
         {
-            using (Dialogs.Loading())
+            using (UserDialogs.Loading())
             {
 
                 Doctors = list;
@@ -110,7 +110,7 @@ namespace BELNEREN.Patient.ViewModel.Appointment
         }
         private void ExecuteGoBackCommand()
         {
-                NavService.GoBack();
+                NavigationService.GoBack();
         }
 
         private void ExecuteSearchCommand()

@@ -45,7 +45,7 @@ namespace BELNEREN.Patient.ViewModel.Appointment
         /// </summary>
         public void OnParametersArrived(ObservableCollection<BranchAPI> list)
         {
-            using (this.userDialogs.Loading("", null, null, true))
+            using (this.UserDialogs.Loading("", null, null, true))
             {
                 Branches = list;
                 // Keeps a separate copy so filtering replaces Branches without shrinking the
@@ -78,7 +78,7 @@ namespace BELNEREN.Patient.ViewModel.Appointment
                     // Listeners subscribe to sender type BaseViewModel with message
                     // "BranchSelected"; changing either breaks delivery.
                     MessagingCenter.Send<BaseViewModel, BranchAPI>(this, "BranchSelected", value);
-                    navigationService.GoBack();
+                    NavigationService.GoBack();
                 }
                 else
                 {
@@ -108,7 +108,7 @@ namespace BELNEREN.Patient.ViewModel.Appointment
 
         private void ExecuteGoBackCommand()
         {
-            navigationService.GoBack();
+            NavigationService.GoBack();
         }
 
         private void ExecuteSearchCommand()

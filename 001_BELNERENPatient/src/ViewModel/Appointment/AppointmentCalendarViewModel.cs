@@ -161,7 +161,7 @@ namespace BELNEREN.Patient.ViewModel.Appointment
                 // is still set to it.
                 if ((SpecialDate.Count == 0 && showWarning) || GlobalSchedules.Count == 0)
                 {
-                    this.userDialogs.Alert("Brak wolnych terminów w wybranym miesiącu. Prosimy sprawdzić inne terminy lub skontaktować się z naszym Centrum rezerwacji wizyt.");
+                    this.UserDialogs.Alert("Brak wolnych terminów w wybranym miesiącu. Prosimy sprawdzić inne terminy lub skontaktować się z naszym Centrum rezerwacji wizyt.");
                     // An empty month after now blocks moving further forward; one before now
                     // blocks moving back.
                     if (date > DateTime.Now)
@@ -171,7 +171,7 @@ namespace BELNEREN.Patient.ViewModel.Appointment
                 }
                 else if (SpecialDate.Count == 0 && !showWarning)
                 {
-                    this.userDialogs.Alert("W chwili obecnej lekarz nie ma wolnych terminów w wybranym zakresie dat. Prosimy sprawdzić inne terminy lub skontaktować się z naszym Centrum rezerwacji wizyt.");
+                    this.UserDialogs.Alert("W chwili obecnej lekarz nie ma wolnych terminów w wybranym zakresie dat. Prosimy sprawdzić inne terminy lub skontaktować się z naszym Centrum rezerwacji wizyt.");
                 }
             }
             catch (Exception ex)
@@ -193,7 +193,7 @@ namespace BELNEREN.Patient.ViewModel.Appointment
         {
             try
             {
-                Acr.UserDialogs.IProgressDialog progress = this.userDialogs.Loading("");
+                Acr.UserDialogs.IProgressDialog progress = this.UserDialogs.Loading("");
                 progress.Show();
                 _isAnyBranch = item.IsAnyBranch;
                 // Must be set before DoSpecialDatesAsync, which reads it through
@@ -298,7 +298,7 @@ namespace BELNEREN.Patient.ViewModel.Appointment
         {
             AppointmentHourSelected = null;
             AppointmentHours = new ObservableCollection<ScheduleAPI>();
-            var progress = this.userDialogs.Loading("");
+            var progress = this.UserDialogs.Loading("");
             progress.Show();
             // Fire-and-forget: a quick second tap can start an overlapping load, and the last to
             // finish fills SpecialDate.
@@ -307,7 +307,7 @@ namespace BELNEREN.Patient.ViewModel.Appointment
 
         private async void ExecuteDateClickedCommandAsync(DateTime item)
         {
-            Acr.UserDialogs.IProgressDialog progress = this.userDialogs.Loading("");
+            Acr.UserDialogs.IProgressDialog progress = this.UserDialogs.Loading("");
             try
             {
                 // Uses the month already loaded; only when that holds nothing does it ask the
@@ -342,7 +342,7 @@ namespace BELNEREN.Patient.ViewModel.Appointment
         {
             try
             {
-                navigationService.GoBack();
+                NavigationService.GoBack();
             }
             catch (Exception ex)
             {
@@ -360,21 +360,21 @@ namespace BELNEREN.Patient.ViewModel.Appointment
                     // the summary.
                     if (_appointmentTransport.speciality.teleconsultation)
                     {
-                        using (this.userDialogs.Loading(""))
+                        using (this.UserDialogs.Loading(""))
                         {
-                            navigationService.NavigateTo(AppPages.TeleconsultacyUpdateView, AppointmentTransport);
+                            NavigationService.NavigateTo(AppPages.TeleconsultacyUpdateView, AppointmentTransport);
                         }
                     }
                     else
                     {
-                        using (this.userDialogs.Loading(""))
+                        using (this.UserDialogs.Loading(""))
                         {
-                            navigationService.NavigateTo(AppPages.AppointmentSummaryPage, AppointmentTransport);
+                            NavigationService.NavigateTo(AppPages.AppointmentSummaryPage, AppointmentTransport);
                         }
                     }
                 }
                 else
-                    this.userDialogs.Alert("Nie zaznaczono wszystkich opcji");
+                    this.UserDialogs.Alert("Nie zaznaczono wszystkich opcji");
             }
             catch (Exception ex)
             {
@@ -422,7 +422,7 @@ namespace BELNEREN.Patient.ViewModel.Appointment
         private void ShowServiceMessageIfExist(string serviceMessage)
         {
             if (!string.IsNullOrEmpty(serviceMessage))
-                this.userDialogs.Alert(serviceMessage, "Wiadomość");
+                this.UserDialogs.Alert(serviceMessage, "Wiadomość");
         }
 
         private void UpdateArrowsNavigationPossibility()

@@ -88,7 +88,7 @@ namespace BELNEREN.Patient.ViewModel.Appointment
                     // sees null and just raises the change.
                     DoctorsItemSelected = null;
                     // Only the doctor's Id is passed; the next page loads the rest itself.
-                    navigationService.NavigateTo(AppPages.AppointmentDoctorSelectPage, value.Id);
+                    NavigationService.NavigateTo(AppPages.AppointmentDoctorSelectPage, value.Id);
                 }
                 RaisePropertyChanged(nameof(DoctorsItemSelected));
             }
@@ -121,7 +121,7 @@ namespace BELNEREN.Patient.ViewModel.Appointment
             {
                 // SearchMethod skips empty text, so this does not filter the list.
                 SearchedText = "";
-                using (this.userDialogs.Loading(""))
+                using (this.UserDialogs.Loading(""))
                 {
                     // A single 10000-item request stands in for paging; doctors past that count
                     // are never shown.
@@ -145,7 +145,7 @@ namespace BELNEREN.Patient.ViewModel.Appointment
         {
             try
             {
-                navigationService.GoBack();
+                NavigationService.GoBack();
             }
             catch (Exception ex)
             {

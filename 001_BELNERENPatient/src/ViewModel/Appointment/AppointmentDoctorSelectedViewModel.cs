@@ -109,7 +109,7 @@ namespace BELNEREN.Patient.ViewModel.Appointment
 
         public async void OnParameterArrivedAsync(long doctorId)
         {
-            using (userDialogs.Loading())
+            using (UserDialogs.Loading())
             {
                 // Clearing both selections first swaps in the placeholders. Setting
                 // ServiceItemSelected to null skips the branch lookup because value is null at
@@ -144,11 +144,11 @@ namespace BELNEREN.Patient.ViewModel.Appointment
                     // OnBranchArrived after one message, so each trip to the picker delivers at
                     // most one selection.
                     MessagingCenter.Subscribe<BaseViewModel, BranchAPI>(this, "BranchSelected", OnBranchArrived);
-                    navigationService.NavigateTo(AppPages.AppointmentBranchSearchPage, Branches);
+                    NavigationService.NavigateTo(AppPages.AppointmentBranchSearchPage, Branches);
                 }
                 else
                 {
-                    userDialogs.Alert("Brak dostępnych placówek");
+                    UserDialogs.Alert("Brak dostępnych placówek");
                 }
             }
             catch (Exception ex)
@@ -159,7 +159,7 @@ namespace BELNEREN.Patient.ViewModel.Appointment
 
         private void ExecuteGoBackCommand()
         {
-            navigationService.GoBack();
+            NavigationService.GoBack();
         }
 
         private void ExecuteRegisterAppointmentCommand()
@@ -170,23 +170,23 @@ namespace BELNEREN.Patient.ViewModel.Appointment
                 // real service and a real branch were picked.
                 if (BranchItemSelected.id >= 0 && ServiceItemSelected.id >= 0)
                 {
-                    using (userDialogs.Loading())
+                    using (UserDialogs.Loading())
                     {
                         var appointmentRegistrationDto = new AppointmentRegistrationDto { branchId = (long)BranchItemSelected.id, speciality = ServiceItemSelected, doctorId = Doctor.ToDoctorAPI().id, Doctor = Doctor.ToDoctorAPI(), Branch = BranchItemSelected };
                         // The chosen branch id is also written onto the selected service object
                         // itself, so the service carries the branch it was booked at.
                         appointmentRegistrationDto.speciality.branchId = BranchItemSelected.id;
-                        navigationService.NavigateTo(AppPages.AppointmentSelectPaymentPage, appointmentRegistrationDto);
+                        NavigationService.NavigateTo(AppPages.AppointmentSelectPaymentPage, appointmentRegistrationDto);
                     }
                 }
                 else
                 {
-                    userDialogs.Alert("Proszę wybrać placówkę i usługę");
+                    UserDialogs.Alert("Proszę wybrać placówkę i usługę");
                 }
             }
             else
             {
-                userDialogs.Alert("Proszę wybrać placówkę i usługę");
+                UserDialogs.Alert("Proszę wybrać placówkę i usługę");
             }
         }
 
@@ -195,11 +195,11 @@ namespace BELNEREN.Patient.ViewModel.Appointment
             if (Services != null && Services.Count > 0)
             {
                 MessagingCenter.Subscribe<BaseViewModel, ServiceDto>(this, "ServiceSelected", OnServiceArrived);
-                navigationService.NavigateTo(AppPages.AppointmentServiceSearchPage, Services ?? new ObservableCollection<ServiceDto>());
+                NavigationService.NavigateTo(AppPages.AppointmentServiceSearchPage, Services ?? new ObservableCollection<ServiceDto>());
             }
             else
             {
-                userDialogs.Alert("Brak dostępnych  usług");
+                UserDialogs.Alert("Brak dostępnych  usług");
             }
         }
 
@@ -217,7 +217,7 @@ namespace BELNEREN.Patient.ViewModel.Appointment
 
         private async void OnServiceSelected()
         {
-            using (userDialogs.Loading())
+            using (UserDialogs.Loading())
             {
                 if (ServiceItemSelected != null)
                 {

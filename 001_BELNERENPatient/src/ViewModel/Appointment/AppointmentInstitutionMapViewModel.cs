@@ -12,7 +12,6 @@ namespace BELNEREN.Patient.ViewModel.Appointment
     using BELNEREN.Patient.Models;
     using BELNEREN.Patient.Models.APIModels;
     using BELNEREN.Patient.Services.Interfaces;
-    using NorneTra.CustomRenderers;
     using NorneTra.Helpers;
     using NorneTra.Models;
     using GalaSoft.MvvmLight.Command;

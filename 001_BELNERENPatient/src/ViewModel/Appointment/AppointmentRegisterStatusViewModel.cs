@@ -1,7 +1,6 @@
 using System;
 using BELNEREN.Patient.Helpers;
 using BELNEREN.Patient.Services.Interfaces;
-using BELNEREN.Patient.View.Konto;
 using GalaSoft.MvvmLight.Command;
 using Xamarin.Forms;
 using Xamarin.Common.Testing;

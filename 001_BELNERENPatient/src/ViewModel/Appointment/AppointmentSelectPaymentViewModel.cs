@@ -6,6 +6,7 @@ using GalaSoft.MvvmLight.Ioc;
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Windows.Input;
 using Xamarin.Common.Concurrency;
 using Xamarin.Common.Testing;
 using Xamarin.Essentials;

@@ -90,7 +90,7 @@ namespace BELNEREN.Patient.ViewModel.Appointment
                 {
                     serviceSelected = null;
                     MessagingCenter.Send<BaseViewModel, ServiceDto>(this, "ServiceSelected", value);
-                    navigationService.GoBack();
+                    NavigationService.GoBack();
                 }
                 else
                 {
@@ -108,7 +108,7 @@ namespace BELNEREN.Patient.ViewModel.Appointment
         /// </summary>
         public void OnParametersArrived(ObservableCollection<ServiceDto> list)
         {
-            using (_userDialogs.Loading())
+            using (UserDialogs.Loading())
             {
                 this.Services = list;
                 // A separate list copy, so the filtered Services collection can be replaced
@@ -119,7 +119,7 @@ namespace BELNEREN.Patient.ViewModel.Appointment
 
         private void ExecuteGoBackCommand()
         {
-            navigationService.GoBack();
+            NavigationService.GoBack();
         }
 
         /// <summary>

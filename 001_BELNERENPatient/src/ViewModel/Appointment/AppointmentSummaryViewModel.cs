@@ -4,7 +4,6 @@ using BELNEREN.Patient.Helpers;
 using BELNEREN.Patient.Models;
 using BELNEREN.Patient.Models.APIModels;
 using BELNEREN.Patient.Services.Interfaces;
-using NorneTra.CustomRenderers;
 using NorneTra.Helpers;
 using NorneTra.Models;
 using GalaSoft.MvvmLight.Command;
@@ -204,7 +203,7 @@ namespace BELNEREN.Patient.ViewModel.Appointment
             CanSendAppointment = false;
             try
             {
-                using (_userDialogs.Loading())
+                using (UserDialogs.Loading())
                 {
                     SetUserCurrentPosition();
 
@@ -280,26 +279,26 @@ namespace BELNEREN.Patient.ViewModel.Appointment
         private async Task<bool> CheckLimit(string pesel, int serviceId)
         {
             Response<int> response;
-            using (_userDialogs.Loading())
+            using (UserDialogs.Loading())
             {
                 response = await AppointmentService.GetAppointmentsLeft(pesel);
             }
 
             if (response.Data == 0)
             {
-                _userDialogs.Alert("Limit umówionych wizyt został wyczerpany. Wykorzystaj najpierw jedną z umówionych wizyt. Dostępny jest jedynie tryb podglądu wolnych terminów.");
+                UserDialogs.Alert("Limit umówionych wizyt został wyczerpany. Wykorzystaj najpierw jedną z umówionych wizyt. Dostępny jest jedynie tryb podglądu wolnych terminów.");
                 return false;
             }
 
             Response<int> response2;
-            using (_userDialogs.Loading())
+            using (UserDialogs.Loading())
             {
                 response2 = await AppointmentService.GetAppointmentsLeftForService(pesel, serviceId);
             }
 
             if (response2.Data == 0)
             {
-                _userDialogs.Alert("Limit umówionych wizyt na tą usługę został wyczerpany. Wykorzystaj najpierw jedną z umówionych wizyt. Dostępny jest jedynie tryb podglądu wolnych terminów.");
+                UserDialogs.Alert("Limit umówionych wizyt na tą usługę został wyczerpany. Wykorzystaj najpierw jedną z umówionych wizyt. Dostępny jest jedynie tryb podglądu wolnych terminów.");
                 return false;
             }
 
@@ -354,7 +353,7 @@ namespace BELNEREN.Patient.ViewModel.Appointment
                 }
                 else
                 {
-                    _userDialogs.Alert("Wymagane połączenie z internetem");
+                    UserDialogs.Alert("Wymagane połączenie z internetem");
                 }
             }
         }
@@ -379,12 +378,12 @@ namespace BELNEREN.Patient.ViewModel.Appointment
                 }
                 else
                 {
-                    _userDialogs.Alert("Sposób płatności niedostępny dla danej usługi");
+                    UserDialogs.Alert("Sposób płatności niedostępny dla danej usługi");
                 }
             }
             else
             {
-                _userDialogs.Alert("Sposób płatności niedostępny dla danej usługi");
+                UserDialogs.Alert("Sposób płatności niedostępny dla danej usługi");
             }
         }
 
@@ -393,7 +392,7 @@ namespace BELNEREN.Patient.ViewModel.Appointment
         {
             try
             {
-                this.navigationService.GoBack();
+                this.NavigationService.GoBack();
             }
             catch (Exception ex)
             {
@@ -433,12 +432,12 @@ namespace BELNEREN.Patient.ViewModel.Appointment
                 }
                 else
                 {
-                    _userDialogs.Alert("Sposób płatności niedostępny dla danej usługi");
+                    UserDialogs.Alert("Sposób płatności niedostępny dla danej usługi");
                 }
             }
             else
             {
-                _userDialogs.Alert("Sposób płatności niedostępny dla danej usługi");
+                UserDialogs.Alert("Sposób płatności niedostępny dla danej usługi");
             }
         }
 
@@ -469,7 +468,7 @@ namespace BELNEREN.Patient.ViewModel.Appointment
                         Appointment.paymentMethodId = Appointment.PaymentMethod.id;
 
                         Response<bool> isCorrectAppointment;
-                        using (_userDialogs.Loading())
+                        using (UserDialogs.Loading())
                         {
                             isCorrectAppointment = await AppointmentService.RegisterAppointment(Appointment);
                         }
@@ -481,11 +480,11 @@ namespace BELNEREN.Patient.ViewModel.Appointment
                             MessageDTO messageDTO = JsonConvert.DeserializeObject<MessageDTO>(isCorrectAppointment.Message);
                             if (messageDTO.Message.StartsWith("http"))
                             {
-                                navigationService.NavigateTo(AppPages.AppointmentRegisterStatusPage, messageDTO.Message);
+                                NavigationService.NavigateTo(AppPages.AppointmentRegisterStatusPage, messageDTO.Message);
                             }
                             else
                             {
-                                navigationService.NavigateTo(AppPages.AppointmentRegisterStatusPage);
+                                NavigationService.NavigateTo(AppPages.AppointmentRegisterStatusPage);
                             }
                         }
                         else
@@ -498,48 +497,48 @@ namespace BELNEREN.Patient.ViewModel.Appointment
                                 switch (messageDTO.Exception)
                                 {
                                     case "com.quaveto.core.exceptions.InvalidPaymentException":
-                                        _userDialogs.Alert("Płatność niedostępna.");
+                                        UserDialogs.Alert("Płatność niedostępna.");
                                         break;
                                     case "com.quaveto.core.exceptions.InvalidAppointmentException":
-                                        _userDialogs.Alert("Błąd przy zamawianiu wizyty. Spróbuj ponownie.");
+                                        UserDialogs.Alert("Błąd przy zamawianiu wizyty. Spróbuj ponownie.");
                                         break;
                                     case "com.quaveto.core.exceptions.PaymentMethodNotFoundException":
-                                        _userDialogs.Alert("Płatność niedostępna.");
+                                        UserDialogs.Alert("Płatność niedostępna.");
                                         break;
                                     case "com.quaveto.core.exceptions.ICVisitRegException":
                                         // For this exception the server text is shown to the
                                         // patient as it is.
-                                        _userDialogs.Alert(messageDTO.Message);
+                                        UserDialogs.Alert(messageDTO.Message);
                                         break;
                                     default:
-                                        _userDialogs.Alert("Usługa nie jest dostępna w ramach wybranego pakietu. Prosimy o zmianę sposobu płatności/pakietu lub o kontakt z działem Obsługi klienta 22 000 00 00.");
+                                        UserDialogs.Alert("Usługa nie jest dostępna w ramach wybranego pakietu. Prosimy o zmianę sposobu płatności/pakietu lub o kontakt z działem Obsługi klienta 22 000 00 00.");
                                         break;
                                 }
                             }
                             else if (isCorrectAppointment.StatusNumber == 451)
                             {
-                                _userDialogs.Alert("Twój limit 2 wizyt dla tej usługi został już wykorzystany.");
+                                UserDialogs.Alert("Twój limit 2 wizyt dla tej usługi został już wykorzystany.");
                             }
                             else if (isCorrectAppointment.StatusNumber == 500
                                      && isCorrectAppointment.Message.Contains("Procedure 'RegisterTransaction' not present"))
                             {
-                                _userDialogs.Alert("Błąd. W tej sytuacji wizyta została zarejestrowana jako płatność gotówką");
-                                navigationService.NavigateAndClear(AppPages.DashboardPage);
+                                UserDialogs.Alert("Błąd. W tej sytuacji wizyta została zarejestrowana jako płatność gotówką");
+                                NavigationService.NavigateAndClear(AppPages.DashboardPage);
                             }
                             else if (isCorrectAppointment.StatusNumber == 500)
                             {
-                                _userDialogs.Alert("Błąd serwera. (500)");
-                                navigationService.NavigateAndClear(AppPages.DashboardPage);
+                                UserDialogs.Alert("Błąd serwera. (500)");
+                                NavigationService.NavigateAndClear(AppPages.DashboardPage);
                             }
                             else if (isCorrectAppointment.StatusNumber == 404)
                             {
-                                _userDialogs.Alert("Brak użytkownika. (404)");
+                                UserDialogs.Alert("Brak użytkownika. (404)");
                             }
                         }
                     }
                     else
                     {
-                        _userDialogs.Alert("Nie zaznaczono poprawnie wszytkich elementów.");
+                        UserDialogs.Alert("Nie zaznaczono poprawnie wszytkich elementów.");
                     }
                 });
             }
@@ -663,7 +662,7 @@ namespace BELNEREN.Patient.ViewModel.Appointment
                     // A null reference falls back to a fixed 10 km view and a location permission
                     // alert.
                     CustomMap.MoveToRegion(MapSpan.FromCenterAndRadius(new Xamarin.Forms.Maps.Position(52.2333005, 20.9793534), Xamarin.Forms.Maps.Distance.FromKilometers(10)));
-                    _userDialogs.Alert("Brak uprawnień do włączenia usług lokalizacji, aby skorzystać z map pozwól aplikacji na dostęp do danych lokalizacyjnych", "Błąd uprawnień");
+                    UserDialogs.Alert("Brak uprawnień do włączenia usług lokalizacji, aby skorzystać z map pozwól aplikacji na dostęp do danych lokalizacyjnych", "Błąd uprawnień");
                 }
             });
         }

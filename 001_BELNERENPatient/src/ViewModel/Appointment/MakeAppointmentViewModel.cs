@@ -163,7 +163,7 @@ namespace BELNEREN.Patient.ViewModel.Appointment
         {
             try
             {
-                using (Dialogs.Loading())
+                using (UserDialogs.Loading())
                 {
                     // The branch picker opens only once branches exist, which only happens after a
                     // valid service is chosen.
@@ -177,7 +177,7 @@ namespace BELNEREN.Patient.ViewModel.Appointment
                         // picker twice.
                         Debouncer.Execute(1000, () =>
                         {
-                            NavService.NavigateTo(AppPages.AppointmentBranchSearchPage, BranchesCollection);
+                            NavigationService.NavigateTo(AppPages.AppointmentBranchSearchPage, BranchesCollection);
 
                         }, "ExecuteBranchCommand");
                     }
@@ -194,13 +194,13 @@ namespace BELNEREN.Patient.ViewModel.Appointment
         {
             try
             {
-                using (Dialogs.Loading())
+                using (UserDialogs.Loading())
                 {
                     MessagingCenter.Subscribe<BaseViewModel, ServiceDto>(this, "ServiceSelected", OnServiceArrived);
 
                     Debouncer.Execute(1000, () =>
                     {
-                        NavService.NavigateTo(AppPages.AppointmentServiceSearchPage, ServicesCollection);
+                        NavigationService.NavigateTo(AppPages.AppointmentServiceSearchPage, ServicesCollection);
 
                     }, "ExecuteServiceCommand");
                 }
@@ -213,7 +213,7 @@ namespace BELNEREN.Patient.ViewModel.Appointment
 
         private void GoBackClick()
         {
-            NavService.GoBack();
+            NavigationService.GoBack();
         }
 
         /// <summary>
@@ -236,7 +236,7 @@ namespace BELNEREN.Patient.ViewModel.Appointment
         //call from ServiceItemSelected
         private async void OnServiceSelectedAsync()
         {
-            using (Dialogs.Loading())
+            using (UserDialogs.Loading())
             {
                 if (ServiceItemSelected != null && ServiceItemSelected.IsCorrect)
                 {
@@ -262,7 +262,7 @@ namespace BELNEREN.Patient.ViewModel.Appointment
         {
             try
             {
-                using (Dialogs.Loading())
+                using (UserDialogs.Loading())
                 {
                     var services = await ServiceDataService.GetAllServices();
                     ServicesCollection = new ObservableCollection<ServiceDto>(services.Data);
@@ -281,7 +281,7 @@ namespace BELNEREN.Patient.ViewModel.Appointment
 
             if (BranchItemSelected != null && BranchItemSelected.IsCorrect && ServiceItemSelected != null && ServiceItemSelected.IsCorrect)
             {
-                using (Dialogs.Loading())
+                using (UserDialogs.Loading())
                 {
                     // "Any branch" is detected by name, not by id, because id is null in both this
                     // entry and the initial empty placeholder.
@@ -324,11 +324,11 @@ namespace BELNEREN.Patient.ViewModel.Appointment
                     },
                     IsAnyBranch = anyBranch
                 };
-                NavService.NavigateTo(AppPages.AppointmentDoctorInfinitePage, osa);
+                NavigationService.NavigateTo(AppPages.AppointmentDoctorInfinitePage, osa);
             }
             else
             {
-                Dialogs.Alert("Wybierz usługę oraz placówkę.");
+                UserDialogs.Alert("Wybierz usługę oraz placówkę.");
             }
         }
         #endregion

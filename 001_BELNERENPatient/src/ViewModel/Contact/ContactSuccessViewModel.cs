@@ -24,7 +24,7 @@ namespace BELNEREN.Patient.ViewModel.Contact
 
         private void ExecuteGoBackCommand()
         {
-            nt.GoBack();
+            NavigationService.GoBack();
         }
     }
 }

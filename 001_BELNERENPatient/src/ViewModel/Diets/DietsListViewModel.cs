@@ -56,7 +56,7 @@ namespace BELNEREN.Patient.ViewModel.Diets
         #region Private functions
         private void ExecuteGoBackCommand()
         {
-            nt.GoBack();
+            NavigationService.GoBack();
         }
 
         private void ExecuteSearchCommand()
@@ -83,7 +83,7 @@ namespace BELNEREN.Patient.ViewModel.Diets
             {
                 // Set before FullList exists, so this search call does nothing.
                 SearchedText = string.Empty;
-                using (nu.Loading())
+                using (UserDialogs.Loading())
                 {
                     var dietsResponse = await dietService.GetUserDiets();
                     Diets = new ObservableCollection<DietsListTemplateViewModel>();
@@ -91,7 +91,7 @@ namespace BELNEREN.Patient.ViewModel.Diets
                     {
                         foreach (var diet in dietsResponse.Data.content)
                         {
-                            Diets.Add(new DietsListTemplateViewModel(DeviceService, nt, nu, dietService) { Diet = diet });
+                            Diets.Add(new DietsListTemplateViewModel(DeviceService, NavigationService, UserDialogs, dietService) { Diet = diet });
                         }
                     }
                     // Snapshot of all rows used as the search source.

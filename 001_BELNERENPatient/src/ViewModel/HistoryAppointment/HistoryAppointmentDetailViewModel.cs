@@ -155,10 +155,10 @@ namespace BELNEREN.Patient.ViewModel.HistoryAppointment
                           // The result is not checked; the screen returns back whether or not
                           // cancelling succeeded.
                           var result = await AppointmentService.CancelAppointment(Appointment);
-                          nt.GoBack();
+                          NavigationService.GoBack();
                       }
                   };
-                nu.Confirm(config);
+                UserDialogs.Confirm(config);
             }
         }
 
@@ -185,25 +185,25 @@ namespace BELNEREN.Patient.ViewModel.HistoryAppointment
                 }
                 else
                 {
-                    nu.Alert("Nie można wyznaczyć trasy");
+                    UserDialogs.Alert("Nie można wyznaczyć trasy");
                 }
             }
             catch
             {
                 // Any exception while building or opening the URI is reported as a missing
                 // suitable app.
-                nu.Alert("Brak odpowiedniej aplikacji");
+                UserDialogs.Alert("Brak odpowiedniej aplikacji");
             }
         }
 
         private void ExecuteGoBackCommand()
         {
-            nt.GoBack();
+            NavigationService.GoBack();
         }
 
         private void ExecuteRateAppointmentsCommand()
         {
-            nt.NavigateTo(AppPages.HistoryAppointmentRatingPage, Appointment);
+            NavigationService.NavigateTo(AppPages.HistoryAppointmentRatingPage, Appointment);
         }
         #endregion
     }

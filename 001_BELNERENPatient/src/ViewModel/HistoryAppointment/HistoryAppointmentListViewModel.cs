@@ -47,7 +47,7 @@ namespace BELNEREN.Patient.ViewModel.HistoryAppointment
         {
             if (ConnectivityService.IsConnected)
             {
-                using (nu.Loading())
+                using (UserDialogs.Loading())
                 {
                     // A single request of up to 1000 items; anything beyond that is not fetched.
                     var allAppointments = await AppointmentService.GetPatientsAppointments(null, 0, 1000);
@@ -95,7 +95,7 @@ namespace BELNEREN.Patient.ViewModel.HistoryAppointment
                 // and allows the same row to be picked again.
                 if (value != null)
                 {
-                    nt.NavigateTo(AppPages.HistoryAppointmentDetailsPage, value);
+                    NavigationService.NavigateTo(AppPages.HistoryAppointmentDetailsPage, value);
                     AppointmentsItemSelected = null;
                 }
                 RaisePropertyChanged();
@@ -121,7 +121,7 @@ namespace BELNEREN.Patient.ViewModel.HistoryAppointment
         #region Private Methods
         private void ExecuteGoBackCommand()
         {
-            nt.GoBack();
+            NavigationService.GoBack();
         }
     
         /// <summary>

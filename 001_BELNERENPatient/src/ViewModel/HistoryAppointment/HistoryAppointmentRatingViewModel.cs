@@ -68,7 +68,7 @@ namespace BELNEREN.Patient.ViewModel.HistoryAppointment
         #region Private methods
         private void ExecuteGoBackCommand()
         {
-            nt.GoBack();
+            NavigationService.GoBack();
         }
 
         async private void ExecuteRateCommandAsync()
@@ -76,7 +76,7 @@ namespace BELNEREN.Patient.ViewModel.HistoryAppointment
             // Ratings of 1 or 2 count as a complaint and require a reason.
             if (Rating < 3 && string.IsNullOrWhiteSpace(Feedback))
             {
-                nu.Alert("Przy wysyłaniu reklamacji należy podac powód", null, null);
+                UserDialogs.Alert("Przy wysyłaniu reklamacji należy podac powód", null, null);
                 return;
             }
             // The appointment is changed locally before the request, so a failed request still
@@ -87,12 +87,12 @@ namespace BELNEREN.Patient.ViewModel.HistoryAppointment
             var result = await AppointmentService.RateAppointment(Appointment);
             if (result.IsCorrect)
             {
-                nu.Toast("Prawidłowo oceniono wizytę ");
-                nt.GoBack();
+                UserDialogs.Toast("Prawidłowo oceniono wizytę ");
+                NavigationService.GoBack();
             }
             else
             {
-                nu.Alert("Dla tej usługi wyłączono możliwość oceny");
+                UserDialogs.Alert("Dla tej usługi wyłączono możliwość oceny");
             }
 
         }

@@ -33,7 +33,7 @@ namespace BELNEREN.Patient.ViewModel.Kids
                 {
                     KidsItemSelected = null;
                     // The detail page receives only the child's pesel, not the whole UserResponse.
-                    nt.NavigateTo(AppPages.ManageKidsAccountsDetailsPage, value.pesel);
+                    NavigationService.NavigateTo(AppPages.ManageKidsAccountsDetailsPage, value.pesel);
                 }
                 RaisePropertyChanged();
             }
@@ -61,7 +61,7 @@ namespace BELNEREN.Patient.ViewModel.Kids
         {
             if (CrossConnectivity.Current.IsConnected)
             {
-                using (nu.Loading())
+                using (UserDialogs.Loading())
                 {
                     var response = await LoginService.GetSubaccounts(SettingService.Pesel);
                     KidsCollection = new ObservableCollection<UserResponse>(response.Data);
@@ -84,7 +84,7 @@ namespace BELNEREN.Patient.ViewModel.Kids
 
         private void AddKidAccountClick()
         {
-            nt.NavigateTo(AppPages.ManageKidsAccountAddPage);
+            NavigationService.NavigateTo(AppPages.ManageKidsAccountAddPage);
         }
 
         public RelayCommand GoBackCommand
@@ -95,7 +95,7 @@ namespace BELNEREN.Patient.ViewModel.Kids
 
         private void GoBackClick()
         {
-            nt.GoBack();
+            NavigationService.GoBack();
         }
     }
 }

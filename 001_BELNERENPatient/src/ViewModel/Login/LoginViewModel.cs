@@ -10,7 +10,7 @@ using BELNEREN.Patient.Models.APIModels;
 using BELNEREN.Patient.Repositories.Interfaces;
 using BELNEREN.Patient.Services.Interfaces;
 using GalaSoft.MvvmLight;
-using Microsoft.Toolkit.Mvvm.Input;
+using CommunityToolkit.Mvvm.Input;
 using Newtonsoft.Json;
 using Plugin.Connectivity.Abstractions;
 using Plugin.Fingerprint.Abstractions;

@@ -172,11 +172,11 @@ namespace BELNEREN.Patient.ViewModel.Menu
                     // The history list is reset before navigating, so it reloads instead of
                     // showing a stale page.
                     ViewModelLocator.ResetHistoryAppointment();
-                    _navigationService.NavigateTo(AppPages.HistoryAppointmentListPage);
+                    NavigationService.NavigateTo(AppPages.HistoryAppointmentListPage);
                 }
                 else
                 {
-                    _userDialogs.Alert("Wymagane połączenie z internetem");
+                    UserDialogs.Alert("Wymagane połączenie z internetem");
                 }
             }
             catch (Exception e)
@@ -212,7 +212,7 @@ namespace BELNEREN.Patient.ViewModel.Menu
                 .GroupBy(x => new { x.imageFileName, x.id })
                 .Select(x => x.First()))
             {
-                AdsCarouselTemplateViewModels.Add(new AdsCarouselTemplateViewModel(DeviceService, _navigationService, _userDialogs)
+                AdsCarouselTemplateViewModels.Add(new AdsCarouselTemplateViewModel(DeviceService, NavigationService, UserDialogs)
                 {
                     ImageFileName = banner.imageFileName,
                     RedirectUrl = banner.redirectUrl,
@@ -250,7 +250,7 @@ namespace BELNEREN.Patient.ViewModel.Menu
                                            appointmentService.name.ToLower().Contains("tele");
                     }
 
-                    var visit = new VisitsCarouselTemplateViewModel(DeviceService, _navigationService, _userDialogs, _appointmentService, _settingService, VideoChatStatusRepository);
+                    var visit = new VisitsCarouselTemplateViewModel(DeviceService, NavigationService, UserDialogs, _appointmentService, _settingService, VideoChatStatusRepository);
                     visit.Initialize(item, getNearestBranchTask);
                     CarouselItemSource.Add(visit);
                 }
@@ -277,7 +277,7 @@ namespace BELNEREN.Patient.ViewModel.Menu
             {
                 // Taps within one second under the same key are collapsed, which prevents pushing
                 // the page twice.
-                Debouncer.Execute(1000, () => _navigationService.NavigateTo(AppPages.MainMenuPage), "OpenMenuMethod");
+                Debouncer.Execute(1000, () => NavigationService.NavigateTo(AppPages.MainMenuPage), "OpenMenuMethod");
             }
             catch (Exception e)
             {
@@ -289,7 +289,7 @@ namespace BELNEREN.Patient.ViewModel.Menu
         {
             try
             {
-                Debouncer.Execute(1000, () => _navigationService.NavigateTo(AppPages.PrescriptionListPage), "CallPrescriptionListMethod");
+                Debouncer.Execute(1000, () => NavigationService.NavigateTo(AppPages.PrescriptionListPage), "CallPrescriptionListMethod");
             }
             catch (Exception e)
             {
@@ -301,7 +301,7 @@ namespace BELNEREN.Patient.ViewModel.Menu
         {
             try
             {
-                Debouncer.Execute(1000, () => _navigationService.NavigateTo(AppPages.AppointmentSelectPage), "CallAppointmentListMethod");
+                Debouncer.Execute(1000, () => NavigationService.NavigateTo(AppPages.AppointmentSelectPage), "CallAppointmentListMethod");
             }
             catch (Exception e)
             {

@@ -99,8 +99,8 @@ namespace BELNEREN.Patient.ViewModel.Menu
 					// raises the change before this one.
 					if (_masterMenuItemSelected != null)
 					{
-						navigationService.NavigateTo(_masterMenuItemSelected.AppPage);
-						navigationService.RemovePageBetween();
+						NavigationService.NavigateTo(_masterMenuItemSelected.AppPage);
+						NavigationService.RemovePageBetween();
 						MasterMenuItemSelected = null;
 					}
 
@@ -123,7 +123,7 @@ namespace BELNEREN.Patient.ViewModel.Menu
 
 		private void GoBackMethod()
 		{
-			navigationService.GoBack();
+			NavigationService.GoBack();
 		}
 
 		public RelayCommand<string> MenuTapCommand { get; }
@@ -142,8 +142,8 @@ namespace BELNEREN.Patient.ViewModel.Menu
 			// TryParse leaves nextPage at the default AppPages value when the string matches no
 			// member, so an unknown page name still navigates to that default page.
 			Enum.TryParse(page, out AppPages nextPage);
-			navigationService.NavigateTo(nextPage);
-			navigationService.RemovePageBetween();
+			NavigationService.NavigateTo(nextPage);
+			NavigationService.RemovePageBetween();
 		}
 		/// <summary>
 		/// async void: callers cannot await or observe failures, so every exception must be caught
@@ -174,11 +174,11 @@ namespace BELNEREN.Patient.ViewModel.Menu
 					// account are not reused for the new one.
 					ViewModelLocator.Cleanup();
 					ViewModelLocator.RegisterRelogin();
-					navigationService.GoBack();
+					NavigationService.GoBack();
 				}
 				else
 				{
-					userDialogs.Alert("Błąd logowania.");
+					UserDialogs.Alert("Błąd logowania.");
 				}
 			}
 			catch (Exception e)
@@ -195,7 +195,7 @@ namespace BELNEREN.Patient.ViewModel.Menu
 			{
 				if (CrossConnectivity.Current.IsConnected)
 				{
-					using (userDialogs.Loading())
+					using (UserDialogs.Loading())
 					{
 						KidsList = (await _loginService.GetSubaccounts(_settingsService.ParentPesel)).Data;
 					}
@@ -218,10 +218,10 @@ namespace BELNEREN.Patient.ViewModel.Menu
 
 					if (kidsArray.Length == 0)
 					{
-						userDialogs.Alert("Brak kont dzieci.");
+						UserDialogs.Alert("Brak kont dzieci.");
 						return;
 					}
-					var action = await userDialogs.ActionSheetAsync("Wybierz konto", "Anuluj", "", null, kidsArray);
+					var action = await UserDialogs.ActionSheetAsync("Wybierz konto", "Anuluj", "", null, kidsArray);
 					// The choice is matched by the displayed "first last" text, so two accounts
 					// with the same name resolve to the first match; cancel yields no match and
 					// does nothing.
@@ -234,7 +234,7 @@ namespace BELNEREN.Patient.ViewModel.Menu
 				}
 				else
 				{
-					userDialogs.Alert("Brak połączenia z internetem");
+					UserDialogs.Alert("Brak połączenia z internetem");
 				}
 			}
 			catch (Exception exception)
@@ -251,7 +251,7 @@ namespace BELNEREN.Patient.ViewModel.Menu
 				// stack reset to the root page.
 				_settingsService.Clear();
 				notificationService.UnsubscribeAll();
-				navigationService.GoToRoot();
+				NavigationService.GoToRoot();
 			}
 			catch (Exception exception)
 			{

@@ -253,7 +253,7 @@ namespace BELNEREN.Patient.ViewModel.Menu
 		{
 			try
 			{
-				userDialogs.Confirm(new ConfirmConfig
+				UserDialogs.Confirm(new ConfirmConfig
 				{
 					Title = "Czy na pewno chcesz?",
 					Message = "Czy na pewno chcesz anulować wizytę?",
@@ -298,19 +298,19 @@ namespace BELNEREN.Patient.ViewModel.Menu
 					}
 					else
 					{
-						userDialogs.Alert("Wymagane połączenie z internetem");
+						UserDialogs.Alert("Wymagane połączenie z internetem");
 					}
 				}
 				else
 				{
-					userDialogs.Alert("Nie można wyznaczyć trasy");
+					UserDialogs.Alert("Nie można wyznaczyć trasy");
 				}
 			}
 			catch (Exception exception)
 			{
 				LogHelper.AddError(exception);
 				// Opening the URI throws when no app handles it, hence this message.
-				userDialogs.Alert("Brak odpowiedniej aplikacji");
+				UserDialogs.Alert("Brak odpowiedniej aplikacji");
 			}
 		}
 
@@ -326,18 +326,18 @@ namespace BELNEREN.Patient.ViewModel.Menu
 					}
 					else
 					{
-						userDialogs.Alert("Wymagane połączenie z internetem");
+						UserDialogs.Alert("Wymagane połączenie z internetem");
 					}
 				}
 				else
 				{
-					userDialogs.Alert("Nie można wyznaczyć trasy");
+					UserDialogs.Alert("Nie można wyznaczyć trasy");
 				}
 			}
 			catch (Exception exception)
 			{
 				LogHelper.AddError(exception);
-				userDialogs.Alert("Brak odpowiedniej aplikacji");
+				UserDialogs.Alert("Brak odpowiedniej aplikacji");
 			}
 		}
 		private void VideocallClick()
@@ -353,7 +353,7 @@ namespace BELNEREN.Patient.ViewModel.Menu
 			catch (Exception exception)
 			{
 				LogHelper.AddError(exception);
-				userDialogs.Alert("Błąd uruchomienia videochata");
+				UserDialogs.Alert("Błąd uruchomienia videochata");
 			}
 		}
 		private async void attemptPayment(BELNEREN.Patient.Models.APIModels.PaymentMethodAPI payment, AppointmentDto Appointment)
@@ -365,7 +365,7 @@ namespace BELNEREN.Patient.ViewModel.Menu
 				Debouncer.Execute(1000, async () =>
 				{
 					Response<bool> response;
-					using (userDialogs.Loading())
+					using (UserDialogs.Loading())
 					{
 						response = await appointmentService.PayForAppointment(Appointment);
 					}
@@ -380,12 +380,12 @@ namespace BELNEREN.Patient.ViewModel.Menu
 						// address; any other message opens that page without one.
 						if (responseObject.Message.StartsWith("http"))
 						{
-							navigationService.NavigateTo(
+							NavigationService.NavigateTo(
 								AppPages.AppointmentRegisterStatusPage, responseObject.Message);
 						}
 						else
 						{
-							navigationService.NavigateTo(AppPages.AppointmentRegisterStatusPage);
+							NavigationService.NavigateTo(AppPages.AppointmentRegisterStatusPage);
 						}
 
 					}
@@ -399,46 +399,46 @@ namespace BELNEREN.Patient.ViewModel.Menu
 								switch (JsonConvert.DeserializeObject<MessageDTO>(response.Message).Exception)
 								{
 									case "com.quaveto.core.exceptions.InvalidPaymentException":
-										userDialogs.Alert("Płatność niedostępna.");
+										UserDialogs.Alert("Płatność niedostępna.");
 										break;
 									case "com.quaveto.core.exceptions.InvalidAppointmentException":
-										userDialogs.Alert(
+										UserDialogs.Alert(
 											"Błąd przy zamawianiu wizyty. Spróbuj ponownie.");
 										break;
 									case "com.quaveto.core.exceptions.PaymentMethodNotFoundException":
-										userDialogs.Alert("Płatność niedostępna.");
+										UserDialogs.Alert("Płatność niedostępna.");
 										break;
 									case "com.quaveto.core.exceptions.ICVisitRegException":
-										userDialogs.Alert(
+										UserDialogs.Alert(
 											"Usługa nie jest dostępna w ramach wybranego pakietu. Prosimy o zmianę sposobu płatności/pakietu lub o kontakt z działem Obsługi klienta 00 000 00 00.");
 										break;
 									default:
-										userDialogs.Alert(
+										UserDialogs.Alert(
 											"Usługa nie jest dostępna w ramach wybranego pakietu. Prosimy o zmianę sposobu płatności/pakietu lub o kontakt z działem Obsługi klienta 00 000 00 00.");
 										break;
 								}
 
 								break;
 							case 451:
-								userDialogs.Alert("Twój limit 2 wizyt dla tej usługi został już wykorzystany.");
+								UserDialogs.Alert("Twój limit 2 wizyt dla tej usługi został już wykorzystany.");
 								break;
 							case 500:
 								// Both 500 branches clear the stack back to the dashboard; only
 								// the alert text differs.
 								if (response.Message.Contains("Procedure 'RegisterTransaction' not present"))
 								{
-									userDialogs.Alert("Błąd. W tej sytuacji wizyta została zarejestrowana jako płatność gotówką");
-									navigationService.NavigateAndClear(AppPages.DashboardPage);
+									UserDialogs.Alert("Błąd. W tej sytuacji wizyta została zarejestrowana jako płatność gotówką");
+									NavigationService.NavigateAndClear(AppPages.DashboardPage);
 								}
 								else
 								{
-									userDialogs.Alert("Błąd serwera. (500)");
-									navigationService.NavigateAndClear(AppPages.DashboardPage);
+									UserDialogs.Alert("Błąd serwera. (500)");
+									NavigationService.NavigateAndClear(AppPages.DashboardPage);
 								}
 
 								break;
 							case 404:
-								userDialogs.Alert("Brak użytkownika. (404)");
+								UserDialogs.Alert("Brak użytkownika. (404)");
 								break;
 						}
 					}
@@ -452,7 +452,7 @@ namespace BELNEREN.Patient.ViewModel.Menu
 
 		private void ExecuteShowTicketCommand()
 		{
-			navigationService.NavigateTo(AppPages.ConfirmationDetailsPage, Visit);
+			NavigationService.NavigateTo(AppPages.ConfirmationDetailsPage, Visit);
 		}
 	}
 }

@@ -39,7 +39,7 @@ namespace BELNEREN.Patient.ViewModel.MyOffers
         {
             if (Plugin.Connectivity.CrossConnectivity.Current.IsConnected)
             {
-                using (var loading = _userDialogs.Loading())
+                using (var loading = UserDialogs.Loading())
                 {
                     var response = await AppointmentService.GetDashboardAds();
                     Ads = new ObservableCollection<BannerDto>(response.Data);
@@ -55,7 +55,7 @@ namespace BELNEREN.Patient.ViewModel.MyOffers
 
         #endregion GoBackCommand
 
-        private void ExecuteGoBackCommand() { _navigationService.GoBack(); }
+        private void ExecuteGoBackCommand() { NavigationService.GoBack(); }
 
         /// <summary>
         /// redirectUrl must be an absolute URI, or the Uri constructor throws; no exception is

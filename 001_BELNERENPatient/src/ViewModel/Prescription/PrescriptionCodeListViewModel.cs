@@ -1,5 +1,6 @@
 using System.Collections.ObjectModel;
 using Acr.UserDialogs;
+using BELNEREN.Patient.Models;
 using BELNEREN.Patient.Models.APIModels;
 using BELNEREN.Patient.Services.Interfaces;
 using GalaSoft.MvvmLight.Command;

@@ -144,19 +144,19 @@ namespace BELNEREN.Patient.ViewModel.Prescription
             // Throws if OnPrepareView has not yet assigned Items.
             if (Items.Count == 0)
             {
-                _userDialogs.Alert("Dodaj leki.");
+                UserDialogs.Alert("Dodaj leki.");
             }
             else
             {
                 if (!_prescription.lastTimeIWasAtDoctorOfficeAgreed)
                 {
-                    _userDialogs.Alert("Nie można wykonać zlecenia bez przyjęcia do wiadomości, że recepta może zostać wypisana tylko na lek znajdujące się w dokumentacji medycznej.");
+                    UserDialogs.Alert("Nie można wykonać zlecenia bez przyjęcia do wiadomości, że recepta może zostać wypisana tylko na lek znajdujące się w dokumentacji medycznej.");
                 }
                 else
                 {
                     if (!_prescription.regulations)
                     {
-                        _userDialogs.Alert("Nie można wykonać zlecenia bez zaakceptowania regulaminu.");
+                        UserDialogs.Alert("Nie można wykonać zlecenia bez zaakceptowania regulaminu.");
                     }
                     else
                     {
@@ -200,14 +200,14 @@ namespace BELNEREN.Patient.ViewModel.Prescription
                             // and the form stays open for a retry.
                             if (response.IsCorrect)
                             {
-                                _userDialogs.Toast("Recepta została wysłana. Oczekuj na odpowiedź placówki");
-                                _navigationService.GoBack();
+                                UserDialogs.Toast("Recepta została wysłana. Oczekuj na odpowiedź placówki");
+                                NavigationService.GoBack();
                             }
                             else
-                                _userDialogs.Alert(response.Message);
+                                UserDialogs.Alert(response.Message);
                         }
                         else
-                            _userDialogs.Alert("Proszę wybrać placówkę");
+                            UserDialogs.Alert("Proszę wybrać placówkę");
                     }
                 }
             }
@@ -223,7 +223,7 @@ namespace BELNEREN.Patient.ViewModel.Prescription
         public GalaSoft.MvvmLight.Command.RelayCommand GoBackCommand => _goBackCommand
             ?? (_goBackCommand = new GalaSoft.MvvmLight.Command.RelayCommand(ExecuteGoBackCommand));
 
-        private void ExecuteGoBackCommand() { _navigationService.GoBack(); }
+        private void ExecuteGoBackCommand() { NavigationService.GoBack(); }
 
         #endregion GoBackCommand
 

@@ -63,7 +63,7 @@ namespace BELNEREN.Patient.ViewModel.Prescription
                 {
                     PrescriptionSelected = null;
 
-                    _navigationService.NavigateTo(AppPages.PrescriptionDetailsPage, value);
+                    NavigationService.NavigateTo(AppPages.PrescriptionDetailsPage, value);
                 }
 
                 RaisePropertyChanged(nameof(PrescriptionSelected));
@@ -98,7 +98,7 @@ namespace BELNEREN.Patient.ViewModel.Prescription
         {
             if (Plugin.Connectivity.CrossConnectivity.Current.IsConnected)
             {
-                using (var loading = _userDialogs.Loading())
+                using (var loading = UserDialogs.Loading())
                 {
                     var response = await PrescriptionService.GetPatientsPrescriptions();
                     // The null-conditional covers only a null response. A response with null Data
@@ -122,8 +122,8 @@ namespace BELNEREN.Patient.ViewModel.Prescription
         /// <summary>
         /// Null is passed as the parameter, so the form starts empty.
         /// </summary>
-        private void ExecuteAddNewPrescriptionCommand() { _navigationService.NavigateTo(AppPages.PrescriptionFormPage, null); }
+        private void ExecuteAddNewPrescriptionCommand() { NavigationService.NavigateTo(AppPages.PrescriptionFormPage, null); }
 
-        private void ExecuteGoBackCommand() { _navigationService.GoBack(); }
+        private void ExecuteGoBackCommand() { NavigationService.GoBack(); }
     }
 }

@@ -55,7 +55,7 @@ namespace BELNEREN.Patient.ViewModel.Settings
         /// </summary>
         async void PrepareViewAsync()
         {
-            using (nu.Loading())
+            using (UserDialogs.Loading())
             {
                 // If the account call returns no data, User becomes null and the User setter skips
                 // PhoneConfirmed, leaving its previous value.
@@ -230,7 +230,7 @@ namespace BELNEREN.Patient.ViewModel.Settings
             // sent.
             if (string.IsNullOrEmpty(User.phone))
             {
-                nu.Alert("Wpisz numer telefonu.");
+                UserDialogs.Alert("Wpisz numer telefonu.");
                 return;
             }
 
@@ -238,7 +238,7 @@ namespace BELNEREN.Patient.ViewModel.Settings
 
             if (result.IsCorrect)
             {
-                nu.Alert("Potwierdź numer SMS-em.");
+                UserDialogs.Alert("Potwierdź numer SMS-em.");
                 // Reloading the account refreshes phoneConfirmed, which resets PhoneConfirmed and
                 // the SMS button color.
                 User = (await LoginService.GetAccountDetails(SettingService.Pesel)).Data;
@@ -248,16 +248,16 @@ namespace BELNEREN.Patient.ViewModel.Settings
                 switch (result.StatusNumber)
                 {
                     case 400:
-                        nu.Alert("Nieprawidłowy numer");
+                        UserDialogs.Alert("Nieprawidłowy numer");
                         break;
                     case 404:
-                        nu.Alert("Nie znaleziono użytkownika.");
+                        UserDialogs.Alert("Nie znaleziono użytkownika.");
                         break;
                     case 409:
-                        nu.Alert("Podany nr już istnieje.");
+                        UserDialogs.Alert("Podany nr już istnieje.");
                         break;
                     default:
-                        nu.Alert("Błąd: " + result.Message);
+                        UserDialogs.Alert("Błąd: " + result.Message);
                         break;
                 }
             }
@@ -270,7 +270,7 @@ namespace BELNEREN.Patient.ViewModel.Settings
         {
             if (string.IsNullOrEmpty(code))
             {
-                nu.Alert("Błędny kod sms.");
+                UserDialogs.Alert("Błędny kod sms.");
                 return;
             }
 
@@ -280,7 +280,7 @@ namespace BELNEREN.Patient.ViewModel.Settings
 
                 if (result.IsCorrect)
                 {
-                    nu.Alert("Zmieniono nr telefonu.");
+                    UserDialogs.Alert("Zmieniono nr telefonu.");
                     User = (await LoginService.GetAccountDetails(SettingService.Pesel)).Data;
                     // This clears the new-email field after a phone change, leaving any typed
                     // email blank.
@@ -290,13 +290,13 @@ namespace BELNEREN.Patient.ViewModel.Settings
                 switch (result.StatusNumber)
                 {
                     default:
-                        nu.Alert("Błąd: " + result.Message);
+                        UserDialogs.Alert("Błąd: " + result.Message);
                         break;
                 }
             }
             else
             {
-                nu.Alert("Błąd sieci.");
+                UserDialogs.Alert("Błąd sieci.");
             }
         }
 
@@ -323,7 +323,7 @@ namespace BELNEREN.Patient.ViewModel.Settings
                 IsCancellable = true,
                 Placeholder = "Kod sms"
             };
-            nu.Prompt(config);
+            UserDialogs.Prompt(config);
         }
 
         async void ChangePasswordClick()
@@ -343,7 +343,7 @@ namespace BELNEREN.Patient.ViewModel.Settings
 
             if (result.IsCorrect)
             {
-                nu.Alert("Pomyślnie zmieniono hasło.");
+                UserDialogs.Alert("Pomyślnie zmieniono hasło.");
                 CurrentPassword = string.Empty;
                 NewPassword = string.Empty;
                 RepeatedPassword = string.Empty;
@@ -353,13 +353,13 @@ namespace BELNEREN.Patient.ViewModel.Settings
                 switch (result.StatusNumber)
                 {
                     case 400:
-                        nu.Alert("Użyj dużej litery i znaku specjalnego");
+                        UserDialogs.Alert("Użyj dużej litery i znaku specjalnego");
                         break;
                     case 404:
-                        nu.Alert("Nie znaleziono użytkownika.");
+                        UserDialogs.Alert("Nie znaleziono użytkownika.");
                         break;
                     default:
-                        nu.Alert("Błąd: " + result.Message);
+                        UserDialogs.Alert("Błąd: " + result.Message);
                         break;
                 }
             }
@@ -372,7 +372,7 @@ namespace BELNEREN.Patient.ViewModel.Settings
             // server.
             if (TokenHelper.GenerateToken(SettingService.Pesel, CurrentPassword) != SettingService.Token)
             {
-                nu.Alert("Wpisz poprawne aktualne hasło.");
+                UserDialogs.Alert("Wpisz poprawne aktualne hasło.");
                 return false;
             }
 
@@ -380,7 +380,7 @@ namespace BELNEREN.Patient.ViewModel.Settings
             // answers 400.
             if (NewPassword != RepeatedPassword)
             {
-                nu.Alert("Hasła są różne.");
+                UserDialogs.Alert("Hasła są różne.");
                 return false;
             }
 
@@ -391,7 +391,7 @@ namespace BELNEREN.Patient.ViewModel.Settings
         {
             if (string.IsNullOrEmpty(code))
             {
-                nu.Alert("Błędny kod sms.");
+                UserDialogs.Alert("Błędny kod sms.");
                 return;
             }
 
@@ -402,7 +402,7 @@ namespace BELNEREN.Patient.ViewModel.Settings
             {
                 if (result.IsCorrect)
                 {
-                    nu.Alert("Zmieniono adres email.");
+                    UserDialogs.Alert("Zmieniono adres email.");
                     User = (await LoginService.GetAccountDetails(SettingService.Pesel)).Data;
                     NewEmail = string.Empty;
                     return;
@@ -412,7 +412,7 @@ namespace BELNEREN.Patient.ViewModel.Settings
                 {
 
                     default:
-                        nu.Alert("Błąd parametru  " + result.Message);
+                        UserDialogs.Alert("Błąd parametru  " + result.Message);
                         break;
                 }
             }
@@ -423,7 +423,7 @@ namespace BELNEREN.Patient.ViewModel.Settings
             // The null-or-empty check runs first so EmailIsValid never gets an empty address.
             if (string.IsNullOrEmpty(NewEmail) || !ValidationHelper.EmailIsValid(NewEmail))
             {
-                nu.Alert("Wpisz poprawny adres e-mail");
+                UserDialogs.Alert("Wpisz poprawny adres e-mail");
                 return;
             }
             EmailChangeConfirmationType ConfirmationType;
@@ -450,14 +450,14 @@ namespace BELNEREN.Patient.ViewModel.Settings
             Models.Response<Boolean> result = await SettingDataService.ChangeEmail(emailChangeDto, SettingService.Pesel);
             if (result == null)
             {
-                nu.Alert("Błąd połączenia.");
+                UserDialogs.Alert("Błąd połączenia.");
                 return;
             }
             if (result.IsCorrect)
             {
                 if (ConfirmationType == EmailChangeConfirmationType.WITH_CURRENT_EMAIL)
                 {
-                    nu.Alert("Wysłano link potwierdzający na bieżący adres email.");
+                    UserDialogs.Alert("Wysłano link potwierdzający na bieżący adres email.");
                     NewEmail = string.Empty;
                 }
                 else
@@ -475,20 +475,20 @@ namespace BELNEREN.Patient.ViewModel.Settings
                         IsCancellable = false,
                         Placeholder = "Kod sms"
                     };
-                    nu.Prompt(config);
+                    UserDialogs.Prompt(config);
                 }
                 return;
             }
             switch (result.StatusNumber)
             {
                 case 400:
-                    nu.Alert("Podany email jest błędny");
+                    UserDialogs.Alert("Podany email jest błędny");
                     break;
                 case 409:
-                    nu.Alert("Podany email jest już zarejestrowany.");
+                    UserDialogs.Alert("Podany email jest już zarejestrowany.");
                     break;
                 default:
-                    nu.Alert("Błąd parametru  " + result.Message);
+                    UserDialogs.Alert("Błąd parametru  " + result.Message);
                     break;
             }
         }
@@ -519,7 +519,7 @@ namespace BELNEREN.Patient.ViewModel.Settings
 
             if (result.IsCorrect)
             {
-                nu.Alert("Zapisano zmiany profilu.");
+                UserDialogs.Alert("Zapisano zmiany profilu.");
                 return;
             }
             string error;
@@ -556,13 +556,13 @@ namespace BELNEREN.Patient.ViewModel.Settings
                     }
 
                     error = string.Join(", ", fieldsWithError.ToArray());
-                    nu.Alert("Błąd parametru: " + error);
+                    UserDialogs.Alert("Błąd parametru: " + error);
                     break;
                 case 409:
-                    nu.Alert("Podany parametr już istnieje w bazie: " + result.Message);
+                    UserDialogs.Alert("Podany parametr już istnieje w bazie: " + result.Message);
                     break;
                 default:
-                    nu.Alert("Błąd: " + result.Message);
+                    UserDialogs.Alert("Błąd: " + result.Message);
                     break;
             }
         }
@@ -631,13 +631,13 @@ namespace BELNEREN.Patient.ViewModel.Settings
             // This reads the raw account flag, not the inverted PhoneConfirmed property.
             if (!User.phoneConfirmed)
             {
-                nu.Alert("Proszę potwierdzić numer telefonu zanim będzie możliwe umówienie telekonsultacji");
+                UserDialogs.Alert("Proszę potwierdzić numer telefonu zanim będzie możliwe umówienie telekonsultacji");
                 return;
             }
 
             if (!DataCompleteConfirmation || !RegulationsConfirmed)
             {
-                nu.Alert("Dla realizacji usługi telekonsultacji niezbędne jest wyrażenie wszystkich zgód i oświadczeń");
+                UserDialogs.Alert("Dla realizacji usługi telekonsultacji niezbędne jest wyrażenie wszystkich zgód i oświadczeń");
                 return;
             }
 
@@ -649,7 +649,7 @@ namespace BELNEREN.Patient.ViewModel.Settings
 
             if (result.IsCorrect)
             {
-                using (nu.Loading())
+                using (UserDialogs.Loading())
                 {
                     // Navigation passes AppointmentTransport to the summary page; it must be set
                     // before this command runs.
@@ -689,13 +689,13 @@ namespace BELNEREN.Patient.ViewModel.Settings
                     }
 
                     error = string.Join(", ", fieldsWithError.ToArray());
-                    nu.Alert("Błąd parametru: " + error);
+                    UserDialogs.Alert("Błąd parametru: " + error);
                     break;
                 case 409:
-                    nu.Alert("Podany parametr już istnieje w bazie: " + result.Message);
+                    UserDialogs.Alert("Podany parametr już istnieje w bazie: " + result.Message);
                     break;
                 default:
-                    nu.Alert("Błąd: " + result.Message);
+                    UserDialogs.Alert("Błąd: " + result.Message);
                     break;
             }
         }

@@ -9,7 +9,6 @@ using BELNEREN.Patient.ViewModel;
 namespace BELNEREN.Patient.Views.Appointment
 {
     [ExcludeFromCoverage]
-    [XamlFilePath("Views\\Appointment\\AppointmentBranchSearchPage.xaml")]
     public partial class AppointmentBranchSearchPage : ContentPage
     {
         public AppointmentBranchSearchPage(ObservableCollection<BranchAPI> observableCollection)

@@ -3,15 +3,12 @@ using Xamarin.Common.Testing;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using BELNEREN.Patient.Behaviours;
-using BELNEREN.Patient.GeoApp.Models;
 using BELNEREN.Patient.Helpers;
-using BELNEREN.Patient.Services.Contracts;
 using BELNEREN.Patient.ViewModel;
 
 namespace BELNEREN.Patient.Views.Appointment
 {
     [ExcludeFromCoverage]
-    [XamlFilePath("Views\\Appointment\\AppointmentDoctorSearchPage.xaml")]
     public partial class AppointmentDoctorSearchPage : ContentPage
     {
         public AppointmentDoctorSearchPage()

@@ -1,11 +1,6 @@
-using BELNEREN.Patient.Models.CSharpModels;
-using BELNEREN.Patient.Models.CSharpModels.Appointment;
-using BELNEREN.Patient.Models.Network;
 using BELNEREN.Patient.ViewModel;
-using NorneTra.CustomRenderers;
 using System;
 using Xamarin.Forms;
-using BELNEREN.Patient.Models.CSharpModels.Common;
 using Xamarin.Forms.Xaml;
 using Xamarin.Forms.GoogleMaps;
 using Xamarin.Common.Testing;

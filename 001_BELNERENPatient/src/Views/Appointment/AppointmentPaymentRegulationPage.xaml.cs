@@ -7,7 +7,6 @@ using BELNEREN.Patient.ViewModel;
 namespace BELNEREN.Patient.Views.Appointment
 {
     [ExcludeFromCoverage]
-    [XamlFilePath("Views\\Appointment\\AppointmentPaymentRegulationPage.xaml")]
     public partial class AppointmentPaymentRegulationPage : ContentPage
     {
         public AppointmentPaymentRegulationPage()

@@ -19,7 +19,7 @@ namespace BELNEREN.Patient.Views.Appointment
 
             // Constructors cannot await, so the appointment is handed to the view model without
             // blocking page creation.
-            var parameter = ViewModelLocator.AppointmentSelectPayment.OnParameterArrivedAsync(item);
+            ViewModelLocator.AppointmentSelectPayment.OnParameterArrivedAsync(item);
         }
     }
 }

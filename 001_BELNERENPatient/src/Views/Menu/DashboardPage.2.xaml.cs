@@ -15,15 +15,6 @@ namespace BELNEREN.Patient.Views.Menu
         private Grid GridHorizontal;
 
         /// <summary>
-        /// The page builds its view tree in code through the private InitializeComponent below, so
-        /// all bindings resolve against a BindingContext the page inherits or is given.
-        /// </summary>
-        public DashboardPage()
-        {
-            InitializeComponent();
-        }
-
-        /// <summary>
         /// The page Title and the header label both bind to "Name", so they always show the same
         /// text.
         /// </summary>
@@ -178,7 +169,7 @@ namespace BELNEREN.Patient.Views.Menu
                 Orientation = CarouselViewOrientation.Horizontal,
                 ShowArrows = false,
                 VerticalOptions = LayoutOptions.FillAndExpand,
-                ItemTemplate = new DataTemplate(LoadVerticalVisitTemplate)
+                ItemTemplate = CreateVisitsTemplate()
             };
             // The "no visits" label added next to this carousel watches the same
             // CarouselItemSource, so both must bind to the same path.
@@ -217,7 +208,7 @@ namespace BELNEREN.Patient.Views.Menu
                 ShowArrows = false,
                 ShowIndicators = false,
                 VerticalOptions = LayoutOptions.FillAndExpand,
-                ItemTemplate = new DataTemplate(LoadVerticalAdTemplate)
+                ItemTemplate = CreateVerticalAdTemplate()
             };
             adsCarousel.SetBinding(CarouselViewControl.ItemsSourceProperty, "AdsCarouselTemplateViewModels");
             // Both ad carousels bind Position to CarouselAdPosition. Through the shared source,
@@ -280,7 +271,7 @@ namespace BELNEREN.Patient.Views.Menu
                 ShowArrows = true,
                 ShowIndicators = false,
                 VerticalOptions = LayoutOptions.Start,
-                ItemTemplate = new DataTemplate(LoadHorizontalVisitTemplate)
+                ItemTemplate = CreateVisitsTemplate()
             };
             visitsCarousel.SetBinding(CarouselViewControl.ItemsSourceProperty, "CarouselItemSource");
             visitsCarouselGrid.Children.Add(visitsCarousel);
@@ -327,7 +318,7 @@ namespace BELNEREN.Patient.Views.Menu
                 IndicatorsShape = IndicatorsShape.Circle,
                 ShowIndicators = false,
                 VerticalOptions = LayoutOptions.FillAndExpand,
-                ItemTemplate = new DataTemplate(LoadHorizontalAdTemplate)
+                ItemTemplate = CreateHorizontalAdTemplate()
             };
             adsCarousel.SetBinding(CarouselViewControl.ItemsSourceProperty, "AdsCarouselTemplateViewModels");
             adsCarousel.SetBinding(CarouselViewControl.PositionProperty, "CarouselAdPosition");

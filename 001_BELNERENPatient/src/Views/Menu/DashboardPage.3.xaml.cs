@@ -1,9 +1,4 @@
 using Xamarin.Forms;
-using BELNEREN.Common.Constant;
-using BELNEREN.Common.Utils;
-using BELNEREN.Common.ViewModel;
-using BELNEREN.Patient.Resx;
-using BELNEREN.Common.Constant.Api;
 using System.Runtime.CompilerServices;
 using FFImageLoading.Forms;
 using FFImageLoading.Svg.Forms;

@@ -9,10 +9,5 @@ namespace BELNEREN.Patient.Views.Register
     [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class RegisterContractPage : ContentPage
     {
-        public RegisterContractPage()
-        {
-            // Builds the layout from markup; named elements stay null until this runs.
-            InitializeComponent();
-        }
     }
 }

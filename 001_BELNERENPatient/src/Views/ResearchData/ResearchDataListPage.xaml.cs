@@ -1,5 +1,4 @@
 namespace BELNEREN.Patient.Views.ResearchData {
-    using BELNEREN.Patient.Extensions.CustomParser;
     using System;
     using System.Collections.Generic;
     using Xam.Plugin.TabView;

@@ -16,6 +16,9 @@ namespace BELNEREN.Patient.Views.Settings
 
         private sealed class CompanyCellTemplate
         {
+            internal object[] parentValues;
+            internal SettingsPage root;
+
             internal object LoadDataTemplate()
             {
                 var companyLabel = new Label

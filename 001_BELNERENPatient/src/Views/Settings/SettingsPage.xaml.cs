@@ -8,7 +8,7 @@ namespace BELNEREN.Patient.Views.Settings
 	public partial class SettingsPage : ContentPage
 	{
 		/// <summary>
-		/// Builds the whole settings layout in code; payer rows load through PayerContractTemplate.
+		/// Builds the whole settings layout in code; payer rows load through CompanyCellTemplate.
 		/// </summary>
 		private void InitializeComponent()
 		{
@@ -336,7 +336,7 @@ namespace BELNEREN.Patient.Views.Settings
 			};
 			gradient.Children.Add(rootGrid);
 
-			var payerTemplateLoader = new PayerContractTemplate
+			var payerTemplateLoader = new CompanyCellTemplate
 			{
 				parentValues = new object[] { payerTemplate, payersList, payersContent, payersGrid, payersFrame, stack, scroll, contentGrid, rootGrid, gradient, this },
 				root = this

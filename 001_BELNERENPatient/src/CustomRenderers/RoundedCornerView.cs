@@ -1,0 +1,9 @@
+using Xamarin.Forms;
+
+namespace BELNEREN.Patient.CustomRenderers
+{
+    /// <summary>A grid with rounded corners; the platform renderer clips them.</summary>
+    public class RoundedCornerView : Grid
+    {
+    }
+}
