@@ -122,7 +122,7 @@ namespace Acr.UserDialogs
             private readonly string title;
             private bool shown;
             public Progress(string title) { this.title = title; }
-            public void Show() { if (!shown && title != null) Print($"[loading] {title}"); shown = true; }
+            public void Show() { if (!shown && !string.IsNullOrEmpty(title)) Print($"[loading] {title}"); shown = true; }
             public void Hide() { shown = false; }
             public void Dispose() => Hide();
         }

@@ -44,6 +44,22 @@ namespace NorneTra.Tests
             Settings.Token = BELNEREN.Patient.Helpers.TokenHelper.GenerateToken(pesel, password);
         }
 
+        /// <summary>Runs the app on the stand-in phone against this server (the app starts once a process).</summary>
+        public void StartPhone()
+        {
+            Phone.Platform.Start(Url);
+            Phone.Platform.WaitIdle();
+            Phone.Platform.TakePrinted();
+        }
+
+        /// <summary>A new view model (on the UI thread) with the services the app registered, as SimpleIoc makes it.</summary>
+        public static T Create<T>()
+        {
+            var constructor = typeof(T).GetConstructors().Single();
+            return Phone.Platform.Run(() => (T)constructor.Invoke(constructor.GetParameters()
+                .Select(p => GalaSoft.MvvmLight.Ioc.SimpleIoc.Default.GetService(p.ParameterType)).ToArray()));
+        }
+
         public async ValueTask DisposeAsync() => await app.StopAsync();
     }
 }
