@@ -213,6 +213,7 @@ namespace BELNEREN.Patient
             SimpleIoc.Default.Register<ISettingsDataService, SettingDataService>();
 
             SimpleIoc.Default.Register<IVideoChatStatusRepository, VideoChatStatusRepository>();
+            SimpleIoc.Default.Register<Dependency.IDownloader, Dependency.Downloader>();
         }
 
         /// <summary>

@@ -157,6 +157,9 @@ namespace Phone
                 case Picker picker:
                     AddPicker(picker, enabled);
                     return;
+                case BELNEREN.Patient.CustomRenderers.WebViewEx web:
+                    Add(WebViewText(web.Uri), web);
+                    return;
                 case ListView list:
                     WalkList(list, enabled);
                     return;
@@ -175,6 +178,14 @@ namespace Phone
             if (element is Image)
                 return;
             WalkChildren(element, folded);
+        }
+
+        /// <summary>What a WebViewEx shows: its local file (a PDF) by name, size and first line, else its address.</summary>
+        private static string WebViewText(string path)
+        {
+            if (string.IsNullOrEmpty(path) || !System.IO.File.Exists(path))
+                return "[web] " + OneLine(path);
+            return $"[pdf] {System.IO.Path.GetFileName(path)}, {new System.IO.FileInfo(path).Length} B, {OneLine(System.IO.File.ReadLines(path).FirstOrDefault())}";
         }
 
         private void AddInput(string kind, InputView input, string placeholder, string text, bool enabled, Action completed)

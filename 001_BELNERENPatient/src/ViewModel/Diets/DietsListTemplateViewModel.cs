@@ -37,6 +37,10 @@ namespace BELNEREN.Patient.ViewModel.Diets
             }
         }
 
+        /// <summary>Every diet on the list can be downloaded, so its PDF icon is always shown.</summary>
+        [ExcludeFromCoverage]
+        public bool IsDownloadVisible => true;
+
         [ExcludeFromCoverage]
         public RelayCommand DownloadCommand { get { return downloadCommand ?? (downloadCommand = new RelayCommand(ExecuteDownloadCommand)); } }
 

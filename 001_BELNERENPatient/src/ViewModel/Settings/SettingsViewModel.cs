@@ -344,6 +344,7 @@ namespace BELNEREN.Patient.ViewModel.Settings
             if (result.IsCorrect)
             {
                 UserDialogs.Alert("Pomyślnie zmieniono hasło.");
+                SettingService.Token = TokenHelper.GenerateToken(SettingService.Pesel, NewPassword);
                 CurrentPassword = string.Empty;
                 NewPassword = string.Empty;
                 RepeatedPassword = string.Empty;
