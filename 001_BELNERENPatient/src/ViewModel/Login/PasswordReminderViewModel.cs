@@ -46,6 +46,8 @@ namespace BELNEREN.Patient.ViewModel.Login
             }
         }
 
+        public bool MainGridVisibility { get; } = true;
+
         public RelayCommand RemindPasswordCommand { get; private set; }
         public RelayCommand GoBackCommand { get; private set; }
 
