@@ -79,7 +79,7 @@ namespace BELNEREN.Patient.Validation
         private void OnErrorsChanged(string propertyName)
         {
             ErrorsChanged?.Invoke(entity, new DataErrorsChangedEventArgs(propertyName));
-            PropertyChanged?.Invoke(this, new PropertyChangedEventArgs("Item[]"));
+            PropertyChanged?.Invoke(this, new PropertyChangedEventArgs($"Item[{propertyName}]"));
         }
     }
 }

@@ -30,6 +30,7 @@ namespace BELNEREN.Patient.Views.Login
             {
                 // This runs on every appearance, not only the first, so the view is re-prepared
                 // whenever the page returns.
+                BindingContext = ViewModelLocator.Login;
                 ViewModelLocator.Login.PrepareView();
                 ViewModelLocator.Login.RegisterPageIsAppeared = false;
             }

@@ -20,7 +20,7 @@ namespace BELNEREN.Patient.Views.Menu
         /// </summary>
         private void InitializeComponent()
         {
-            SetBinding(TitleProperty, new Binding("Name", BindingMode.TwoWay));
+            SetBinding(TitleProperty, new Binding("Name", BindingMode.OneWay));
             ClassId = "DashboardPage";
             NavigationPage.SetHasNavigationBar(this, false);
             if (Device.RuntimePlatform == Device.iOS)
@@ -87,7 +87,7 @@ namespace BELNEREN.Patient.Views.Menu
             };
             Grid.SetColumn(nameGrid, 1);
             var nameLabel = new Label { FontSize = Device.GetNamedSize(NamedSize.Medium, typeof(Label)) };
-            nameLabel.SetBinding(Label.TextProperty, new Binding("Name", BindingMode.TwoWay));
+            nameLabel.SetBinding(Label.TextProperty, new Binding("Name", BindingMode.OneWay));
             nameGrid.Children.Add(nameLabel);
             header.Children.Add(nameGrid);
 
