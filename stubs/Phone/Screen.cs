@@ -208,7 +208,9 @@ namespace Phone
         {
             // ItemDisplayBinding is a binding path on the item: resolve it through a throwaway label.
             var probe = new Label { BindingContext = item };
-            probe.SetBinding(Label.TextProperty, picker.ItemDisplayBinding);
+            // A binding applies to one target only, so each probe gets a copy.
+            var binding = (Binding)picker.ItemDisplayBinding;
+            probe.SetBinding(Label.TextProperty, new Binding(binding.Path, BindingMode.OneWay, binding.Converter, binding.ConverterParameter, binding.StringFormat));
             return probe.Text;
         }
 

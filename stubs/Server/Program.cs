@@ -490,8 +490,8 @@ public class Clinic(Db db)
         }, auth: false);
 
         // ---------------- prescriptions ----------------
-        Get(app, M + "/profile/{pesel}/prescriptions", x =>
-            Db.Page(db.Prescriptions.Where(r => r.Pesel == x.P.Pesel).OrderByDescending(r => r.OrderDate).Select(db.RxJson), x.QI("page", 0), x.QI("size", 500)));
+        Get(app, M + "/profile/{pesel}/prescriptions", x => // in the order stored; the app sorts by date
+            Db.Page(db.Prescriptions.Where(r => r.Pesel == x.P.Pesel).Select(db.RxJson), x.QI("page", 0), x.QI("size", 500)));
         Post(app, M + "/profile/{pesel}/prescriptions", x =>
         {
             var b = x.Body; if (b == null) return Results.Text("Brak danych zamówienia", statusCode: 400);

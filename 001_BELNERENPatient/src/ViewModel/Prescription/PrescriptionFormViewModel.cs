@@ -27,6 +27,8 @@ namespace BELNEREN.Patient.ViewModel.Prescription
         private PrescriptionDto _prescription;
         private IPrescriptionService PrescriptionService;
         private ISettingService SettingService;
+        private bool _registrationCorectness;
+        private string _switchCorectnessTextColor;
 
         /// <summary>
         /// Branch loading starts here as a fire-and-forget call, so Branches and Items are null
@@ -42,6 +44,7 @@ namespace BELNEREN.Patient.ViewModel.Prescription
             // bindings always have a target object.
             Prescription = new PrescriptionDto();
             Prescription.title = "Zamówienie recepty";
+            SwitchCorectnessTextColor = "#000000";
             BranchService = branchService;
             OnPrepareView();
         }
@@ -123,6 +126,33 @@ namespace BELNEREN.Patient.ViewModel.Prescription
             {
                 _prescription = value;
                 RaisePropertyChanged(nameof(Prescription));
+            }
+        }
+
+        /// <summary>
+        /// Bound TwoWay by all three switches of the form; it raises no change event, so the
+        /// switches stay independent and their Toggled handlers set the order's flags.
+        /// </summary>
+        [Xamarin.Common.Testing.ExcludeFromCoverage]
+        public bool RegistrationCorectness
+        {
+            get => _registrationCorectness;
+
+            set
+            {
+                _registrationCorectness = value;
+            }
+        }
+
+        [Xamarin.Common.Testing.ExcludeFromCoverage]
+        public string SwitchCorectnessTextColor
+        {
+            get => _switchCorectnessTextColor;
+
+            set
+            {
+                _switchCorectnessTextColor = value;
+                RaisePropertyChanged(nameof(SwitchCorectnessTextColor));
             }
         }
 
