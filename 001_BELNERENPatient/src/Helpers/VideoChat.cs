@@ -11,4 +11,13 @@ namespace BELNEREN.Patient.Helpers
     {
         void launchActivity();
     }
+
+    /// <summary>Opens the VideoChat page, whose VideoChatEx joins VideoRoomGenerator.RoomNumber.</summary>
+    public class LaunchVideoChatActivity : ILaunchVideoChatActivity
+    {
+        public void launchActivity()
+        {
+            App.Nav.NavigateTo(AppPages.VideoChat);
+        }
+    }
 }

@@ -347,7 +347,7 @@ namespace BELNEREN.Patient.ViewModel.Menu
 				// The room name joins the visit id and the account pesel, so both sides derive the
 				// same room for one visit.
 				VideoRoomGenerator.RoomNumber = "V" + Visit.icVisitId.ToString() + "U" + settingService.Pesel;
-				DependencyService.Register<ILaunchVideoChatActivity>();
+				DependencyService.Register<ILaunchVideoChatActivity, LaunchVideoChatActivity>();
 				DependencyService.Get<ILaunchVideoChatActivity>().launchActivity();
 			}
 			catch (Exception exception)

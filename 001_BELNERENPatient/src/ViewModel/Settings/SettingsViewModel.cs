@@ -604,6 +604,13 @@ namespace BELNEREN.Patient.ViewModel.Settings
         bool _dataCompleteConfirmation;
         bool _regulationsConfirmed;
 
+        public Color SwitchCorectnessTextColor
+        {
+            get { return _switchCorectnessTextColor; }
+            set { _switchCorectnessTextColor = value; RaisePropertyChanged("SwitchCorectnessTextColor"); }
+        }
+        Color _switchCorectnessTextColor = Color.Black;
+
         /// <summary>
         /// Teleconsultation path: phone confirmation and both consents are checked before any
         /// request is sent.
@@ -637,6 +644,7 @@ namespace BELNEREN.Patient.ViewModel.Settings
 
             if (!DataCompleteConfirmation || !RegulationsConfirmed)
             {
+                SwitchCorectnessTextColor = Color.DarkRed;
                 UserDialogs.Alert("Dla realizacji usługi telekonsultacji niezbędne jest wyrażenie wszystkich zgód i oświadczeń");
                 return;
             }
