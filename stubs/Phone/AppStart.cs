@@ -34,6 +34,9 @@ namespace Phone
                     try { StandIn.Device.InstalledVersion = context.PackageManager.GetPackageInfo(context.PackageName, 0).VersionName; }
                     catch (System.IO.IOException) { }
                 }
+                // The platform services the app takes from SimpleIoc, as MainActivity registers them.
+                if (!GalaSoft.MvvmLight.Ioc.SimpleIoc.Default.IsRegistered<BELNEREN.Patient.Dependency.ICalendarAppointment>())
+                    GalaSoft.MvvmLight.Ioc.SimpleIoc.Default.Register<BELNEREN.Patient.Dependency.ICalendarAppointment, DeviceCalendar>();
                 if (Activity == null)
                 {
                     Activity = new Android.App.Activity { OnFinishAffinity = CloseApp };

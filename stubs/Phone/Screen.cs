@@ -163,6 +163,12 @@ namespace Phone
                 case ItemsView items:
                     WalkItems(items, enabled);
                     return;
+                case Xamarin.Forms.Maps.Map map:
+                    // The map renderer draws the pins (a CustomMap's own list) and the routes.
+                    var pins = map is BELNEREN.Patient.CustomRenderers.CustomMap custom ? custom.CustomPins.Count : map.Pins.Count;
+                    var routes = map.MapElements.OfType<Xamarin.Forms.Maps.Polyline>().Select(route => $", route of {route.Geopath.Count} points");
+                    Add($"[map] {pins} pins{string.Concat(routes)}", map);
+                    return;
             }
             var tap = TapOf(element);
             if (tap != null)

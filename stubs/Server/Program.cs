@@ -409,7 +409,8 @@ public class Clinic(Db db)
         Post(app, M + "/profile/{pesel}/payments", x =>
         {
             var s = db.Svc(x.Body?.I("optionId") ?? -1);
-            return s == null ? Msg(404, "Nie znaleziono usługi") : s.Payments.Select(db.Pm).Where(p => p != null).Select(db.PmJson).ToList();
+            // Every method, those the service lacks disabled: the app hides a method only when it is listed disabled.
+            return s == null ? Msg(404, "Nie znaleziono usługi") : db.PaymentMethods.Select(p => new { id = p.Id, name = p.Name, comment = p.Comment, disabled = p.Disabled || !s.Payments.Contains(p.Id) }).ToList();
         });
         Post(app, M + "/profile/{pesel}/appointments/recommendations/", x =>
         {

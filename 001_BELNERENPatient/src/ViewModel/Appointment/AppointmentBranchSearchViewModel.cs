@@ -84,7 +84,7 @@ namespace BELNEREN.Patient.ViewModel.Appointment
                 {
                     branchSelected = value;
                 }
-                RaisePropertyChanged("ServiceSelected");
+                RaisePropertyChanged(nameof(BranchSelected));
             }
         }
 

@@ -282,6 +282,13 @@ namespace BELNEREN.Patient.ViewModel.Appointment
             get => _calendarArrow ?? (_calendarArrow = new RelayCommand<DateTime>(ExecuteCalendarArrow));
         }
 
+        /// <summary>
+        /// A month picked from the calendar's month/year view loads like a month reached by the
+        /// arrows.
+        /// </summary>
+        [ExcludeFromCoverage]
+        public RelayCommand<DateTime> MonthButtonCommand => CalendarArrow;
+
         [ExcludeFromCoverage]
         public RelayCommand<DateTime> DateClickedCommand
         {
