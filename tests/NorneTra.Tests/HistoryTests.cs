@@ -27,7 +27,7 @@ namespace NorneTra.Tests
             server.LogIn();
             var list = Open(AppPages.HistoryAppointmentListPage);
 
-            var details = Tap(list, "Katarzyna Zielińska");
+            var details = Tap(list, DateTime.Today.AddDays(-8).ToString("dd.MM.yyyy") + " | Katarzyna Zielińska");
             Assert.Contains(details, l => l.EndsWith(". Krem z filtrem SPF 50, kontrola znamion za 6 miesięcy."));
             var rating = Tap(details, "[tap] Oceń wizytę");
             Assert.IsType<HistoryAppointmentRatingPage>(Platform.TopPage);
@@ -37,9 +37,9 @@ namespace NorneTra.Tests
             Assert.Contains("[toast] Prawidłowo oceniono wizytę ", Platform.TakePrinted());
             Assert.IsType<HistoryAppointmentDetailsPage>(Platform.TopPage);
             list = Platform.Do("back");
-            details = Tap(list, "Katarzyna Zielińska");
+            details = Tap(list, DateTime.Today.AddDays(-8).ToString("dd.MM.yyyy") + " | Katarzyna Zielińska");
             Assert.DoesNotContain(details, l => l.Contains("Oceń wizytę"));
-            var visit = (await History()).Single(v => v.doctor.FullName == "Katarzyna Zielińska");
+            var visit = (await History()).Single(v => v.doctor.FullName == "Katarzyna Zielińska" && v.date < DateTime.Now);
             Assert.Equal((true, 5), (visit.rated.Value, visit.rating.Value));
         }
 
@@ -52,13 +52,13 @@ namespace NorneTra.Tests
             var visits = await History();
             var vm = StandInServer.Create<HistoryAppointmentRatingViewModel>();
 
-            Rate(vm, visits.Single(v => v.doctor.FullName == "Katarzyna Zielińska"), 2, " ");
+            Rate(vm, visits.Single(v => v.doctor.FullName == "Katarzyna Zielińska" && v.date < DateTime.Now), 2, " ");
             Assert.Equal(new[] { "[alert] Przy wysyłaniu reklamacji należy podac powód" }, Platform.TakePrinted());
-            Assert.False((await History()).Single(v => v.doctor.FullName == "Katarzyna Zielińska").rated);
+            Assert.False((await History()).Single(v => v.doctor.FullName == "Katarzyna Zielińska" && v.date < DateTime.Now).rated);
 
-            Rate(vm, visits.Single(v => v.doctor.FullName == "Katarzyna Zielińska"), 2, "Długie czekanie");
+            Rate(vm, visits.Single(v => v.doctor.FullName == "Katarzyna Zielińska" && v.date < DateTime.Now), 2, "Długie czekanie");
             Assert.Contains("[toast] Prawidłowo oceniono wizytę ", Platform.TakePrinted());
-            var rated = (await History()).Single(v => v.doctor.FullName == "Katarzyna Zielińska");
+            var rated = (await History()).Single(v => v.doctor.FullName == "Katarzyna Zielińska" && v.date < DateTime.Now);
             Assert.Equal((2, "Długie czekanie"), (rated.rating.Value, rated.feedback));
 
             var disabled = visits.Single(v => v.ratingDisabled == true);
@@ -106,7 +106,7 @@ namespace NorneTra.Tests
                 return (vm.RateAppointmentVisibility, vm.CancelAppointmentVisibility, vm.DriverTipsVisibility);
             }
 
-            Assert.Equal((true, false, false), Offers(visits.Single(v => v.doctor.FullName == "Katarzyna Zielińska")));
+            Assert.Equal((true, false, false), Offers(visits.Single(v => v.doctor.FullName == "Katarzyna Zielińska" && v.date < DateTime.Now)));
             Assert.Equal((false, false, false), Offers(visits.Single(v => v.rated == true)));
             Assert.Equal((false, false, false), Offers(visits.Single(v => v.ratingDisabled == true)));
             var booked = visits.Where(v => v.date > DateTime.Now).OrderBy(v => v.date).Last();
@@ -128,9 +128,9 @@ namespace NorneTra.Tests
             var all = vm.Appointments.Count;
 
             Platform.Run(() => vm.SearchedText = "DERM");
-            Assert.Equal(new[] { "Katarzyna Zielińska" }, vm.Appointments.Select(v => v.doctor.FullName));
+            Assert.Equal(new[] { "Katarzyna Zielińska", "Katarzyna Zielińska" }, vm.Appointments.Select(v => v.doctor.FullName));
             Platform.Run(() => vm.SearchedText = "teleporada");
-            Assert.Equal(4, vm.Appointments.Count);
+            Assert.Equal(5, vm.Appointments.Count);
             Platform.Run(() => vm.SearchedText = "nowicka");
             Assert.Equal(2, vm.Appointments.Count);
             Platform.Run(() => vm.SearchedText = null);
