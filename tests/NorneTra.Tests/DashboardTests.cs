@@ -9,6 +9,7 @@ using GalaSoft.MvvmLight.Ioc;
 using Phone;
 using Xamarin.Forms;
 using Xunit;
+using static NorneTra.Tests.PhoneScreen;
 
 namespace NorneTra.Tests
 {
@@ -102,15 +103,6 @@ namespace NorneTra.Tests
             var menu = Tap(dashboard, "[menu]");
             Platform.Input.Add(choice);
             return Tap(menu, "Przełącz na inne konto");
-        }
-
-        internal static IReadOnlyList<string> Tap(IReadOnlyList<string> screen, string text)
-            => Platform.Do($"tap {Line(screen, text)}");
-
-        internal static int Line(IReadOnlyList<string> screen, string text)
-        {
-            var line = screen.Skip(1).First(l => l.Contains(text));
-            return int.Parse(line.Substring(0, line.IndexOf('.')).Trim());
         }
     }
 }

@@ -14,6 +14,7 @@ using BELNEREN.Patient.Views;
 using GalaSoft.MvvmLight.Ioc;
 using Phone;
 using Xunit;
+using static NorneTra.Tests.PhoneScreen;
 
 namespace NorneTra.Tests
 {
@@ -100,13 +101,6 @@ namespace NorneTra.Tests
                     navigation.NavigateTo(page.Value);
             });
             Platform.WaitIdle();
-        }
-
-        /// <summary>Taps the first line of the screen that holds the text; returns the screen after it.</summary>
-        internal static IReadOnlyList<string> Tap(string text)
-        {
-            var line = Platform.Show().First(l => !l.StartsWith("---") && l.Contains(text));
-            return Platform.Do("tap " + line.Split('.')[0].Trim());
         }
     }
 }

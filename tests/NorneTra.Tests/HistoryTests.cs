@@ -10,6 +10,7 @@ using BELNEREN.Patient.Views.HistoryAppointment;
 using GalaSoft.MvvmLight.Ioc;
 using Phone;
 using Xunit;
+using static NorneTra.Tests.PhoneScreen;
 
 namespace NorneTra.Tests
 {
@@ -25,7 +26,7 @@ namespace NorneTra.Tests
             await using var server = StandInServer.Start();
             server.StartPhone();
             server.LogIn();
-            var list = Open(AppPages.HistoryAppointmentListPage);
+            var list = OpenFromRoot(AppPages.HistoryAppointmentListPage);
 
             var details = Tap(list, DateTime.Today.AddDays(-8).ToString("dd.MM.yyyy") + " | Katarzyna Zielińska");
             Assert.Contains(details, l => l.EndsWith(". Krem z filtrem SPF 50, kontrola znamion za 6 miesięcy."));
@@ -154,24 +155,5 @@ namespace NorneTra.Tests
 
         private static async Task<IList<AppointmentDto>> Pending()
             => (await Platform.InvokeAsync(() => SimpleIoc.Default.GetInstance<IAppointmentService>().GetCurrentAppointments())).Data;
-
-        /// <summary>The page pushed on the root page; returns the screen.</summary>
-        internal static IReadOnlyList<string> Open(AppPages page)
-        {
-            Platform.Run(() =>
-            {
-                var navigation = SimpleIoc.Default.GetInstance<INavigationService>();
-                navigation.GoToRoot();
-                navigation.NavigateTo(page);
-            });
-            return Platform.Show();
-        }
-
-        /// <summary>Taps the first line that holds the text; returns the screen after it.</summary>
-        internal static IReadOnlyList<string> Tap(IReadOnlyList<string> screen, string text)
-        {
-            var line = screen.First(l => !l.StartsWith("---") && l.Contains(text));
-            return Platform.Do("tap " + line.Substring(0, line.IndexOf('.')).Trim());
-        }
     }
 }

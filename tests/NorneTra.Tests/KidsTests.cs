@@ -10,6 +10,7 @@ using GalaSoft.MvvmLight.Ioc;
 using Phone;
 using Xunit;
 using static NorneTra.Tests.DashboardTests;
+using static NorneTra.Tests.PhoneScreen;
 
 namespace NorneTra.Tests
 {
@@ -28,7 +29,7 @@ namespace NorneTra.Tests
 
             Tap(list, "Dodaj nowe");
             var form = FreshForm();
-            var child = PeselFor(DateTime.Today.AddYears(-9));
+            var child = HelpersTests.Pesel(DateTime.Today.AddYears(-9), "0042");
             Platform.Execute($"type {Line(form, "[entry] Pesel")} {child}");
             Platform.Execute($"type {Line(form, "[entry] Imię")} Adam");
             Platform.Execute($"type {Line(form, "[entry] Nazwisko")} Kowalski");
@@ -54,8 +55,8 @@ namespace NorneTra.Tests
             server.StartPhone();
             server.LogIn();
             var vm = StandInServer.Create<ManageKidsAccountAddViewModel>();
-            var seventeen = PeselFor(DateTime.Today.AddYears(-18).AddDays(1));
-            var eighteen = PeselFor(DateTime.Today.AddYears(-18));
+            var seventeen = HelpersTests.Pesel(DateTime.Today.AddYears(-18).AddDays(1), "0042");
+            var eighteen = HelpersTests.Pesel(DateTime.Today.AddYears(-18), "0042");
 
             Platform.Run(() => vm.Pesel = seventeen);
             Assert.Equal("", vm.WrongPeselNumberText);
@@ -119,18 +120,6 @@ namespace NorneTra.Tests
             Platform.WaitIdle();
         }
 
-        /// <summary>Goes back to the log-in page and opens the page as the menu does.</summary>
-        private static IReadOnlyList<string> OpenFromRoot(AppPages page)
-        {
-            Platform.Run(() =>
-            {
-                var navigation = SimpleIoc.Default.GetInstance<INavigationService>();
-                navigation.GoToRoot();
-                navigation.NavigateTo(page);
-            });
-            return Platform.Show();
-        }
-
         /// <summary>The add page on top with a new view model, so that no earlier test's entries are in it.</summary>
         private static IReadOnlyList<string> FreshForm()
         {
@@ -138,15 +127,6 @@ namespace NorneTra.Tests
             var page = Platform.TopPage;
             Platform.Run(() => page.BindingContext = vm);
             return Platform.Show();
-        }
-
-        /// <summary>A valid PESEL (born in the 2000s) for the birth date.</summary>
-        private static string PeselFor(DateTime birth)
-        {
-            var digits = $"{birth.Year % 100:00}{birth.Month + 20:00}{birth.Day:00}0042";
-            int[] weights = { 1, 3, 7, 9, 1, 3, 7, 9, 1, 3 };
-            var sum = digits.Select((c, i) => (c - '0') * weights[i]).Sum();
-            return digits + (10 - sum % 10) % 10;
         }
     }
 }

@@ -11,7 +11,7 @@ using BELNEREN.Patient.Views.Prescription;
 using GalaSoft.MvvmLight.Ioc;
 using Phone;
 using Xunit;
-using static NorneTra.Tests.HistoryTests;
+using static NorneTra.Tests.PhoneScreen;
 
 namespace NorneTra.Tests
 {
@@ -27,7 +27,7 @@ namespace NorneTra.Tests
             await using var server = StandInServer.Start();
             server.StartPhone();
             server.LogIn();
-            var codes = Open(AppPages.TabbedPrescriptionPage);
+            var codes = OpenFromRoot(AppPages.TabbedPrescriptionPage);
             Assert.Contains(codes, l => l.EndsWith("[item] " + DateTime.Today.AddDays(-20).ToString("yyyy-MM-dd") + " | 4821 | Amlodypina 5 mg | 2 | 1 tabletka dziennie"));
 
             var list = Tap(codes, "[tab] Zamawianie e-recept");
@@ -35,14 +35,14 @@ namespace NorneTra.Tests
             Assert.IsType<PrescriptionFormPage>(Platform.TopPage);
             foreach (var drug in new[] { "Amlodypina 5 mg", "Aspiryna", "Witamina C" })
             {
-                Platform.Execute($"type {Number(form, "[entry] Nazwa leku")} {drug}");
+                Platform.Execute($"type {Line(form, "[entry] Nazwa leku")} {drug}");
                 form = Tap(form, "[button] Dodaj");
             }
-            form = Platform.Do($"tap {Number(form, ". Aspiryna") + 1}");
+            form = Platform.Do($"tap {Line(form, ". Aspiryna") + 1}");
             var switches = form.Where(l => l.Contains("[switch]")).ToList();
-            Platform.Execute($"tap {Number(switches, switches[1])}");
-            Platform.Execute($"tap {Number(switches, switches[2])}");
-            Platform.Execute($"pick {Number(form, "[picker] Wybierz placówkę")} 1");
+            Platform.Execute($"tap {Line(switches, switches[1])}");
+            Platform.Execute($"tap {Line(switches, switches[2])}");
+            Platform.Execute($"pick {Line(form, "[picker] Wybierz placówkę")} 1");
             list = Tap(form, "[button] Zatwierdź");
 
             Assert.Contains("[toast] Recepta została wysłana. Oczekuj na odpowiedź placówki", Platform.TakePrinted());
@@ -114,12 +114,5 @@ namespace NorneTra.Tests
 
         private static async Task<List<PrescriptionDto>> Orders()
             => (await Platform.InvokeAsync(() => SimpleIoc.Default.GetInstance<IPrescriptionService>().GetPatientsPrescriptions())).Data.content;
-
-        /// <summary>The number of the first screen line that holds the text.</summary>
-        private static int Number(IReadOnlyList<string> screen, string text)
-        {
-            var line = screen.First(l => !l.StartsWith("---") && l.Contains(text));
-            return int.Parse(line.Substring(0, line.IndexOf('.')).Trim());
-        }
     }
 }

@@ -29,12 +29,12 @@ namespace NorneTra.Tests
             DocumentTests.Open(AppPages.ContactPage);
 
             Type("Temat zapytania", "Pytanie o wizytę");
-            DocumentTests.Tap("Wyślij wiadomość");
+            PhoneScreen.Tap("Wyślij wiadomość");
             Assert.Contains(Platform.TakePrinted(), l => l == "[alert] Temat i treść powinny być uzupełnione");
             Assert.IsType<ContactPage>(Platform.TopPage);
 
             Type("Treść wiadomości", "Czy mogę przełożyć wizytę?");
-            DocumentTests.Tap("Wyślij wiadomość");
+            PhoneScreen.Tap("Wyślij wiadomość");
             Assert.IsType<ContactSuccessPage>(Platform.TopPage);
             Assert.Contains(ServerHost.Outbox, l => l.Contains("(PESEL 85031201837): Czy mogę przełożyć wizytę?"));
         }
@@ -136,10 +136,7 @@ namespace NorneTra.Tests
         }
 
         private static void Type(string placeholder, string text)
-        {
-            var line = Platform.Show().First(l => l.Contains("] " + placeholder + ":"));
-            Platform.Do($"type {line.Split('.')[0].Trim()} {text}");
-        }
+            => Platform.Do($"type {PhoneScreen.Line(Platform.Show(), "] " + placeholder + ":")} {text}");
 
         /// <summary>The code of the first SMS the gateway stand-in sends after the first <paramref name="sent"/> messages.</summary>
         private static string SmsCode(int sent)

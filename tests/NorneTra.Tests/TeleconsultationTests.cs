@@ -13,6 +13,7 @@ using BELNEREN.Patient.Views.Confirmation;
 using GalaSoft.MvvmLight.Ioc;
 using Phone;
 using Xunit;
+using static NorneTra.Tests.PhoneScreen;
 using VideoChatPage = BELNEREN.Patient.Views.VideoChat.VideoChat;
 
 namespace NorneTra.Tests
@@ -189,13 +190,6 @@ namespace NorneTra.Tests
         {
             Platform.Run(() => App.Nav.NavigateTo(page, parameter));
             Platform.WaitIdle();
-        }
-
-        /// <summary>Taps the first line of the screen that contains the text and returns the screen after it.</summary>
-        private static System.Collections.Generic.IReadOnlyList<string> Tap(string text)
-        {
-            Platform.Show();
-            return Platform.Do("tap " + Platform.LastScreen.First(l => l.Text.Contains(text)).Number);
         }
     }
 }
