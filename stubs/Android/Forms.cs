@@ -1,5 +1,7 @@
-// Stand-in for Xamarin.Forms.Platform.Android (the Android side of Xamarin.Forms): Forms.Context,
-// ContextExtensions.ToPixels and ColorExtensions.ToAndroid, as the Droid files call them.
+// Stand-in for Xamarin.Forms.Platform.Android (the Android side of Xamarin.Forms): Forms.Init and
+// Forms.Context, FormsAppCompatActivity.LoadApplication, ContextExtensions.ToPixels and
+// ColorExtensions.ToAndroid, as the Droid files call them. The platform's services and renderers
+// are the host's (the phone's), which shows the application that the activity loads.
 using System;
 using AContext = Android.Content.Context;
 using AColor = Android.Graphics.Color;
@@ -8,13 +10,23 @@ namespace Xamarin.Forms
 {
     public static class Forms
     {
-        /// <summary>The activity the app runs in; the host (the phone) sets it.</summary>
-        public static AContext Context { get; set; }
+        /// <summary>The activity the app runs in, as Init was given it.</summary>
+        public static AContext Context { get; private set; }
+
+        public static void Init(AContext activity, global::Android.OS.Bundle bundle) => Context = activity;
     }
 }
 
 namespace Xamarin.Forms.Platform.Android
 {
+    public class FormsAppCompatActivity : global::Android.App.Activity
+    {
+        /// <summary>What LoadApplication does: the host (the phone) sets it to show the application.</summary>
+        public Action<Application> OnLoadApplication { get; set; }
+
+        protected void LoadApplication(Application application) => OnLoadApplication(application);
+    }
+
     public static class ContextExtensions
     {
         // This stand-in device's screen has density 1, so a device-independent unit is one pixel.

@@ -2,7 +2,7 @@
 // pages, one per item of ItemsSource, each made from ItemTemplate (a DataTemplateSelector picks
 // the template per item) with the item as its BindingContext. All pages are laid out side by
 // side in a Grid (Orientation picks a row or a column, InterPageSpacing the gap), as the strip a
-// swipe moves through; Position is the index of the current page. Indicators, arrows and the
+// swipe moves through; Position (two-way, as a swipe sets it) is the index of the current page. Indicators, arrows and the
 // transition animation are the renderer's and are only kept here.
 using System.Collections;
 using System.Collections.Specialized;
@@ -25,7 +25,7 @@ namespace CarouselView.FormsPlugin.Abstractions
                 propertyChanged: (bindable, oldValue, newValue) => ((CarouselViewControl)bindable).MakePages());
 
         public static readonly BindableProperty PositionProperty =
-            BindableProperty.Create(nameof(Position), typeof(int), typeof(CarouselViewControl), 0);
+            BindableProperty.Create(nameof(Position), typeof(int), typeof(CarouselViewControl), 0, BindingMode.TwoWay);
 
         private CarouselViewOrientation orientation;
         private int interPageSpacing;

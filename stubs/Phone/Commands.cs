@@ -4,6 +4,7 @@ using System;
 using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
+using CarouselView.FormsPlugin.Abstractions;
 using Xamarin.Forms;
 
 namespace Phone
@@ -56,7 +57,7 @@ namespace Phone
                         Platform.Print("[?] gps LAT LON, e.g. gps 52.2297 21.0122");
                     return true;
                 case "tap":
-                    WithLine(parts, screen(), "tap", line => line.Tap, tap => Platform.Run(tap));
+                    WithLine(parts, screen(), "tap", line => line.Tap == null ? null : (Action)(() => { SwipeTo(line.Element); line.Tap(); }), tap => Platform.Run(tap));
                     return true;
                 case "type":
                     var text = TextAfterNumber(command);
@@ -105,6 +106,17 @@ namespace Phone
                 return;
             }
             run(act);
+        }
+
+        /// <summary>
+        /// As the user swipes a carousel to a page before tapping on it: each carousel that holds the
+        /// element shows the page that holds it (its Position).
+        /// </summary>
+        private static void SwipeTo(object element)
+        {
+            for (var child = element as Element; child?.Parent != null; child = child.Parent)
+                if (child.Parent is CarouselViewControl carousel)
+                    carousel.Position = carousel.Children.IndexOf((View)child);
         }
 
         /// <summary>

@@ -1,10 +1,11 @@
-// Stand-in for the phone's Xamarin.Forms platform (Forms.Init, the activity that loads the
-// application, the navigation renderers' page lifecycle): one UI thread, the platform services,
+// Stand-in for the phone's Xamarin.Forms platform (what Forms.Init installs, showing the application
+// that the activity loads, the navigation renderers' page lifecycle): one UI thread, the platform services,
 // pages' Appearing/Disappearing, the user's input lines and the screen. Tests use it directly.
 using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.Diagnostics;
+using System.Globalization;
 using System.Linq;
 using System.Reflection;
 using System.Threading;
@@ -63,8 +64,8 @@ namespace Phone
         public static bool IsClosed => Volatile.Read(ref closed) == 1;
 
         /// <summary>
-        /// Installs the Forms platform once: the UI thread, Device.PlatformServices, Device.Info,
-        /// the system resources, the phone idiom, and the device hooks (print, answers).
+        /// Installs the Forms platform once: the device's culture, the UI thread, Device.PlatformServices,
+        /// Device.Info, the system resources, the phone idiom, and the device hooks (print, answers).
         /// </summary>
         public static void Init()
         {
@@ -72,6 +73,8 @@ namespace Phone
             {
                 if (Loop != null)
                     return;
+                // As Xamarin.Android does, the program runs in the device's locale.
+                CultureInfo.DefaultThreadCurrentCulture = CultureInfo.DefaultThreadCurrentUICulture = new CultureInfo(Java.Util.Locale.Default.ToLanguageTag());
                 var loop = new UiLoop();
                 loop.Unhandled = ex =>
                 {
@@ -92,22 +95,14 @@ namespace Phone
         }
 
         /// <summary>
-        /// Installs the platform and creates the application on the UI thread as a phone's activity
-        /// loads it (MainPage shown, OnStart); returns once it is created. Later calls return the
-        /// application already running.
+        /// Shows the application that the activity loaded (LoadApplication) as the platform does:
+        /// it becomes the current application, its MainPage is shown and it gets OnStart.
         /// </summary>
-        public static Application Start(Func<Application> createApp)
+        private static void Load(Application application)
         {
-            Init();
-            return Run(() =>
-            {
-                if (started != null)
-                    return started;
-                started = createApp();
-                Application.Current = started;
-                started.SendStart();
-                return started;
-            });
+            started = application;
+            Application.Current = application;
+            application.SendStart();
         }
 
         /// <summary>Runs the action on the UI thread and waits for it.</summary>

@@ -1,11 +1,12 @@
 // Stand-in for the clinic's REST API (the server the app calls at BaseRepository.BaseUrl, paths under
 // /api/mobile plus /api/profile/{pesel}/subaccounts), and for the Google directions service
-// (/maps/api/directions/json). It also stands in for the mail/SMS gateway (e-mails, links and SMS codes
+// (/maps/api/directions/json), and serves the current Android version (/app/legacy/currentversion.txt,
+// read by CurrentVersionRepository at ISettingService.VersionUrl). It also stands in for the mail/SMS gateway (e-mails, links and SMS codes
 // are printed on the console and kept in ServerHost.Outbox) and for the online-payment gateway
 // (/payments/{visitId} always answers that the visit is unpaid).
 // State lives in memory, seeded from data.json on every start.
 // Run:   dotnet run --project stubs/Server -- --urls http://127.0.0.1:5080
-// Tests: var app = ServerHost.Start("http://127.0.0.1:PORT"); ... await app.StopAsync();
+// Tests: var app = ServerHost.Start("http://127.0.0.1:PORT"); ... await app.StopAsync(); its state is app.Services' Db.
 using System.Collections.Concurrent;
 using System.Globalization;
 using System.Text;
@@ -35,8 +36,9 @@ public static class ServerHost
     {
         var builder = WebApplication.CreateBuilder(new WebApplicationOptions { Args = args, ContentRootPath = AppContext.BaseDirectory });
         builder.Logging.ClearProviders();
-        var app = builder.Build();
         var db = Db.Load(dataPath ?? Path.Combine(AppContext.BaseDirectory, "data.json"));
+        builder.Services.AddSingleton(db); // the state, for tests to look at
+        var app = builder.Build();
         new Clinic(db).Map(app);
         return app;
     }
@@ -110,6 +112,8 @@ public class Clinic(Db db)
 
     async Task Run(HttpContext c, bool auth, Func<Ctx, object> h)
     {
+        // The server's own culture, whatever its host's (the tests host it beside the Polish phone).
+        CultureInfo.CurrentCulture = CultureInfo.InvariantCulture;
         string raw = "";
         if (c.Request.Method is "POST" or "PUT") { using var sr = new StreamReader(c.Request.Body, Encoding.UTF8); raw = await sr.ReadToEndAsync(); }
         JsonNode body = null;
@@ -144,6 +148,7 @@ public class Clinic(Db db)
     {
         // ---------------- account (L1-L8, T1-T9) ----------------
         Get(app, M + "/notifications/token", x => Results.Text("patients_all", "text/plain"));
+        Get(app, "/app/legacy/currentversion.txt", x => Results.Text(db.CurrentAndroidVersion, "text/plain"), auth: false);
         Get(app, M + "/profile/{pesel}", x => db.UserJson(x.P));
         Get(app, "/api/profile/{pesel}/subaccounts", x => db.Patients.Where(p => p.Parent == x.P.Pesel).Select(db.UserJson).ToList());
 
@@ -221,7 +226,7 @@ public class Clinic(Db db)
             static bool Ok(string s) => !string.IsNullOrWhiteSpace(s);
             if (!Ok(b.S("firstName"))) return Msg(400, "Imię jest wymagane");
             if (!Ok(b.S("lastName"))) return Msg(400, "Nazwisko jest wymagane");
-            if (!Regex.IsMatch(b.S("postcode") ?? "", @"^\d{2}-\d{3}$")) return Msg(400, "Kod pocztowy musi mieć postać 00-000");
+            if (!Regex.IsMatch(b.S("postcode") ?? "", @"^\d{2}-?\d{3}$")) return Msg(400, "Kod pocztowy musi mieć postać 00-000 lub 00000");
             if (!Ok(b.S("city"))) return Msg(400, "Miasto jest wymagane");
             if (!Ok(b.S("address"))) return Msg(400, "Adres jest wymagany");
             var p = x.P;
@@ -548,7 +553,6 @@ public class Clinic(Db db)
             static (double, double)? P(string s)
             {
                 var parts = (s ?? "").Split(',');
-                if (parts.Length == 4) parts = [parts[0] + "." + parts[1], parts[2] + "." + parts[3]]; // decimal commas (pl-PL ToString)
                 return parts.Length == 2 && double.TryParse(parts[0], NumberStyles.Float, CultureInfo.InvariantCulture, out var a) && double.TryParse(parts[1], NumberStyles.Float, CultureInfo.InvariantCulture, out var b) ? (a, b) : null;
             }
             var o = P(x.Q("origin")); var d = P(x.Q("destination"));

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using System.Threading.Tasks;
 using BELNEREN.Patient.Helpers;
@@ -285,6 +286,7 @@ namespace NorneTra.Tests
             var booking = await Slot(13, 3, 2, "Płacę sam");
             booking.schedule = null;
             await Open(AppPages.AppointmentCalendarPage, booking);
+            Assert.Contains(screen, l => l.EndsWith("[button] " + DateTime.Today.ToString("MMM yyyy", new CultureInfo("pl-PL")))); // the phone's Polish
             Tap("Rezerwuj");
             AssertPrinted("Nie zaznaczono wszystkich opcji");
 

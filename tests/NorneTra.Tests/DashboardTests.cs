@@ -31,6 +31,11 @@ namespace NorneTra.Tests
             Assert.Contains(screen, l => l.Contains("Marek Lewandowski"));
             Assert.DoesNotContain(screen, l => l.Contains("Tomasz Wiśniewski"));
             Assert.Contains(screen, l => l.Contains("[szczepienia]"));
+            Platform.TakePrinted();
+            Tap(screen, "[pakiet-senior]");
+            Assert.Contains("[open] https://clinic.example/pakiety/senior", Platform.TakePrinted());
+            Tap(screen, "[szczepienia]");
+            Assert.Contains("[open] https://clinic.example/szczepienia", Platform.TakePrinted());
 
             screen = Tap(Tap(screen, "[menu]"), "Moje oferty");
             Assert.IsType<OfferListPage>(Platform.TopPage);

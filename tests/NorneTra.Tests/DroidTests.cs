@@ -12,7 +12,8 @@ namespace NorneTra.Tests
         [Fact]
         public void Border_is_stroked_only_when_a_focused_colour_is_given()
         {
-            Forms.Context ??= new Android.App.Activity();
+            if (Forms.Context == null)
+                Forms.Init(new Android.App.Activity(), null);
             using var renderer = new BorderCustomRenderer();
 
             var unfocused = (GradientDrawable)renderer.GetBorderBackground(Color.Default, Color.Red, Color.White, 2, 5);

@@ -6,6 +6,7 @@ using BELNEREN.Patient.Helpers;
 using BELNEREN.Patient.Models;
 using BELNEREN.Patient.Models.APIModels;
 using BELNEREN.Patient.Services.Interfaces;
+using BELNEREN.Patient.ViewModel;
 using BELNEREN.Patient.ViewModel.Prescription;
 using BELNEREN.Patient.Views.Prescription;
 using GalaSoft.MvvmLight.Ioc;
@@ -18,8 +19,16 @@ namespace NorneTra.Tests
     /// <summary>E-prescription codes, ordering a prescription, the orders and their details.</summary>
     public class PrescriptionTests : IDisposable
     {
-        /// <summary>Leaves the app on its first page, where the next test expects it.</summary>
-        public void Dispose() => Platform.Run(() => SimpleIoc.Default.GetInstance<INavigationService>().GoToRoot());
+        /// <summary>
+        /// Leaves the app on its first page, with the view models made anew as after an account
+        /// switch (the form's singleton keeps its order otherwise), where the next test expects it.
+        /// </summary>
+        public void Dispose() => Platform.Run(() =>
+        {
+            SimpleIoc.Default.GetInstance<INavigationService>().GoToRoot();
+            ViewModelLocator.Cleanup();
+            ViewModelLocator.RegisterRelogin();
+        });
 
         [Fact]
         public async Task A_prescription_ordered_from_the_tabs_is_listed_first_as_new_and_opens_with_its_drugs()
@@ -81,6 +90,27 @@ namespace NorneTra.Tests
             var order = (await Orders()).Last();
             Assert.Equal((PrescriptionStatus.NEW, "Przychodnia Gdańsk Wrzeszcz", StandInServer.Pesel), (order.status, order.branch.name, order.user.pesel));
             Assert.Equal(new[] { "Amlodypina 5 mg" }, order.drugs);
+        }
+
+        [Fact]
+        public async Task A_switch_ticked_before_the_form_was_left_is_off_again_and_the_order_is_refused_without_the_statements()
+        {
+            await using var server = StandInServer.Start();
+            server.StartPhone();
+            server.LogIn();
+            var form = Tap(Tap(OpenFromRoot(AppPages.TabbedPrescriptionPage), "[tab] Zamawianie e-recept"), "[button] Nowa recepta");
+            Platform.Execute($"tap {Line(form, "[switch]")}");
+            Platform.Do("back");
+
+            form = Tap("[button] Nowa recepta");
+            Assert.All(form.Where(l => l.Contains("[switch]")), l => Assert.EndsWith("[switch] off", l));
+            Platform.Execute($"type {Line(form, "[entry] Nazwa leku")} Aspiryna");
+            form = Tap(form, "[button] Dodaj");
+            Platform.Execute($"pick {Line(form, "[picker] Wybierz placówkę")} 1");
+            Platform.TakePrinted();
+            Tap(form, "[button] Zatwierdź");
+            Assert.Contains(Platform.TakePrinted(), l => l.StartsWith("[alert] Nie można wykonać zlecenia bez"));
+            Assert.IsType<PrescriptionFormPage>(Platform.TopPage);
         }
 
         [Fact]

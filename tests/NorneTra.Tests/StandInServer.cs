@@ -4,6 +4,7 @@ using System.Threading.Tasks;
 using BELNEREN.Patient.Networking;
 using BELNEREN.Patient.Services;
 using Microsoft.AspNetCore.Builder;
+using Microsoft.Extensions.DependencyInjection;
 using Xunit;
 using ClinicServer;
 
@@ -28,9 +29,12 @@ namespace NorneTra.Tests
             StandIn.Device.Settings.Clear();
             Settings.ServerUrl = Url;
             Settings.DirectionsUrl = Url;
+            Settings.VersionUrl = Url;
         }
 
         public string Url { get; }
+        /// <summary>The server's state.</summary>
+        public Db Db => app.Services.GetRequiredService<Db>();
         public SettingService Settings { get; } = new SettingService();
         public NetworkClient Client => new NetworkClient(Plugin.Connectivity.CrossConnectivity.Current, Settings);
 

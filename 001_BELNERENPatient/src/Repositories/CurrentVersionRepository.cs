@@ -14,12 +14,12 @@ namespace BELNEREN.Patient.Repositories
         {}
 
         /// <summary>
-        /// Uses a fixed absolute URL, not MobileUrl, so it ignores the configured API host.
+        /// Reads the file from its own host (ISettingService.VersionUrl), not from MobileUrl.
         /// Exceptions are not caught here.
         /// </summary>
         public async Task<Response<string>> GetCurrentAndroidVersion()
         {
-            var url = "https://cdn.example/app/legacy/currentversion.txt";
+            var url = $"{settingsService.VersionUrl}/app/legacy/currentversion.txt";
 #pragma warning disable CS0618 // Type or member is obsolete
             return await networkClient.GetDataFromApi<string>(url);
 #pragma warning restore CS0618 // Type or member is obsolete

@@ -40,6 +40,8 @@ namespace BELNEREN.Patient.Services
         private const string ServerUrlKey = "server_url_key";
         private const string DirectionsUrlDefault = "https://maps.googleapis.com";
         private const string DirectionsUrlKey = "directions_url_key";
+        private const string VersionUrlDefault = "https://cdn.example";
+        private const string VersionUrlKey = "version_url_key";
 
         /// <summary>
         /// Writes each default back instead of removing keys, so later reads return the same values
@@ -120,7 +122,8 @@ namespace BELNEREN.Patient.Services
         }
 
         /// <summary>
-        /// The clinic's server and the directions service; left out of Clear.
+        /// The clinic's server, the directions service and the current-version file's host; left out
+        /// of Clear.
         /// </summary>
         public string ServerUrl
         {
@@ -132,6 +135,12 @@ namespace BELNEREN.Patient.Services
         {
             get => AppSettings.GetValueOrDefault(DirectionsUrlKey, DirectionsUrlDefault);
             set => AppSettings.AddOrUpdateValue(DirectionsUrlKey, value);
+        }
+
+        public string VersionUrl
+        {
+            get => AppSettings.GetValueOrDefault(VersionUrlKey, VersionUrlDefault);
+            set => AppSettings.AddOrUpdateValue(VersionUrlKey, value);
         }
 
         /// <summary>

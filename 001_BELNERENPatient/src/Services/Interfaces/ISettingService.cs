@@ -64,10 +64,11 @@ namespace BELNEREN.Patient.Services.Interfaces {
 		string Token { get; set; }
 
 		/// <summary>
-		/// The clinic server's and the directions service's base addresses.
+		/// The clinic server's, the directions service's and the current-version file's base addresses.
 		/// </summary>
 		string ServerUrl { get; set; }
 		string DirectionsUrl { get; set; }
+		string VersionUrl { get; set; }
 
 		/// <summary>
 		/// Gets or sets a value indicating whether this <see cref="T:BELNEREN.Patient.Services.Interfaces.ISettingService"/> verified.

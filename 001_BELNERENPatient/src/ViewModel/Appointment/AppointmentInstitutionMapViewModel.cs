@@ -1,6 +1,7 @@
 namespace BELNEREN.Patient.ViewModel.Appointment
 {
     using System;
+    using System.Globalization;
     using System.Collections.Generic;
     using System.Collections.ObjectModel;
     using System.Linq;
@@ -586,10 +587,10 @@ namespace BELNEREN.Patient.ViewModel.Appointment
                     // Directions are requested with the branch first and the device second. The
                     // first route's overview polyline is decoded into map positions.
                     List<Position> route = PolylineHelper.Decode((await googleMapApiService.GetDirections(
-                        BrancheItemSelected.latitude.ToString() ?? "",
-                        BrancheItemSelected.longitude.ToString() ?? "",
-                        Location.Latitude.ToString() ?? "",
-                        Location.Longitude.ToString() ?? "")
+                        BrancheItemSelected.latitude?.ToString(CultureInfo.InvariantCulture) ?? "",
+                        BrancheItemSelected.longitude?.ToString(CultureInfo.InvariantCulture) ?? "",
+                        Location.Latitude.ToString(CultureInfo.InvariantCulture) ?? "",
+                        Location.Longitude.ToString(CultureInfo.InvariantCulture) ?? "")
                      ).Routes.First().OverviewPolyline.Points).ToList();
 
                     if (Route != null)

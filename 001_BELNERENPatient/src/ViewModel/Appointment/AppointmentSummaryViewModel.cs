@@ -11,6 +11,7 @@ using GalaSoft.MvvmLight.Ioc;
 using Newtonsoft.Json;
 using Plugin.Connectivity;
 using System;
+using System.Globalization;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Linq;
@@ -560,7 +561,7 @@ namespace BELNEREN.Patient.ViewModel.Appointment
                    Location =  await Xamarin.Essentials.Geolocation.GetLastKnownLocationAsync();
                   // Only the first route returned is used, and its encoded overview polyline is
                   // turned into map positions.
-                  List<Position> positionsList=  PolylineHelper.Decode((await googleMapApiService.GetDirections(_appointmentBranch.latitude.ToString() ?? "", _appointmentBranch.longitude.ToString() ?? "", Location.Latitude.ToString() ?? "", Location.Longitude.ToString() ?? "")).Routes.First().OverviewPolyline.Points).ToList();
+                  List<Position> positionsList=  PolylineHelper.Decode((await googleMapApiService.GetDirections(_appointmentBranch.latitude?.ToString(CultureInfo.InvariantCulture) ?? "", _appointmentBranch.longitude?.ToString(CultureInfo.InvariantCulture) ?? "", Location.Latitude.ToString(CultureInfo.InvariantCulture) ?? "", Location.Longitude.ToString(CultureInfo.InvariantCulture) ?? "")).Routes.First().OverviewPolyline.Points).ToList();
 
                     // The previous route is removed so routes do not pile up on repeated calls.
                     if (this.Route != null)

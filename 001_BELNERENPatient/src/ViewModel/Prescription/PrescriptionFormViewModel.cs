@@ -27,7 +27,6 @@ namespace BELNEREN.Patient.ViewModel.Prescription
         private PrescriptionDto _prescription;
         private IPrescriptionService PrescriptionService;
         private ISettingService SettingService;
-        private bool _registrationCorectness;
         private string _switchCorectnessTextColor;
 
         /// <summary>
@@ -126,21 +125,6 @@ namespace BELNEREN.Patient.ViewModel.Prescription
             {
                 _prescription = value;
                 RaisePropertyChanged(nameof(Prescription));
-            }
-        }
-
-        /// <summary>
-        /// Bound TwoWay by all three switches of the form; it raises no change event, so the
-        /// switches stay independent and their Toggled handlers set the order's flags.
-        /// </summary>
-        [Xamarin.Common.Testing.ExcludeFromCoverage]
-        public bool RegistrationCorectness
-        {
-            get => _registrationCorectness;
-
-            set
-            {
-                _registrationCorectness = value;
             }
         }
 
