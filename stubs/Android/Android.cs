@@ -26,7 +26,7 @@ namespace Android.Content
         /// </summary>
         public void StartActivity(Intent intent)
         {
-            if (intent.Action != Intent.ActionInsert || intent.Data != CalendarContract.Events.ContentUri)
+            if (intent.Action != Intent.ActionInsert || intent.Data?.ToString() != CalendarContract.Events.ContentUri.ToString())
                 throw new ActivityNotFoundException("No Activity found to handle " + intent.Action + " " + intent.Data);
             DateTime Time(string name) => DateTimeOffset.FromUnixTimeMilliseconds(intent.GetLongExtra(name, 0)).LocalDateTime;
             StandIn.Device.Print($"[calendar] {intent.GetStringExtra(CalendarContract.EventsColumns.Title)}: "
