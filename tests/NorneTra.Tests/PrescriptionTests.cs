@@ -6,7 +6,6 @@ using BELNEREN.Patient.Helpers;
 using BELNEREN.Patient.Models;
 using BELNEREN.Patient.Models.APIModels;
 using BELNEREN.Patient.Services.Interfaces;
-using BELNEREN.Patient.ViewModel;
 using BELNEREN.Patient.ViewModel.Prescription;
 using BELNEREN.Patient.Views.Prescription;
 using GalaSoft.MvvmLight.Ioc;
@@ -19,16 +18,8 @@ namespace NorneTra.Tests
     /// <summary>E-prescription codes, ordering a prescription, the orders and their details.</summary>
     public class PrescriptionTests : IDisposable
     {
-        /// <summary>
-        /// Leaves the app on its first page, with the view models made anew as after an account
-        /// switch (the form's singleton keeps its order otherwise), where the next test expects it.
-        /// </summary>
-        public void Dispose() => Platform.Run(() =>
-        {
-            SimpleIoc.Default.GetInstance<INavigationService>().GoToRoot();
-            ViewModelLocator.Cleanup();
-            ViewModelLocator.RegisterRelogin();
-        });
+        /// <summary>Leaves the app on its first page, where the next test expects it.</summary>
+        public void Dispose() => Platform.Run(() => SimpleIoc.Default.GetInstance<INavigationService>().GoToRoot());
 
         [Fact]
         public async Task A_prescription_ordered_from_the_tabs_is_listed_first_as_new_and_opens_with_its_drugs()
@@ -43,14 +34,9 @@ namespace NorneTra.Tests
             var form = Tap(list, "[button] Nowa recepta");
             Assert.IsType<PrescriptionFormPage>(Platform.TopPage);
             foreach (var drug in new[] { "Amlodypina 5 mg", "Aspiryna", "Witamina C" })
-            {
-                Platform.Execute($"type {Line(form, "[entry] Nazwa leku")} {drug}");
-                form = Tap(form, "[button] Dodaj");
-            }
+                form = AddDrug(form, drug);
             form = Platform.Do($"tap {Line(form, ". Aspiryna") + 1}");
-            var switches = form.Where(l => l.Contains("[switch]")).ToList();
-            Platform.Execute($"tap {Line(switches, switches[1])}");
-            Platform.Execute($"tap {Line(switches, switches[2])}");
+            TickStatements(form);
             Platform.Execute($"pick {Line(form, "[picker] Wybierz placówkę")} 1");
             list = Tap(form, "[button] Zatwierdź");
 
@@ -93,23 +79,33 @@ namespace NorneTra.Tests
         }
 
         [Fact]
-        public async Task A_switch_ticked_before_the_form_was_left_is_off_again_and_the_order_is_refused_without_the_statements()
+        public async Task Each_form_starts_a_new_order_so_what_an_earlier_form_held_is_neither_sent_nor_counted()
         {
             await using var server = StandInServer.Start();
             server.StartPhone();
             server.LogIn();
-            var form = Tap(Tap(OpenFromRoot(AppPages.TabbedPrescriptionPage), "[tab] Zamawianie e-recept"), "[button] Nowa recepta");
+            var list = Tap(OpenFromRoot(AppPages.TabbedPrescriptionPage), "[tab] Zamawianie e-recept");
+            var form = Tap(list, "[button] Nowa recepta");
+            form = AddDrug(form, "Aspiryna");
+            TickStatements(form);
+            Platform.Execute($"pick {Line(form, "[picker] Wybierz placówkę")} 1");
+            list = Tap(form, "[button] Zatwierdź");
+            Assert.Contains("[toast] Recepta została wysłana. Oczekuj na odpowiedź placówki", Platform.TakePrinted());
+
+            form = Tap(list, "[button] Nowa recepta");
+            form = AddDrug(form, "Witamina D3");
+            Platform.Execute($"pick {Line(form, "[picker] Wybierz placówkę")} 1");
+            Platform.TakePrinted();
+            Tap(form, "[button] Zatwierdź");
+            Assert.Contains(Platform.TakePrinted(), l => l.StartsWith("[alert] Nie można wykonać zlecenia bez przyjęcia do wiadomości"));
             Platform.Execute($"tap {Line(form, "[switch]")}");
             Platform.Do("back");
 
             form = Tap("[button] Nowa recepta");
-            Assert.All(form.Where(l => l.Contains("[switch]")), l => Assert.EndsWith("[switch] off", l));
-            Platform.Execute($"type {Line(form, "[entry] Nazwa leku")} Aspiryna");
-            form = Tap(form, "[button] Dodaj");
-            Platform.Execute($"pick {Line(form, "[picker] Wybierz placówkę")} 1");
+            TickStatements(form);
             Platform.TakePrinted();
             Tap(form, "[button] Zatwierdź");
-            Assert.Contains(Platform.TakePrinted(), l => l.StartsWith("[alert] Nie można wykonać zlecenia bez"));
+            Assert.Contains("[alert] Dodaj leki.", Platform.TakePrinted());
             Assert.IsType<PrescriptionFormPage>(Platform.TopPage);
         }
 
@@ -132,6 +128,21 @@ namespace NorneTra.Tests
 
             Assert.Equal(new[] { -1, -5, -10, -20 }, vm.Prescriptions.Select(p => (p.OrderDateTime.Date - DateTime.Today).Days));
             Assert.Equal("Metformina 500 mg", vm.Prescriptions[2].drugs.Single());
+        }
+
+        /// <summary>Types a drug's name on the form and taps Dodaj; returns the form with its row.</summary>
+        private static IReadOnlyList<string> AddDrug(IReadOnlyList<string> form, string drug)
+        {
+            Platform.Execute($"type {Line(form, "[entry] Nazwa leku")} {drug}");
+            return Tap(form, "[button] Dodaj");
+        }
+
+        /// <summary>Ticks the form's two statements, the switches after the partial-order one.</summary>
+        private static void TickStatements(IReadOnlyList<string> form)
+        {
+            var switches = form.Where(l => l.Contains("[switch]")).ToList();
+            Platform.Execute($"tap {Line(switches, switches[1])}");
+            Platform.Execute($"tap {Line(switches, switches[2])}");
         }
 
         /// <summary>Taps Zatwierdź and returns what it printed (an alert, or the toast once sent).</summary>

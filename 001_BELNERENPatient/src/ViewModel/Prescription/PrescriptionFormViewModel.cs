@@ -41,8 +41,7 @@ namespace BELNEREN.Patient.ViewModel.Prescription
             PrescriptionService = prescriptionService;
             // Prescription is created before any binding reads it, so the confirmation and branch
             // bindings always have a target object.
-            Prescription = new PrescriptionDto();
-            Prescription.title = "Zamówienie recepty";
+            StartNewOrder();
             SwitchCorectnessTextColor = "#000000";
             BranchService = branchService;
             OnPrepareView();
@@ -283,6 +282,16 @@ namespace BELNEREN.Patient.ViewModel.Prescription
         }
 
         private void ExecuteRemoveTagCommand(TagItem item) { Items.Remove(item); }
+
+        /// <summary>
+        /// Starts a new, empty order. The form page calls it when it is built, as each page opens
+        /// with no drugs and its switches off; the branch list stays loaded.
+        /// </summary>
+        public void StartNewOrder()
+        {
+            Prescription = new PrescriptionDto { title = "Zamówienie recepty" };
+            Items?.Clear();
+        }
 
         /// <summary>
         /// Offline, the branch list is empty and cannot be refreshed from this form.

@@ -21,6 +21,7 @@ namespace BELNEREN.Patient.Views.Prescription
         public PrescriptionFormPage()
         {
             InitializeComponent();
+            ViewModelLocator.PrescriptionFormViewModel.StartNewOrder();
             BindingContext = ViewModelLocator.PrescriptionFormViewModel;
             deleteTapGestureRecognizer.Tapped += (s, e) => { DeleteDrug(s, e); };
         }
