@@ -67,6 +67,8 @@ namespace NorneTra.Tests
             Assert.Equal(0, VersionCheckExits(StandIn.Device.InstalledVersion));
             Assert.Equal(1, VersionCheckExits(Newer(StandIn.Device.InstalledVersion)));
             Assert.Contains(Platform.TakePrinted(), l => l.Contains("Przestarzała wersja aplikacji"));
+            Assert.Equal(1, VersionCheckExits("2.0.0"));
+            Assert.Contains(Platform.TakePrinted(), l => l.Contains("Przestarzała wersja aplikacji"));
         }
 
         [Fact]
@@ -82,6 +84,11 @@ namespace NorneTra.Tests
             server.Db.CurrentAndroidVersion = Newer(StandIn.Device.InstalledVersion);
             Assert.Equal(1, VersionCheckExits(""));
             Assert.Contains(Platform.TakePrinted(), l => l.Contains("Przestarzała wersja aplikacji"));
+
+            // Offline the server's version cannot be had: the log-in page stays open.
+            StandIn.Device.IsConnected = false;
+            Assert.Equal(0, VersionCheckExits(""));
+            Assert.DoesNotContain(Platform.TakePrinted(), l => l.Contains("[unhandled]"));
         }
     }
 }

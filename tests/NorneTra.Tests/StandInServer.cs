@@ -19,6 +19,8 @@ namespace NorneTra.Tests
     public sealed class StandInServer : IAsyncDisposable
     {
         public const string Pesel = "85031201837", Password = "Haslo123!";
+        /// <summary>A loopback address nothing answers on: the app's server, unreachable.</summary>
+        public const string Unreachable = "http://127.0.0.1:1";
 
         private readonly WebApplication app;
 
@@ -27,6 +29,7 @@ namespace NorneTra.Tests
             this.app = app;
             Url = app.Urls.First();
             StandIn.Device.Settings.Clear();
+            StandIn.Device.IsConnected = true;
             Settings.ServerUrl = Url;
             Settings.DirectionsUrl = Url;
             Settings.VersionUrl = Url;

@@ -58,7 +58,7 @@ namespace BELNEREN.Patient.ViewModel.Login
                 this.notificationService = notificationService;
                 this.permissionService = permissionService;
                 // CheckVersion is async void and is not awaited; the constructor returns before
-                // the version check finishes, and its exceptions are not caught by this try block.
+                // the version check finishes, and it catches its own exceptions.
                 CheckVersion();
                 IsPassword = true;
             }
@@ -206,7 +206,7 @@ namespace BELNEREN.Patient.ViewModel.Login
                         {
                             // The scan is cancelled after 20 seconds, and any non-success result,
                             // including cancel, returns without a message.
-                            var cancellationSource = new CancellationTokenSource(TimeSpan.FromSeconds(20));
+                            using var cancellationSource = new CancellationTokenSource(TimeSpan.FromSeconds(20));
                             var authRequestConfig = new AuthenticationRequestConfiguration("Przyłóż palec do swojego czytnika", "Błąd odczytu odcisku palca")
                             { CancelTitle = "Anuluj", FallbackTitle = "Alternatywne logowanie", AllowAlternativeAuthentication = false };
                             var authResult = await Fingerprint.AuthenticateAsync(authRequestConfig, cancellationSource.Token);
@@ -250,23 +250,30 @@ namespace BELNEREN.Patient.ViewModel.Login
         /// </summary>
         private async void CheckVersion()
         {
-            string version = await CrossLatestVersion.Current.GetLatestVersionNumber();
-            if (version == null || version.Length == 0)
+            try
             {
-                var response = await CurrentVersion.GetCurrentAndroidVersion();
-                version = response.Data.Trim();
-            }
+                string version = await CrossLatestVersion.Current.GetLatestVersionNumber();
+                if (version == null || version.Length == 0)
+                {
+                    var response = await CurrentVersion.GetCurrentAndroidVersion();
+                    version = response.Data.Trim();
+                }
 
-            if (!DependencyService.Get<IAppVersionAndBuild>().isValidVersion(version))
+                if (!DependencyService.Get<IAppVersionAndBuild>().isValidVersion(version))
+                {
+                    AlertConfig config = new AlertConfig();
+                    config.Message = "Pobrana wersja jest przestarzała i niekompatybilna z platformą kliniczną. Uaktualnij swoją aplikację i uruchom ją ponownie. ";
+                    config.Title = "Przestarzała wersja aplikacji";
+                    config.OkText = "Ok";
+                    // Closing the dialog exits the app, so an outdated version cannot be used past
+                    // this alert.
+                    config.OnAction += onExit;
+                    UserDialogs.Alert(config);
+                }
+            }
+            catch (Exception e)
             {
-                AlertConfig config = new AlertConfig();
-                config.Message = "Pobrana wersja jest przestarzała i niekompatybilna z platformą kliniczną. Uaktualnij swoją aplikację i uruchom ją ponownie. ";
-                config.Title = "Przestarzała wersja aplikacji";
-                config.OkText = "Ok";
-                // Closing the dialog exits the app, so an outdated version cannot be used past
-                // this alert.
-                config.OnAction += onExit;
-                UserDialogs.Alert(config);
+                LogHelper.AddError(e);
             }
         }
 

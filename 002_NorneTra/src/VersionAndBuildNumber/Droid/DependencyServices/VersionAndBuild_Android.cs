@@ -37,19 +37,17 @@ namespace VersionAndBuildNumber.Droid.DependencyServices
         public bool isValidVersion(string storeVersion)
         {
             var versionStr = GetVersionNumber();
-            // Only the part after "1.0." is compared, so "1.0.27" becomes 27. A version with any
-            // other prefix, such as "2.1.3", makes Int32.Parse throw.
-            string NewversionStr = versionStr.Replace("1.0.", "");
-            var actualVersion = Int32.Parse(NewversionStr);
+            // Versions are compared part by part, so "1.0.27" is older than "1.0.28" and
+            // "1.0.27" is older than "1.1.0".
+            var actualVersion = Version.Parse(versionStr);
 
             var actualBuild = GetBuildNumber();
             string NewactualBuild = actualBuild.Replace("1.0.", "");
             var actualBuildversion = Int32.Parse(NewactualBuild);
 
-            string NewstoreVersion = storeVersion.Replace("1.0.", "");
-            var newversion = Int32.Parse(NewstoreVersion);
-            // The version is invalid only when the store's number is higher. An equal or lower
-            // store number counts as valid.
+            var newversion = Version.Parse(storeVersion);
+            // The version is invalid only when the store's version is higher. An equal or lower
+            // store version counts as valid.
             if (newversion > actualVersion)
                 return false;
             else
