@@ -61,8 +61,8 @@ namespace BELNEREN.Patient
         /// </summary>
         public App()
         {
-            // If any step below throws, every later step is skipped and the exception is not
-            // rethrown, so MainPage can remain unset.
+            // If any step below throws, every later step is skipped; the exception is logged and
+            // rethrown, as the app has no root page without them.
             try
             {
                 InitializeComponent();
@@ -176,6 +176,8 @@ namespace BELNEREN.Patient
             {
                 var data = ex.Data;
                 var message = ex.Message;
+                LogHelper.AddError(ex);
+                throw;
             }
         }
 

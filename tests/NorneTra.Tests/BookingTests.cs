@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Collections.ObjectModel;
 using System.Globalization;
 using System.Linq;
 using System.Threading.Tasks;
@@ -89,6 +90,89 @@ namespace NorneTra.Tests
             Assert.Equal(1, booking.branchId);
             Assert.Equal(4, booking.doctorId);
             Assert.False(booking.IsAnyBranch);
+        }
+
+        [Fact]
+        public async Task At_any_branch_a_doctor_without_free_hours_is_picked_and_the_booking_reaches_payment()
+        {
+            await using var server = Start();
+            foreach (var hours in server.Db.Doctors.Single(d => d.Id == 4).Hours)
+                hours.To = hours.From;
+            await Open(AppPages.AppointmentSelectPage);
+            Tap("[button] Wybierz");
+            Tap("Wybierz usługę");
+            Tap("Internista");
+            Tap("Wybierz lekarza");
+            Tap("Marek Lewandowski");
+
+            Assert.DoesNotContain(Platform.TakePrinted(), l => l.StartsWith("[unhandled]"));
+            Assert.IsType<AppointmentSelectPaymentPage>(Platform.TopPage);
+        }
+
+        [Fact]
+        public async Task Offline_the_booking_steps_stay_open_without_what_they_could_not_load()
+        {
+            await using var server = Start();
+            var doctors = StandInServer.Create<AppointmentDoctorInfiniteViewModel>();
+            Platform.Run(() => doctors.OnParameterArrivedAsync(new MakeAppointmentCarryModel
+            {
+                AppointmentRegistrationDto = new AppointmentRegistrationDto { speciality = new ServiceDto { id = 1, optionId = 11, name = "Internista" } },
+                IsAnyBranch = true
+            }));
+            Platform.WaitIdle();
+            doctors.FullDoctorsList.AddRange(Enumerable.Repeat(doctors.FullDoctorsList[0], 8)); // a full first page
+            await Open(AppPages.AppointmentSelectPage);
+            Tap("[button] Wybierz");
+            Tap("Wybierz usługę");
+
+            StandIn.Device.IsConnected = false;
+            Tap("Internista");
+            Platform.Run(() => doctors.LoadMoreCommand.Execute(null));
+            Platform.WaitIdle();
+            Platform.Run(() => Get<INavigationService>().NavigateTo(AppPages.AppointmentDoctorSelectPage, 3L));
+            Platform.WaitIdle();
+
+            var printed = Platform.TakePrinted();
+            Assert.DoesNotContain(printed, l => l.StartsWith("[unhandled]"));
+            Assert.Contains("[alert] Błąd połączenia.", printed);
+            Assert.IsType<AppointmentDoctorSelectedPage>(Platform.TopPage);
+        }
+
+        [Fact]
+        public async Task The_search_pages_list_everything_for_no_search_text_and_again_once_it_is_cleared()
+        {
+            await using var server = Start();
+            var services = (await Get<IServiceDataApiService>().GetAllServices()).Data;
+            var branches = (await Get<IBranchService>().GetAllBranches()).Data;
+            var doctors = (await Get<IDoctorService>().GetAllDoctors()).Data.content;
+            var serviceSearch = StandInServer.Create<AppointmentServiceSearchViewModel>();
+            var branchSearch = StandInServer.Create<AppointmentBranchSearchViewModel>();
+            var doctorPick = StandInServer.Create<AppSearchSelDoctorViewModel>();
+            var payerSearch = StandInServer.Create<AppointmentInsuranceSearchViewModel>();
+            Platform.Run(() =>
+            {
+                serviceSearch.OnParametersArrived(new ObservableCollection<ServiceDto>(services));
+                serviceSearch.SearchCommand.Execute(null);
+                branchSearch.OnParametersArrived(new ObservableCollection<BranchAPI>(branches));
+                branchSearch.SearchCommand.Execute(null);
+                doctorPick.OnParametersArrived(new ObservableCollection<DoctorDto>(doctors));
+                doctorPick.SearchCommand.Execute(null);
+                payerSearch.OnParametersArrived(new AppointmentRegistrationDto()); // no payers came
+                payerSearch.SearchCommand.Execute(null);
+                payerSearch.SearchedText = "med";
+            });
+            Assert.Equal(services.Count, serviceSearch.Services.Count);
+            Assert.Equal(branches.Count, branchSearch.Branches.Count);
+            Assert.Equal(doctors.Count, doctorPick.Doctors.Count);
+            Assert.Empty(payerSearch.InsurancePayers);
+
+            var doctorSearch = StandInServer.Create<AppointmentDoctorSearchViewModel>();
+            Platform.Run(doctorSearch.OnPrepareViewAsync);
+            Platform.WaitIdle();
+            Platform.Run(() => doctorSearch.SearchedText = "ziel");
+            Assert.Single(doctorSearch.Doctors);
+            Platform.Run(() => doctorSearch.SearchedText = "");
+            Assert.Equal(doctors.Count, doctorSearch.Doctors.Count);
         }
 
         [Fact]
@@ -277,6 +361,12 @@ namespace NorneTra.Tests
             Tap("Gotówka");
             AssertPrinted("Limit umówionych wizyt na tą usługę został wyczerpany.");
             Assert.Equal(pending, (await Pending()).Count);
+
+            // A summary that could not load its booking sends nothing.
+            await Open(AppPages.AppointmentSummaryPage, new AppointmentRegistrationDto());
+            Platform.Run(() => ViewModelLocator.AppointmentSummary.NextButtonCommand.Execute(null));
+            Platform.WaitIdle();
+            AssertPrinted("Nie zaznaczono poprawnie wszytkich elementów.");
         }
 
         [Fact]

@@ -1,7 +1,11 @@
 using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
+using BELNEREN.Patient.Helpers;
 using BELNEREN.Patient.Services.Interfaces;
+using BELNEREN.Patient.ViewModel;
+using BELNEREN.Patient.ViewModel.MyOffers;
+using BELNEREN.Patient.Views.Contact;
 using BELNEREN.Patient.Views.Login;
 using BELNEREN.Patient.Views.Menu;
 using BELNEREN.Patient.Views.MyOffers;
@@ -43,6 +47,40 @@ namespace NorneTra.Tests
             Platform.TakePrinted();
             Tap(screen, "[item] [szczepienia]");
             Assert.Contains("[open] https://clinic.example/szczepienia", Platform.TakePrinted());
+
+            Platform.Run(() => SimpleIoc.Default.GetInstance<INavigationService>().GoForward(AppPages.ContactPage));
+            Assert.IsType<ContactPage>(Platform.TopPage);
+        }
+
+        [Fact]
+        public async Task A_refresh_that_cannot_load_keeps_the_visits_and_the_offers_stay_empty_and_a_refresh_stops_the_old_cards_clocks()
+        {
+            await using var server = StandInServer.Start();
+            server.StartPhone();
+            LogInThroughTheForm();
+            var dashboard = Platform.Run(() => ViewModelLocator.Dashboard);
+            var cards = Platform.Run(() => dashboard.CarouselItemSource.ToArray());
+
+            StandIn.Device.IsConnected = false;
+            Platform.Run(dashboard.RefreshDashboard);
+            Platform.WaitIdle();
+            Assert.Equal(cards, Platform.Run(() => dashboard.CarouselItemSource.ToArray()));
+            StandIn.Device.IsConnected = true;
+            server.Settings.ServerUrl = StandInServer.Unreachable;
+            var offers = StandInServer.Create<OfferListViewModel>();
+            Platform.Run(offers.OnPrepareView);
+            Platform.WaitIdle();
+            Assert.Empty(offers.Ads);
+            Assert.DoesNotContain(Platform.TakePrinted(), l => l.StartsWith("[unhandled]"));
+
+            // A new set of cards replaces the old ones, whose countdowns then stand still.
+            server.Settings.ServerUrl = server.Url;
+            Platform.Run(dashboard.RefreshDashboard);
+            Platform.WaitIdle();
+            var remote = cards.First(c => !c.Visit.onPremiseService);
+            var shown = remote.TimeElapsedAsString;
+            await Task.Delay(2500);
+            Assert.Equal(shown, remote.TimeElapsedAsString);
         }
 
         [Fact]

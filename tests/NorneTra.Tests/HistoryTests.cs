@@ -66,6 +66,12 @@ namespace NorneTra.Tests
             Rate(vm, disabled, 4, "");
             Assert.Contains("[alert] Dla tej usługi wyłączono możliwość oceny", Platform.TakePrinted());
             Assert.False((await History()).Single(v => v.icVisitId == disabled.icVisitId).rated);
+
+            // A visit that comes without the rated flag asks for the reason of a low rating too.
+            var unflagged = (await History()).Single(v => v.doctor.FullName == "Anna Nowicka" && v.date < DateTime.Now);
+            unflagged.rated = null;
+            Platform.Run(() => { vm.OnParameterArrived(unflagged); vm.Rating = 2; });
+            Assert.True(vm.ComplaintVisibility);
         }
 
         [Fact]
@@ -107,9 +113,12 @@ namespace NorneTra.Tests
                 return (vm.RateAppointmentVisibility, vm.CancelAppointmentVisibility, vm.DriverTipsVisibility);
             }
 
-            Assert.Equal((true, false, false), Offers(visits.Single(v => v.doctor.FullName == "Katarzyna Zielińska" && v.date < DateTime.Now)));
+            var unrated = visits.Single(v => v.doctor.FullName == "Katarzyna Zielińska" && v.date < DateTime.Now);
+            Assert.Equal((true, false, false), Offers(unrated));
             Assert.Equal((false, false, false), Offers(visits.Single(v => v.rated == true)));
             Assert.Equal((false, false, false), Offers(visits.Single(v => v.ratingDisabled == true)));
+            unrated.rated = unrated.ratingDisabled = null; // flags the server left out
+            Assert.Equal((true, false, false), Offers(unrated));
             var booked = visits.Where(v => v.date > DateTime.Now).OrderBy(v => v.date).Last();
             Assert.Equal((false, true, true), Offers(booked));
 

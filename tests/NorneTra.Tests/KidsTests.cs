@@ -2,12 +2,14 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
+using BELNEREN.Patient.Effects;
 using BELNEREN.Patient.Helpers;
 using BELNEREN.Patient.Services.Interfaces;
 using BELNEREN.Patient.ViewModel.Kids;
 using BELNEREN.Patient.Views.Kids;
 using GalaSoft.MvvmLight.Ioc;
 using Phone;
+using Xamarin.Forms;
 using Xunit;
 using static NorneTra.Tests.DashboardTests;
 using static NorneTra.Tests.PhoneScreen;
@@ -49,7 +51,7 @@ namespace NorneTra.Tests
         }
 
         [Fact]
-        public async Task A_child_of_18_is_flagged_and_alerted_and_the_server_refuses_it_while_17_passes()
+        public async Task A_child_of_18_is_flagged_alerted_and_not_sent_while_17_passes()
         {
             await using var server = StandInServer.Start();
             server.StartPhone();
@@ -65,14 +67,13 @@ namespace NorneTra.Tests
 
             Submit(vm, "Ewa", "Kowalska");
             var printed = Platform.TakePrinted();
-            Assert.Contains("[alert] Dziecko powinno mieć poniżej 18 lat.", printed);
-            Assert.Contains("[alert] Błąd parametru: Wiek", printed);
+            Assert.Equal(new[] { "[alert] Dziecko powinno mieć poniżej 18 lat." }, printed);
             var kids = await Platform.InvokeAsync(() => SimpleIoc.Default.GetInstance<ILoginService>().GetSubaccounts(StandInServer.Pesel));
             Assert.DoesNotContain(kids.Data, k => k.pesel == eighteen);
         }
 
         [Fact]
-        public async Task An_already_registered_pesel_is_refused_with_the_409_message()
+        public async Task An_already_registered_pesel_is_refused_with_the_409_message_and_offline_nothing_is_sent()
         {
             await using var server = StandInServer.Start();
             server.StartPhone();
@@ -80,6 +81,10 @@ namespace NorneTra.Tests
             var vm = StandInServer.Create<ManageKidsAccountAddViewModel>();
 
             Platform.Run(() => vm.Pesel = "15262004626");
+            StandIn.Device.IsConnected = false;
+            Submit(vm, "Zofia", "Kowalska");
+            Assert.Equal(new[] { "[alert] Błąd: " }, Platform.TakePrinted());
+            StandIn.Device.IsConnected = true;
             Submit(vm, "Zofia", "Kowalska");
 
             Assert.Contains("[alert] Istnieje już zarejestrowany użytkownik pod podanym numerem PESEL.", Platform.TakePrinted());
@@ -101,6 +106,12 @@ namespace NorneTra.Tests
             Assert.Equal(new[] { Red, Red, Red }, new[] { vm.SwitchCorectnessTextColor, vm.SwitchProcessingTextColor, vm.SwitchContractTextColor });
             Assert.IsType<ManageKidsAccountAddPage>(Platform.TopPage);
             Assert.DoesNotContain(Platform.TakePrinted(), l => l.StartsWith("[alert]"));
+
+            // Refused again, then the first name typed: its red border goes, the last name keeps one.
+            after = Platform.Do($"type {Line(Tap(after, "[button] Zarejestruj"), "[entry] Imię")} Adam");
+            var borders = Platform.Run(() => new[] { "[entry] Imię", "[entry] Nazwisko" }
+                .Select(name => ((View)Platform.LastScreen.First(l => l.Text.Contains(name)).Element).Effects.OfType<BorderEffect>().Count()).ToArray());
+            Assert.Equal(new[] { 0, 1 }, borders);
 
             after = Platform.Do($"type {Line(after, "[entry] Pesel")} 85031201838");
             Assert.Contains(after, l => l.EndsWith(". Błędny numer PESEL."));

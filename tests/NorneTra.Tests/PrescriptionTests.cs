@@ -9,6 +9,7 @@ using BELNEREN.Patient.Services.Interfaces;
 using BELNEREN.Patient.ViewModel.Prescription;
 using BELNEREN.Patient.Views.Prescription;
 using GalaSoft.MvvmLight.Ioc;
+using Newtonsoft.Json;
 using Phone;
 using Xunit;
 using static NorneTra.Tests.PhoneScreen;
@@ -61,6 +62,8 @@ namespace NorneTra.Tests
             Platform.WaitIdle();
             var before = (await Orders()).Count;
             Platform.TakePrinted();
+            // A new order, with no order date yet, serializes.
+            Assert.DoesNotContain("OrderDateTime", JsonConvert.SerializeObject(vm.Prescription));
 
             Assert.Equal("[alert] Dodaj leki.", Submit(vm));
             Platform.Run(() => vm.Items.Add(new TagItem { Name = "Amlodypina 5 mg" }));
@@ -76,6 +79,30 @@ namespace NorneTra.Tests
             var order = (await Orders()).Last();
             Assert.Equal((PrescriptionStatus.NEW, "Przychodnia Gdańsk Wrzeszcz", StandInServer.Pesel), (order.status, order.branch.name, order.user.pesel));
             Assert.Equal(new[] { "Amlodypina 5 mg" }, order.drugs);
+        }
+
+        [Fact]
+        public async Task A_form_whose_branches_or_account_cannot_be_loaded_takes_drugs_at_once_and_says_why_it_does_not_send()
+        {
+            await using var server = StandInServer.Start();
+            server.StartPhone();
+            server.LogIn();
+            server.Settings.ServerUrl = StandInServer.Unreachable;
+            Platform.TakePrinted();
+
+            var vm = Platform.Run(() =>
+            {
+                var form = StandInServer.Create<PrescriptionFormViewModel>();
+                form.Items.Add(new TagItem { Name = "Aspiryna" }); // while the branches are still loading
+                return form;
+            });
+            Platform.WaitIdle();
+            Assert.Empty(vm.Branches);
+            Assert.DoesNotContain(Platform.TakePrinted(), l => l.StartsWith("[unhandled]"));
+
+            vm.Prescription.lastTimeIWasAtDoctorOfficeAgreed = vm.Prescription.regulations = true;
+            vm.Prescription.branch = new BranchAPI { id = 1 };
+            Assert.Equal("[alert] Błąd w trakcie łączenia z serwerem", Submit(vm));
         }
 
         [Fact]

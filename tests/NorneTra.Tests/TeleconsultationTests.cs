@@ -1,3 +1,4 @@
+using System;
 using System.Linq;
 using System.Threading.Tasks;
 using BELNEREN.Patient;
@@ -148,10 +149,18 @@ namespace NorneTra.Tests
                 Platform.WaitIdle();
                 Assert.Contains(Platform.TakePrinted(), l => l.Contains("Musisz znajdować się w obrębie placówki BELNEREN"));
                 Assert.Null(list.UpcomingAppointments);
+
+                // Offline the branches cannot be had, so no branch is found either.
+                StandIn.Device.IsConnected = false;
+                Platform.Run(list.ReloadView);
+                Platform.WaitIdle();
+                Assert.DoesNotContain(Platform.TakePrinted(), l => l.StartsWith("[unhandled]"));
+                Assert.Null(list.UpcomingAppointments);
             }
             finally
             {
                 StandIn.Device.Latitude = StandIn.Device.Longitude = null;
+                StandIn.Device.IsConnected = true;
             }
 
             var details = StandInServer.Create<ConfirmationDetailsViewModel>();
@@ -163,6 +172,24 @@ namespace NorneTra.Tests
             Platform.WaitIdle();
             Assert.Contains(Platform.TakePrinted(), l => l.Contains("Wizyta nie została potwierdzona"));
             Assert.False(details.IsConfirmed);
+        }
+
+        [Fact]
+        public async Task A_remote_visit_due_within_the_hour_without_an_id_or_a_branch_counts_down_and_sends_the_patient_to_its_branch()
+        {
+            await using var server = StandInServer.Start();
+            server.StartPhone();
+            server.LogIn();
+            var card = StandInServer.Create<VisitsCarouselTemplateViewModel>();
+            var nearBranch = Task.FromResult(new BranchGeoResponse { IsCorrect = true, Branch = new BranchAPI { name = "Przychodnia Kraków Rynek" } });
+
+            Platform.Run(() => card.Initialize(new AppointmentDto { date = DateTime.Now.AddMinutes(30), teleService = true, status = "1" }, nearBranch));
+            Platform.WaitIdle();
+
+            Assert.DoesNotContain(Platform.TakePrinted(), l => l.StartsWith("[unhandled]"));
+            Assert.StartsWith("00:00:", card.TimeElapsedAsString);
+            Assert.Equal(VisitDisplayMode.Position, card.DisplayMode);
+            Assert.False(card.EnableVideoChat);
         }
 
         private static BELNEREN.Patient.ViewModel.Settings.SettingsViewModel OpenTeleconsultation()

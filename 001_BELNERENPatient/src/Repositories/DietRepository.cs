@@ -20,7 +20,7 @@ namespace BELNEREN.Patient.Repositories
         }
 
         /// <summary>
-        /// Returns nothing, and every failure is swallowed, including a null Diet or an
+        /// Returns nothing, and every failure is only logged, including a null Diet or an
         /// unregistered IDownloader. The caller gets no signal either way.
         /// </summary>
         public async Task DownloadDiet(DietDto Diet)
@@ -39,8 +39,9 @@ namespace BELNEREN.Patient.Repositories
                 // before the first download.
                 await SimpleIoc.Default.GetInstance<IDownloader>().DownloadAndShowPDF(url, header);
             }
-            catch (Exception)
+            catch (Exception e)
             {
+                LogHelper.AddError(e);
             }
         }
 

@@ -2,6 +2,7 @@ using System;
 using System.Net.Http.Headers;
 using System.Threading.Tasks;
 using BELNEREN.Patient.Dependency;
+using BELNEREN.Patient.Helpers;
 using BELNEREN.Patient.Models;
 using BELNEREN.Patient.Models.APIModels;
 using BELNEREN.Patient.Networking.Interfaces;
@@ -21,7 +22,7 @@ namespace BELNEREN.Patient.Repositories
 		}
 
         /// <summary>
-        /// Any failure ends silently with nothing shown. This includes a null id, for which .Value
+        /// Any failure is only logged, with nothing shown. This includes a null id, for which .Value
         /// throws, an unresolved IDownloader, and a failed download.
         /// </summary>
         public async Task DownloadResearch(Document research)
@@ -41,6 +42,7 @@ namespace BELNEREN.Patient.Repositories
             catch (Exception ex) 
             { 
                 //download error 
+                LogHelper.AddError(ex);
             }  
         }
 
@@ -55,6 +57,7 @@ namespace BELNEREN.Patient.Repositories
             catch (Exception ex) 
             { 
                 //download error 
+                LogHelper.AddError(ex);
             } 
         }
 
@@ -69,6 +72,7 @@ namespace BELNEREN.Patient.Repositories
             catch (Exception ex) 
             { 
                 //download error 
+                LogHelper.AddError(ex);
             } 
         }
 

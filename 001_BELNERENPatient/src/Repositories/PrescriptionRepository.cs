@@ -36,7 +36,7 @@ namespace BELNEREN.Patient.Repositories
         }
 
         /// <summary>
-        /// Exceptions are absorbed, and the caller gets a default Response&lt;bool&gt;.
+        /// Exceptions are logged, and the caller gets a default Response&lt;bool&gt;.
         /// </summary>
         public async Task<Response<bool>> OrderPrescription(PrescriptionDto presc)
         {
@@ -46,9 +46,9 @@ namespace BELNEREN.Patient.Repositories
                 var url = MobileUrl + "/profile/" + settingsService.Pesel + "/prescriptions";
                 toReturn = await networkClient.SendToApi<bool>(url, presc);
             }
-            catch
+            catch (Exception e)
             {
-                // ignored
+                LogHelper.AddError(e);
             }
 
             return toReturn;

@@ -61,9 +61,9 @@ namespace BELNEREN.Patient.Services
             await _navigation.PopAsync();
         }
 
-        public async void GoForward(AppPages page)
+        public void GoForward(AppPages page)
         {
-            await _navigation.PopToRootAsync();
+            NavigateTo(page);
         }
 
         public async void GoToRoot()

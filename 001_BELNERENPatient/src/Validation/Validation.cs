@@ -39,11 +39,12 @@ namespace BELNEREN.Patient.Validation
                newValue is null)
                 return;
 
-            // A non-empty list adds a BorderEffect. An empty list removes the first BorderEffect
-            // found.
+            // A non-empty list adds a BorderEffect unless the view has one already. An empty list
+            // removes the BorderEffect.
             if (((ReadOnlyCollection<string>) newValue).Any())
             {
-                view.Effects.Add(new BorderEffect());
+                if (!view.Effects.Any(e => e is BorderEffect))
+                    view.Effects.Add(new BorderEffect());
                 return;
             }
 

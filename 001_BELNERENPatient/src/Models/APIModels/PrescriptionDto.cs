@@ -19,9 +19,10 @@ namespace BELNEREN.Patient.Models.APIModels
         public string orderDate { get; set; }
         /// <summary>
         /// Parses on every read with the current culture; null orderDate throws
-        /// ArgumentNullException and malformed text throws FormatException. Without JsonIgnore it
-        /// is also written out on serialization.
+        /// ArgumentNullException and malformed text throws FormatException. It is kept only in the
+        /// app and never sent.
         /// </summary>
+        [JsonIgnore]
         public DateTime OrderDateTime { get { return DateTime.Parse(orderDate); } }
         [JsonProperty(PropertyName = "partial")]
         public bool partial { get; set; }

@@ -49,11 +49,14 @@ namespace BELNEREN.Patient.Services.DataServices
             var getAllKioskPayersTask = kioskRepository.GetAllKioskPayers();
             var getAllKioskServicesTask = kioskRepository.GetAllKioskServices();
 
-            // The filter is lazy and is applied again on each enumeration. The flags set in the
-            // loop survive to the returned list only if the repository's content holds the same
-            // objects on every pass. A past appointment gives a negative difference, so it also
-            // passes the one-hour test.
-            var appointments = (await getAppointmentsTask).Data.content.Where(x => x.branch.name == branchName).Where(x => (x.date - DateTime.Now <= timeBeforeVisit || x.status.Equals("8")));
+            // The filter is applied once, so the loop flags exactly the appointments that are
+            // returned. A past appointment gives a negative difference, so it also passes the
+            // one-hour test. A failed request returns a failed response.
+            var appointments = (await getAppointmentsTask).Data?.content.Where(x => x.branch.name == branchName).Where(x => (x.date - DateTime.Now <= timeBeforeVisit || x.status.Equals("8"))).ToList();
+            if (appointments == null)
+            {
+                return new Response<IList<AppointmentDto>> { IsCorrect = false };
+            }
             // Only entries with Kioski set count as usable at the kiosk.
             var payers = (await getAllKioskPayersTask).Data.Where(x => x.Kioski);
             var services = (await getAllKioskServicesTask).Data.Where(x => x.Kioski);
@@ -155,6 +158,11 @@ namespace BELNEREN.Patient.Services.DataServices
             // Unlike the other overload, this awaits the appointments before starting the kiosk
             // requests, so the calls do not overlap.
             var result = await appointmentRepository.GetUpcomingAppointments();
+            // A failed request returns a failed response.
+            if (result.Data == null)
+            {
+                return new Response<IList<AppointmentDto>> { IsCorrect = false };
+            }
             var getAllKioskPayersTask = kioskRepository.GetAllKioskPayers();
             var getAllKioskServicesTask = kioskRepository.GetAllKioskServices();
             // The flags are set directly on these DTOs, so the same objects that go into the

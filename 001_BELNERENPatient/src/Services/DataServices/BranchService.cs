@@ -52,16 +52,21 @@ namespace BELNEREN.Patient.Services.DataServices
 
         /// <summary>
         /// Returns the first configured branch within 200 m of the device, in list order, not the
-        /// closest one. If none is in range, it returns success with a null Branch. A location
-        /// failure returns IsCorrect false.
+        /// closest one. If none is in range, it returns success with a null Branch. A failed
+        /// branch fetch or a location failure returns IsCorrect false.
         /// </summary>
         public async Task<BranchGeoResponse> GetNearestBranch()
         {
-            // No try/catch is used here, so a failed fetch with null Data throws when the loop
-            // starts.
             var configBranches = await branchRepository.GetConfiguredBranches();
 
-            List<BranchAPI> branches = configBranches.Data;
+            List<BranchAPI> branches = configBranches?.Data;
+            if (branches == null)
+            {
+                return new BranchGeoResponse()
+                {
+                    IsCorrect = false
+                };
+            }
 
             var response = await Helpers.LocationHelper.GetCurrentPosition();
             if (!response.IsCorrect)

@@ -116,8 +116,8 @@ namespace BELNEREN.Patient.ViewModel.Appointment
         private void ExecuteSearchCommand()
         {
             // Case-insensitive substring match on FullName, e.g. "now" matches "Anna Nowak". A
-            // null SearchedText or FullName throws here.
-            Doctors = new ObservableCollection<DoctorDto>(FullDoctorsList.Where(s => s.FullName.ToLower().Contains(SearchedText.ToLower())));
+            // null SearchedText matches every doctor, and a null FullName throws here.
+            Doctors = new ObservableCollection<DoctorDto>(FullDoctorsList.Where(s => s.FullName.ToLower().Contains((SearchedText ?? "").ToLower())));
         }
 
         #endregion

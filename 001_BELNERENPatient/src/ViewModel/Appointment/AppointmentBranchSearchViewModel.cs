@@ -113,9 +113,9 @@ namespace BELNEREN.Patient.ViewModel.Appointment
 
         private void ExecuteSearchCommand()
         {
-            // Case-insensitive substring match on FullAddress; a null SearchedText or FullAddress
-            // throws here.
-            Branches = new ObservableCollection<BranchAPI>(allBranches.Where(s => s.FullAddress.ToLower().Contains(SearchedText.ToLower())));
+            // Case-insensitive substring match on FullAddress; a null SearchedText matches every
+            // branch, and a null FullAddress throws here.
+            Branches = new ObservableCollection<BranchAPI>(allBranches.Where(s => s.FullAddress.ToLower().Contains((SearchedText ?? "").ToLower())));
         }
 
         #endregion

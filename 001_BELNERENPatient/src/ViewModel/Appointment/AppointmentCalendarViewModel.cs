@@ -87,8 +87,7 @@ namespace BELNEREN.Patient.ViewModel.Appointment
 
         /// <summary>
         /// Loads one calendar month of schedules, marks bookable days, then hides the progress
-        /// dialog handed in by the caller. Exceptions are only logged, so on failure the dialog may
-        /// stay shown.
+        /// dialog handed in by the caller. Exceptions are logged, and the dialog is hidden then too.
         /// </summary>
         private async Task DoSpecialDatesAsync(DateTime date, Acr.UserDialogs.IProgressDialog progress)
         {
@@ -157,9 +156,8 @@ namespace BELNEREN.Patient.ViewModel.Appointment
                 // Both arrows are re-enabled first so the block below can disable just one of
                 // them.
                 this.UpdateArrowsNavigationPossibility();
-                // A null result from the service throws here and skips the alerts; GlobalSchedules
-                // is still set to it.
-                if ((SpecialDate.Count == 0 && showWarning) || GlobalSchedules.Count == 0)
+                // A null result from the service counts as a month without free dates.
+                if ((SpecialDate.Count == 0 && showWarning) || GlobalSchedules == null || GlobalSchedules.Count == 0)
                 {
                     this.UserDialogs.Alert("Brak wolnych terminów w wybranym miesiącu. Prosimy sprawdzić inne terminy lub skontaktować się z naszym Centrum rezerwacji wizyt.");
                     // An empty month after now blocks moving further forward; one before now
@@ -177,6 +175,7 @@ namespace BELNEREN.Patient.ViewModel.Appointment
             catch (Exception ex)
             {
                 LogHelper.AddError(ex);
+                progress.Hide();
             }
 
 
@@ -191,9 +190,9 @@ namespace BELNEREN.Patient.ViewModel.Appointment
         /// </summary>
         public async void OnParameterArrivedAsync(AppointmentRegistrationDto item)
         {
+            Acr.UserDialogs.IProgressDialog progress = this.UserDialogs.Loading("");
             try
             {
-                Acr.UserDialogs.IProgressDialog progress = this.UserDialogs.Loading("");
                 progress.Show();
                 _isAnyBranch = item.IsAnyBranch;
                 // Must be set before DoSpecialDatesAsync, which reads it through
@@ -217,6 +216,7 @@ namespace BELNEREN.Patient.ViewModel.Appointment
             catch (Exception ex)
             {
                 LogHelper.AddError(ex);
+                progress.Hide();
             }
 
         }
@@ -342,6 +342,7 @@ namespace BELNEREN.Patient.ViewModel.Appointment
             catch (Exception ex)
             {
                 LogHelper.AddError(ex);
+                progress.Hide();
             }
         }
 

@@ -31,6 +31,11 @@ namespace BELNEREN.Patient.ViewModel.Appointment {
         /// Set once a page comes back empty, stopping further LoadMore requests.
         /// </summary>
         private bool noMoreDoctors;
+        /// <summary>
+        /// Set while a LoadMore request is running, so a second scroll does not ask for the same
+        /// page again.
+        /// </summary>
+        private bool loadingMore;
         private int page;
         private RelayCommand goBackCommand;
         private RelayCommand loadMoreCommand;
@@ -85,8 +90,8 @@ namespace BELNEREN.Patient.ViewModel.Appointment {
                         AppointmentRegistrationDto.Doctor = doctor;
                         AppointmentRegistrationDto.IsAnyBranch = MakeAppointmentCarryModel.IsAnyBranch;
                         // When any branch is allowed, the branch is taken from the facility of the
-                        // doctor's earliest slot.
-                        if (AppointmentRegistrationDto.IsAnyBranch) {
+                        // doctor's earliest slot; a doctor with no slot leaves it unset.
+                        if (AppointmentRegistrationDto.IsAnyBranch && v.LastSchedule != null) {
                             AppointmentRegistrationDto.speciality.branchId = v.LastSchedule.facilityId;
                         }
                         NavigationService.NavigateTo(AppPages.AppointmentSelectPaymentPage, AppointmentRegistrationDto);
@@ -200,7 +205,9 @@ namespace BELNEREN.Patient.ViewModel.Appointment {
                 }
             }
             catch (Exception ex) {
+                isEnded = true;
                 LogHelper.AddError(ex);
+                UserDialogs.Alert("Błąd połączenia.");
             }
         }
 
@@ -231,45 +238,56 @@ namespace BELNEREN.Patient.ViewModel.Appointment {
         private async void LoadMoreCommandMethod() {
             bool isEnded =false;
             // A first page under 10 doctors means there is nothing more, so paging is not started.
-            if (FullDoctorsList.Count > 9 && !noMoreDoctors) {
-                using (UserDialogs.Loading("Wyszukujemy lekarzy")) {
-                    DeviceService.StartTimer(TimeSpan.FromSeconds(10), () => {
-                        if (!isEnded) {
-                            UserDialogs.Toast(
-                                "Sprawdź swoje połączenie internetowe. Wyszukiwanie trwa dłużej niż zwykle");
+            if (FullDoctorsList.Count > 9 && !noMoreDoctors && !loadingMore) {
+                loadingMore = true;
+                try {
+                    using (UserDialogs.Loading("Wyszukujemy lekarzy")) {
+                        DeviceService.StartTimer(TimeSpan.FromSeconds(10), () => {
+                            if (!isEnded) {
+                                UserDialogs.Toast(
+                                    "Sprawdź swoje połączenie internetowe. Wyszukiwanie trwa dłużej niż zwykle");
+                            }
+
+                            return false;
+                        });
+                        var branchApi = _makeAppointmentCarryModel.AppointmentRegistrationDto.Branch;
+                        List<DoctorDto> temp = (await scheduleService.GetSchedulesOrdered(
+                            _makeAppointmentCarryModel.AppointmentRegistrationDto.speciality.optionId,
+                            branchApi?.facilityId ?? 0, 7, page, PageSize)).Data;
+                        foreach (DoctorDto doctorTemp in temp) {
+                            if (doctorTemp.schedules.Count > 0) {
+                                doctorTemp.LastSchedule = doctorTemp.schedules[0];
+                                doctorTemp.SoonestScheduleVisibility = true;
+                                doctorTemp.NoSoonestScheduleText = false;
+                            }
+                            else {
+                                doctorTemp.SoonestScheduleVisibility = false;
+                                doctorTemp.NoSoonestScheduleText = true;
+                                // Doctors with no slot get a MaxValue slot so they sort after all real
+                                // slots.
+                                doctorTemp.LastSchedule = new ScheduleAPI(DeviceService, NavigationService, UserDialogs)
+                                    {date = DateTime.MaxValue, endTime = DateTime.MaxValue};
+                            }
                         }
 
-                        return false;
-                    });
-                    var branchApi = _makeAppointmentCarryModel.AppointmentRegistrationDto.Branch;
-                    List<DoctorDto> temp = (await scheduleService.GetSchedulesOrdered(
-                        _makeAppointmentCarryModel.AppointmentRegistrationDto.speciality.optionId,
-                        branchApi?.facilityId ?? 0, 7, page, PageSize)).Data;
-                    foreach (DoctorDto doctorTemp in temp) {
-                        if (doctorTemp.schedules.Count > 0) {
-                            doctorTemp.LastSchedule = doctorTemp.schedules[0];
-                            doctorTemp.SoonestScheduleVisibility = true;
-                            doctorTemp.NoSoonestScheduleText = false;
+                        // An empty page ends paging for this search.
+                        if (temp.Count().Equals(0)) {
+                            noMoreDoctors = true;
                         }
-                        else {
-                            doctorTemp.SoonestScheduleVisibility = false;
-                            doctorTemp.NoSoonestScheduleText = true;
-                            // Doctors with no slot get a MaxValue slot so they sort after all real
-                            // slots.
-                            doctorTemp.LastSchedule = new ScheduleAPI(DeviceService, NavigationService, UserDialogs)
-                                {date = DateTime.MaxValue, endTime = DateTime.MaxValue};
-                        }
+
+                        FullDoctorsList.AddRange(temp);
+                        Doctors = new ObservableCollection<DoctorDto>(FullDoctorsList);
+                        page += 1;
+                        isEnded = true;
                     }
-
-                    // An empty page ends paging for this search.
-                    if (temp.Count().Equals(0)) {
-                        noMoreDoctors = true;
-                    }
-
-                    FullDoctorsList.AddRange(temp);
-                    Doctors = new ObservableCollection<DoctorDto>(FullDoctorsList);
-                    page += 1;
+                }
+                catch (Exception ex) {
                     isEnded = true;
+                    LogHelper.AddError(ex);
+                    UserDialogs.Alert("Błąd połączenia.");
+                }
+                finally {
+                    loadingMore = false;
                 }
             }
         }

@@ -119,7 +119,7 @@ namespace BELNEREN.Patient.ViewModel.Appointment
         {
             try
             {
-                // SearchMethod skips empty text, so this does not filter the list.
+                // Empty text shows the whole list, so no earlier filter stays on.
                 SearchedText = "";
                 using (this.UserDialogs.Loading(""))
                 {
@@ -163,13 +163,16 @@ namespace BELNEREN.Patient.ViewModel.Appointment
         {
             try
             {
-                // Clearing the text leaves the last filtered list instead of restoring the full
-                // one.
+                // Clearing the text restores the full list.
                 if (!string.IsNullOrEmpty(SearchedText) && FullDoctorsList != null)
                 {
                     // Matches when name or specialties contain the text, ignoring case; a null
                     // FullName or FullSpecializations throws and is only logged.
                     Doctors = new ObservableCollection<DoctorDto>(FullDoctorsList.Where(s => s.FullName.ToLower().Contains(SearchedText.ToLower()) || s.FullSpecializations.ToLower().Contains(SearchedText.ToLower())));
+                }
+                else if (FullDoctorsList != null)
+                {
+                    Doctors = new ObservableCollection<DoctorDto>(FullDoctorsList);
                 }
             }
             catch (Exception ex)

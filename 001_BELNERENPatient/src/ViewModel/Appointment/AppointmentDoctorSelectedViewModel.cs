@@ -109,19 +109,26 @@ namespace BELNEREN.Patient.ViewModel.Appointment
 
         public async void OnParameterArrivedAsync(long doctorId)
         {
-            using (UserDialogs.Loading())
+            try
             {
-                // Clearing both selections first swaps in the placeholders. Setting
-                // ServiceItemSelected to null skips the branch lookup because value is null at
-                // that point.
-                BranchItemSelected = null;
-                ServiceItemSelected = null;
-                var doctorResponse = await doctorService.GetDoctorProfile(doctorId);
-                Doctor = doctorResponse.Data;
-                // A missing IcId becomes 0 before the cast to int, so the service query still
-                // runs, for id 0.
-                var response = await serviceDatService.GetServiceByDoctor((int)Doctor.IcId.GetValueOrDefault());
-                Services = new ObservableCollection<ServiceDto>(response.Data);
+                using (UserDialogs.Loading())
+                {
+                    // Clearing both selections first swaps in the placeholders. Setting
+                    // ServiceItemSelected to null skips the branch lookup because value is null at
+                    // that point.
+                    BranchItemSelected = null;
+                    ServiceItemSelected = null;
+                    var doctorResponse = await doctorService.GetDoctorProfile(doctorId);
+                    Doctor = doctorResponse.Data;
+                    // A missing IcId becomes 0 before the cast to int, so the service query still
+                    // runs, for id 0.
+                    var response = await serviceDatService.GetServiceByDoctor((int)Doctor.IcId.GetValueOrDefault());
+                    Services = new ObservableCollection<ServiceDto>(response.Data);
+                }
+            }
+            catch (Exception ex)
+            {
+                LogHelper.AddError(ex);
             }
         }
 
@@ -217,38 +224,47 @@ namespace BELNEREN.Patient.ViewModel.Appointment
 
         private async void OnServiceSelected()
         {
-            using (UserDialogs.Loading())
+            try
             {
-                if (ServiceItemSelected != null)
+                using (UserDialogs.Loading())
                 {
-                    var response = await branchService.GetBranchesPerService(new int[] { ServiceItemSelected.optionId });
-                    Branches = new ObservableCollection<BranchAPI>();
-                    foreach (var branch in response.Data)
+                    if (ServiceItemSelected != null)
                     {
-                        // ServiceItemSelected is checked again on every pass because the awaits
-                        // let the user change or clear the selection partway through the loop.
-                        if (ServiceItemSelected != null && branch != null)
+                        var response = await branchService.GetBranchesPerService(new int[] { ServiceItemSelected.optionId });
+                        // Each lookup fills its own list, so a lookup still running for an earlier
+                        // service adds nothing to the branches shown for the new one.
+                        var branches = Branches = new ObservableCollection<BranchAPI>();
+                        foreach (var branch in response.Data)
                         {
-                            if (branch.facilityId != null)
+                            // ServiceItemSelected is checked again on every pass because the awaits
+                            // let the user change or clear the selection partway through the loop.
+                            if (ServiceItemSelected != null && branch != null)
                             {
-                                var employeeRequest = new EmployeeRequest { serviceOptionId = ServiceItemSelected.optionId, facilityId = (int)branch.facilityId };
-                                // Page size 10000 is meant to fetch every doctor for the branch in
-                                // one call; a doctor past that count would not be found.
-                                var doctorsForBranch = await doctorService.GetDoctorsByBranchBySpeciality(employeeRequest, 0, 10000);
-                                foreach (var doctorForBranch in doctorsForBranch.Data)
+                                if (branch.facilityId != null)
                                 {
-                                    // A branch is kept only if this doctor is among those who
-                                    // offer the service there. If the doctor appears more than
-                                    // once in the list, the same branch is added once per match.
-                                    if (doctorForBranch.Id == Doctor.Id)
+                                    var employeeRequest = new EmployeeRequest { serviceOptionId = ServiceItemSelected.optionId, facilityId = (int)branch.facilityId };
+                                    // Page size 10000 is meant to fetch every doctor for the branch in
+                                    // one call; a doctor past that count would not be found.
+                                    var doctorsForBranch = await doctorService.GetDoctorsByBranchBySpeciality(employeeRequest, 0, 10000);
+                                    foreach (var doctorForBranch in doctorsForBranch.Data)
                                     {
-                                        Branches.Add(branch);
+                                        // A branch is kept only if this doctor is among those who
+                                        // offer the service there. If the doctor appears more than
+                                        // once in the list, the same branch is added once per match.
+                                        if (doctorForBranch.Id == Doctor.Id)
+                                        {
+                                            branches.Add(branch);
+                                        }
                                     }
                                 }
                             }
                         }
                     }
                 }
+            }
+            catch (Exception ex)
+            {
+                LogHelper.AddError(ex);
             }
         }
     }

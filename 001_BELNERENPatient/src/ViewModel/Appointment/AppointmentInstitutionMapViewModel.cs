@@ -185,7 +185,7 @@ namespace BELNEREN.Patient.ViewModel.Appointment
                 {
                     DoctorButtonText = value.FullName;
                     // Inside this branch value is never null, so the button is always shown here.
-                    // Selecting the placeholder does not hide it again.
+                    // Selecting the placeholder hides it again.
                     NextButtonVisibility = value != null;
                 }
                 else
@@ -194,6 +194,7 @@ namespace BELNEREN.Patient.ViewModel.Appointment
                     // it through IsCorrect.
                     doctorInBranchSelected = new DoctorDto() { Id = -500, FirstName = "Lekarze" };
                     DoctorButtonText = "Lekarze";
+                    NextButtonVisibility = false;
                 }
                 RaisePropertyChanged(() => DoctorInBranchSelected);
             }
@@ -403,10 +404,19 @@ namespace BELNEREN.Patient.ViewModel.Appointment
             FullBranchList = new ObservableCollection<BranchAPI>();
             DoctorsInBranchStringList = new List<string>();
             BranchesNamesList = new List<string>();
-            // Branches load on a worker thread without being awaited, so FullBranchList and
-            // Branches can be empty for a while after construction. Exceptions from this task are
-            // not observed.
-            Task.Run(async () => await updateBranchesAsync());
+            // Branches load on the UI thread without being awaited, so FullBranchList and
+            // Branches can be empty for a while after construction. Failures are only logged.
+            Device.BeginInvokeOnMainThread(async () =>
+            {
+                try
+                {
+                    await updateBranchesAsync();
+                }
+                catch (Exception exc)
+                {
+                    LogHelper.AddError(exc);
+                }
+            });
 
             NextButtonCommand = new RelayCommand(NextButtonClick);
             GoBackCommand = new RelayCommand(GoBackClick);
@@ -643,7 +653,7 @@ namespace BELNEREN.Patient.ViewModel.Appointment
                         CustomMap.MoveToRegion(MapSpan.FromCenterAndRadius(new Position(Location.Latitude, Location.Longitude), Distance.FromKilometers(4)));
                     }
                 }
-                catch (NullReferenceException)
+                catch (Exception)
                 {
                     CustomMap.MoveToRegion(MapSpan.FromCenterAndRadius(new Position(52.2333005, 20.9793534), Distance.FromKilometers(10)));
                     this.UserDialogs.Alert("Brak uprawnień do włączenia usług lokalizacji, aby skorzystać z map pozwól aplikacji na dostęp do danych lokalizacyjnych", "Błąd uprawnień");
@@ -660,14 +670,15 @@ namespace BELNEREN.Patient.ViewModel.Appointment
                 using (UserDialogs.Loading(""))
                 {
                     var response = await ServiceDataService.GetAllServicesPerBranch((int)BrancheItemSelected.id.Value);
-                    // This assumes response and its Data are non-null. A failure there is only
-                    // logged, and the previous Services stay in place.
+                    // This assumes response and its Data are non-null. A failure there is logged,
+                    // and the branch is left with no services to pick.
                     this.Services = new ObservableCollection<ServiceDto>(response.Data);
                 }
             }
             catch (Exception exc)
             {
                 LogHelper.AddError(exc);
+                this.Services = new ObservableCollection<ServiceDto>();
             }
         }
 
@@ -789,6 +800,10 @@ namespace BELNEREN.Patient.ViewModel.Appointment
             }
 
             FullBranchList = new ObservableCollection<BranchAPI>(response.Data);
+            if (Device.RuntimePlatform == Device.iOS)
+            {
+                CustomMap.Pins.Clear();
+            }
             foreach (var item in FullBranchList)
             {
                 // Branches without both coordinates appear in FullBranchList, so they can still be
@@ -806,8 +821,8 @@ namespace BELNEREN.Patient.ViewModel.Appointment
 
                     tempPins.Add(tempPin);
 
-                    // On iOS pins are also added straight to the map. This needs CustomMap to be
-                    // set before loading, and the pins accumulate on every reload.
+                    // On iOS pins are also added straight to the map, after the previous load's pins
+                    // were cleared. This needs CustomMap to be set before loading.
                     if (Device.RuntimePlatform == Device.iOS)
                     {
                         CustomMap.Pins.Add(tempPin);

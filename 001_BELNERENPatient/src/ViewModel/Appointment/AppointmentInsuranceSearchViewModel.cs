@@ -37,9 +37,9 @@ namespace BELNEREN.Patient.ViewModel.Appointment
                 {
                     InsurancePayers = new ObservableCollection<PayerContractDto>(_appointmentTransportObject.InsurancePayers);
                 }
-                // FullServiceList is set even when InsurancePayers is null, and a later search
-                // over a null list throws.
-                FullServiceList = _appointmentTransportObject.InsurancePayers;
+                // FullServiceList is set even when InsurancePayers is null, to an empty list, so a
+                // later search finds nothing instead of throwing.
+                FullServiceList = _appointmentTransportObject.InsurancePayers ?? new List<PayerContractDto>();
             }
         }
 
@@ -50,11 +50,11 @@ namespace BELNEREN.Patient.ViewModel.Appointment
 
         /// <summary>
         /// The filter ignores case, so "abc" matches "ABC Med". Every search rebuilds the list from
-        /// the full list rather than narrowing the current one.
+        /// the full list rather than narrowing the current one; no text matches every payer.
         /// </summary>
         private void ExecuteSearchCommand()
         {
-            InsurancePayers = new ObservableCollection<PayerContractDto>(FullServiceList.Where(s => s.name.ToLower().Contains(SearchedText.ToLower())));
+            InsurancePayers = new ObservableCollection<PayerContractDto>(FullServiceList.Where(s => s.name.ToLower().Contains((SearchedText ?? "").ToLower())));
         }
 
         public List<PayerContractDto> FullServiceList { get; set; }

@@ -137,7 +137,8 @@ namespace BELNEREN.Patient.ViewModel.Appointment
                 using (UserDialogs.Loading())
                 { 
                   _appointmentTransportObject = item;
-                  _paymentMethods = (await AppointmentService.GetPaymentMethodsPerService(item.speciality, SettingService.Pesel)).Data;
+                  // A failed request leaves no method, so the no-option message shows.
+                  _paymentMethods = (await AppointmentService.GetPaymentMethodsPerService(item.speciality, SettingService.Pesel)).Data ?? new List<PaymentMethodAPI>();
                   PrepareView();
                 }
             }

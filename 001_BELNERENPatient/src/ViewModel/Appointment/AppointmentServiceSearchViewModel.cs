@@ -123,12 +123,12 @@ namespace BELNEREN.Patient.ViewModel.Appointment
         }
 
         /// <summary>
-        /// Case-insensitive substring match on the service name; an empty search text matches every
-        /// service.
+        /// Case-insensitive substring match on the service name; an empty or null search text
+        /// matches every service.
         /// </summary>
         private void ExecuteSearchCommand()
         {
-            Services = new ObservableCollection<ServiceDto>(FullServiceList.Where(s => s.name.ToLower().Contains(SearchedText.ToLower())));
+            Services = new ObservableCollection<ServiceDto>(FullServiceList.Where(s => s.name.ToLower().Contains((SearchedText ?? "").ToLower())));
 
         }
     }

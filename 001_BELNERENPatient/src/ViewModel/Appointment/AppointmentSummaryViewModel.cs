@@ -93,8 +93,19 @@ namespace BELNEREN.Patient.ViewModel.Appointment
             BranchService = branchService;
             DoctorService = doctorService;
             FullBranchList = new ObservableCollection<BranchAPI>();
-            // Branch pins load in the background, so they may arrive after the page is shown.
-            Task.Run(async () => await updateBranchesAsync());
+            // Branch pins load on the UI thread once the page has handed over its map, so they may
+            // arrive after the page is shown. Failures are only logged.
+            Device.BeginInvokeOnMainThread(async () =>
+            {
+                try
+                {
+                    await updateBranchesAsync();
+                }
+                catch (Exception ex)
+                {
+                    LogHelper.AddError(ex);
+                }
+            });
         }
 
         [ExcludeFromCoverage]
@@ -452,7 +463,8 @@ namespace BELNEREN.Patient.ViewModel.Appointment
             {
                 Debouncer.Execute(1000, async () =>
                 {
-                    if (!await CheckLimit(SettingService.ParentPesel, Appointment.speciality.optionId))
+                    // Without an appointment there is nothing to check; the alert below reports it.
+                    if (Appointment?.speciality != null && !await CheckLimit(SettingService.ParentPesel, Appointment.speciality.optionId))
                     {
                         return;
                     }
@@ -488,7 +500,7 @@ namespace BELNEREN.Patient.ViewModel.Appointment
                                 NavigationService.NavigateTo(AppPages.AppointmentRegisterStatusPage);
                             }
                         }
-                        else
+                        else if (isCorrectAppointment != null)
                         {
                             // A 400 reply carries a JSON body whose exception name chooses the
                             // alert shown.
@@ -658,10 +670,10 @@ namespace BELNEREN.Patient.ViewModel.Appointment
                         CustomMap.MoveToRegion(MapSpan.FromCenterAndRadius(new Xamarin.Forms.Maps.Position(Location.Latitude, Location.Longitude), Xamarin.Forms.Maps.Distance.FromKilometers(4)));
                     }
                 }
-                catch (NullReferenceException ex)
+                catch (Exception ex)
                 {
-                    // A null reference falls back to a fixed 10 km view and a location permission
-                    // alert.
+                    // A failure, such as a denied location permission, falls back to a fixed 10 km
+                    // view and a location permission alert.
                     CustomMap.MoveToRegion(MapSpan.FromCenterAndRadius(new Xamarin.Forms.Maps.Position(52.2333005, 20.9793534), Xamarin.Forms.Maps.Distance.FromKilometers(10)));
                     UserDialogs.Alert("Brak uprawnień do włączenia usług lokalizacji, aby skorzystać z map pozwól aplikacji na dostęp do danych lokalizacyjnych", "Błąd uprawnień");
                 }

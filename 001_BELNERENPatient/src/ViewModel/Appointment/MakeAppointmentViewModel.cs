@@ -236,25 +236,32 @@ namespace BELNEREN.Patient.ViewModel.Appointment
         //call from ServiceItemSelected
         private async void OnServiceSelectedAsync()
         {
-            using (UserDialogs.Loading())
+            try
             {
-                if (ServiceItemSelected != null && ServiceItemSelected.IsCorrect)
+                using (UserDialogs.Loading())
                 {
-                    BranchIsEnabled = true;
-                    // Branches are requested for the service's optionId, not its id.
-                    var branches = await BranchService.GetBranchesPerService(new int[] { ServiceItemSelected.optionId });
-                    BranchesCollection = new ObservableCollection<BranchAPI>(branches.Data);
-                    // Synthetic "any branch" entry with null id. It is recognised later by name,
-                    // so this text must match the check in SearchDoctorsBySpecByBrachClick.
-                    BranchAPI anyBranch = new BranchAPI { address = "Dowolny oddział", name = "Dowolny oddział", id = null };
-                    BranchesCollection.Insert(0, anyBranch);
-                    // Each new service resets the branch to "any", so a branch from the previous
-                    // service cannot stay selected.
-                    BranchItemSelected = anyBranch;
-                    RaisePropertyChanged("BranchItemSelected.name");
-                    BranchSelectedText = "Dowolny oddział";
+                    if (ServiceItemSelected != null && ServiceItemSelected.IsCorrect)
+                    {
+                        BranchIsEnabled = true;
+                        // Branches are requested for the service's optionId, not its id.
+                        var branches = await BranchService.GetBranchesPerService(new int[] { ServiceItemSelected.optionId });
+                        BranchesCollection = new ObservableCollection<BranchAPI>(branches.Data);
+                        // Synthetic "any branch" entry with null id. It is recognised later by name,
+                        // so this text must match the check in SearchDoctorsBySpecByBrachClick.
+                        BranchAPI anyBranch = new BranchAPI { address = "Dowolny oddział", name = "Dowolny oddział", id = null };
+                        BranchesCollection.Insert(0, anyBranch);
+                        // Each new service resets the branch to "any", so a branch from the previous
+                        // service cannot stay selected.
+                        BranchItemSelected = anyBranch;
+                        RaisePropertyChanged("BranchItemSelected.name");
+                        BranchSelectedText = "Dowolny oddział";
 
+                    }
                 }
+            }
+            catch (Exception e)
+            {
+                LogHelper.AddError(e);
             }
         }
 

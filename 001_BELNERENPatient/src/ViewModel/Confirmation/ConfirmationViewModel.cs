@@ -81,7 +81,7 @@ namespace BELNEREN.Patient.ViewModel.Confirmation {
                         await _appointmentService.GetCurrentAppointments(nearest.Branch.name);
                     // The whole collection is replaced, so the bound list refreshes through the
                     // property change.
-                    UpcomingAppointments = new ObservableCollection<AppointmentDto>(r.Data);
+                    UpcomingAppointments = new ObservableCollection<AppointmentDto>(r.Data ?? new AppointmentDto[0]);
                 }
                 else if (nearest.IsCorrect && nearest.Branch == null) {
                     UserDialogs.Alert("Musisz znajdować się w obrębie placówki BELNEREN");

@@ -77,9 +77,8 @@ namespace BELNEREN.Patient.ViewModel.HistoryAppointment
             if (Appointment.date < DateTime.Now)
             {
                 CancelAppointmentVisibility = false;
-                // Value on both nullable flags throws if either is null, so past appointments must
-                // carry ratingDisabled and rated.
-                RateAppointmentVisibility = !item.ratingDisabled.Value && !item.rated.Value;
+                // A null ratingDisabled or rated counts as false.
+                RateAppointmentVisibility = !item.ratingDisabled.GetValueOrDefault() && !item.rated.GetValueOrDefault();
             }
             else
             {

@@ -79,8 +79,8 @@ namespace BELNEREN.Patient.ViewModel.HistoryAppointment
                 UserDialogs.Alert("Przy wysyłaniu reklamacji należy podac powód", null, null);
                 return;
             }
-            // The appointment is changed locally before the request, so a failed request still
-            // leaves it marked as rated.
+            // The appointment is changed locally before the request; a failed request marks it
+            // as not rated again.
             Appointment.rating = Rating;
             Appointment.feedback = Feedback;
             Appointment.rated = true;
@@ -92,6 +92,7 @@ namespace BELNEREN.Patient.ViewModel.HistoryAppointment
             }
             else
             {
+                Appointment.rated = false;
                 UserDialogs.Alert("Dla tej usługi wyłączono możliwość oceny");
             }
 
@@ -126,11 +127,11 @@ namespace BELNEREN.Patient.ViewModel.HistoryAppointment
             set
             {
                 _rating = value;
-                // The complaint field appears only for low ratings of appointments not yet rated,
-                // or before any appointment is set.
+                // The complaint field appears only for low ratings of appointments not yet rated
+                // (a null rated counts as not rated), or before any appointment is set.
                 if (value < 3)
                 {
-                    if (Appointment == null || Appointment.rated == false)
+                    if (Appointment == null || Appointment.rated != true)
                     {
                         ComplaintVisibility = true;
                     }

@@ -210,8 +210,13 @@ namespace BELNEREN.Patient.ViewModel.Kids
             if (UserValidate())
             {
                 // Details are fetched for the signed-in PESEL, which is the parent because only a
-                // main account can reach this page; r.Data is used without a null check.
+                // main account can reach this page; without them nothing is sent.
                 var r = await LoginService.GetAccountDetails(SettingService.Pesel);
+                if (r.Data == null)
+                {
+                    UserDialogs.Alert("Błąd: " + r.Message);
+                    return;
+                }
                 User.address = r.Data.address;
                 User.city = r.Data.city;
                 User.email = null;
@@ -296,10 +301,10 @@ namespace BELNEREN.Patient.ViewModel.Kids
             }
 
             var age = ValidationHelper.ValidatePeselAge(Pesel);
-            // An age of 18 or more shows an alert but does not set temp to false, so the result
-            // depends only on the other checks.
+            // An age of 18 or more shows an alert and fails the validation.
             if (age >= 18)
             {
+                temp = false;
                 UserDialogs.Alert("Dziecko powinno mieć poniżej 18 lat.");
             }
 

@@ -231,7 +231,12 @@ namespace BELNEREN.Patient.ViewModel.Menu
             var getNearestBranchTask = branchService.GetNearestBranch();
 
             var futureAppointmentsResponse = await _appointmentService.GetCurrentAppointments();
-            var visits = futureAppointmentsResponse.Data;
+            var visits = futureAppointmentsResponse?.Data;
+            // A failed request keeps the previous visits.
+            if (visits == null)
+            {
+                return;
+            }
             // Cleared only after the first await, so the previous visits stay visible while
             // loading.
             CarouselItemSource.Clear();
@@ -241,7 +246,7 @@ namespace BELNEREN.Patient.ViewModel.Menu
                 foreach (var item in visits.OrderBy(x => x.date))
                 {
                     // SingleOrDefault throws if two services share the same optionId.
-                    var appointmentService = allServicesResponse.Data.SingleOrDefault(dto => dto.optionId == item.optionId);
+                    var appointmentService = allServicesResponse.Data?.SingleOrDefault(dto => dto.optionId == item.optionId);
                     if (appointmentService != null)
                     {
                         // A visit counts as remote if the service is flagged as a teleconsultation

@@ -212,8 +212,13 @@ namespace BELNEREN.Patient.ViewModel.Menu
 						});
 					}
 
-					// If GetSubaccounts returns null data, KidsList is null here, Select throws,
-					// and the outer catch only logs it.
+					// If GetSubaccounts returns null data, KidsList is null here and the request
+					// failed.
+					if (KidsList == null)
+					{
+						UserDialogs.Alert("Błąd połączenia.");
+						return;
+					}
 					var kidsArray = KidsList.Select(responseKid => responseKid.firstName + " " + responseKid.lastName).ToArray();
 
 					if (kidsArray.Length == 0)

@@ -140,20 +140,20 @@ namespace BELNEREN.Patient.ViewModel.Menu
 			var DoctorStats = await getDoctorStatus();
 			updateTimer(DoctorStats);
 
-			// Both timers return true and so run for the life of the app; every call adds another
-			// pair of timers.
+			// Both timers run while this visit is on the dashboard's carousel; a refresh that
+			// rebuilds the carousel stops them.
 			Device.StartTimer(TimeSpan.FromSeconds(10), () =>
 			{
 				// The poll writes the captured DoctorStats from a worker thread; the 1-second
 				// timer reads whatever value was stored last.
 				Task.Run(async () => DoctorStats = await getDoctorStatus());
-				return true;
+				return ViewModelLocator.Dashboard.CarouselItemSource.Contains(this);
 			});
 
 			Device.StartTimer(TimeSpan.FromSeconds(1), () =>
 			{
 				updateTimer(DoctorStats);
-				return true;
+				return ViewModelLocator.Dashboard.CarouselItemSource.Contains(this);
 			});
 		}
 
@@ -171,6 +171,9 @@ namespace BELNEREN.Patient.ViewModel.Menu
 
 		private async Task<VideoconsultationRoomStatusDto> getDoctorStatus()
 		{
+			// A visit without an id has no room to ask about.
+			if (!Visit.icVisitId.HasValue)
+				return null;
 			var doctorStatsResp = await VideoChatStatusRepository.getStatus(settingService.Pesel, Visit.icVisitId.Value);
 			return doctorStatsResp.Data;
 		}
@@ -227,7 +230,7 @@ namespace BELNEREN.Patient.ViewModel.Menu
 						// Being away from any branch, or near a different branch than the visit's,
 						// asks the user to move to the branch; only the same branch name offers
 						// confirmation.
-						if(response.Branch == null || response.Branch.name != visit.branch.name)
+						if(response.Branch == null || response.Branch.name != visit.branch?.name)
 							DisplayMode = VisitDisplayMode.Position;
 						else
 							DisplayMode = VisitDisplayMode.Confirm;
@@ -265,6 +268,8 @@ namespace BELNEREN.Patient.ViewModel.Menu
 						{
 							var response = await appointmentService.CancelAppointment(Visit);
 							var result = response.IsCorrect;
+							if (!result)
+								UserDialogs.Alert("Nie udało się anulować wizyty.");
 
 							ViewModelLocator.Dashboard.RefreshDashboard();
 						}
@@ -391,8 +396,7 @@ namespace BELNEREN.Patient.ViewModel.Menu
 					}
 					else
 					{
-						// Status codes not listed here, or a null response, end silently without
-						// any alert.
+						// Status codes not listed here, or a null response, get a general alert.
 						switch (response?.StatusNumber)
 						{
 							case 400:
@@ -439,6 +443,9 @@ namespace BELNEREN.Patient.ViewModel.Menu
 								break;
 							case 404:
 								UserDialogs.Alert("Brak użytkownika. (404)");
+								break;
+							default:
+								UserDialogs.Alert("Płatność niedostępna.");
 								break;
 						}
 					}

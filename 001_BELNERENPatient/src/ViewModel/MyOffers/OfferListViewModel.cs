@@ -4,6 +4,7 @@ using BELNEREN.Patient.Models.APIModels;
 using BELNEREN.Patient.Services.Interfaces;
 using GalaSoft.MvvmLight.Command;
 using System;
+using System.Collections.Generic;
 using System.Collections.ObjectModel;
 
 namespace BELNEREN.Patient.ViewModel.MyOffers
@@ -33,7 +34,7 @@ namespace BELNEREN.Patient.ViewModel.MyOffers
         }
 
         /// <summary>
-        /// Unlike the dashboard, banners are not de-duplicated here, and null Data throws.
+        /// Unlike the dashboard, banners are not de-duplicated here; null Data shows no banners.
         /// </summary>
         public async void OnPrepareView()
         {
@@ -42,7 +43,7 @@ namespace BELNEREN.Patient.ViewModel.MyOffers
                 using (var loading = UserDialogs.Loading())
                 {
                     var response = await AppointmentService.GetDashboardAds();
-                    Ads = new ObservableCollection<BannerDto>(response.Data);
+                    Ads = new ObservableCollection<BannerDto>(response.Data ?? new List<BannerDto>());
                 }
                 NoInternetTextVisibility = false;
             }

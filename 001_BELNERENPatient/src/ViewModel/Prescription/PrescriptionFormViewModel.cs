@@ -30,8 +30,8 @@ namespace BELNEREN.Patient.ViewModel.Prescription
         private string _switchCorectnessTextColor;
 
         /// <summary>
-        /// Branch loading starts here as a fire-and-forget call, so Branches and Items are null
-        /// until it finishes.
+        /// Branch loading starts here as a fire-and-forget call, so Branches is null until it
+        /// finishes; Items is set before its first await.
         /// </summary>
         public PrescriptionFormViewModel(IDeviceService deviceService, INavigationService navigationService, Acr.UserDialogs.IUserDialogs userDialogs, IBranchService branchService, IPrescriptionService prescriptionService, ILoginService loginService, ISettingService settingService)
         : base(deviceService, navigationService, userDialogs)
@@ -154,7 +154,6 @@ namespace BELNEREN.Patient.ViewModel.Prescription
         /// </summary>
         private async void ExecuteAddPrescriptionCommandAsync()
         {
-            // Throws if OnPrepareView has not yet assigned Items.
             if (Items.Count == 0)
             {
                 UserDialogs.Alert("Dodaj leki.");
@@ -178,14 +177,17 @@ namespace BELNEREN.Patient.ViewModel.Prescription
                         if (Prescription.branch != null)
                         {
                             Prescription.status = PrescriptionStatus.NEW;
-                            // Built from two separate DateTime.Now reads, so the date and time
-                            // parts could fall on different days around midnight. Example:
-                            // "2024-05-06T14:03:09".
-                            Prescription.orderDate = DateTime.Now.ToString("yyyy-MM-dd") + "T" + DateTime.Now.ToString("HH:mm:ss");
+                            // Built from one DateTime.Now read. Example: "2024-05-06T14:03:09".
+                            Prescription.orderDate = DateTime.Now.ToString("yyyy-MM-dd'T'HH:mm:ss");
 
                             // The account details are fetched fresh on each submit rather than
                             // read from settings; only the PESEL comes from SettingService.
                             var userResponse = await LoginService.GetAccountDetails(SettingService.Pesel);
+                            if (userResponse.Data == null)
+                            {
+                                UserDialogs.Alert(userResponse.Message);
+                                return;
+                            }
 
                             Prescription.user = new UserDto()
                             {
@@ -294,19 +296,19 @@ namespace BELNEREN.Patient.ViewModel.Prescription
         }
 
         /// <summary>
-        /// Offline, the branch list is empty and cannot be refreshed from this form.
+        /// Offline, or when the request fails, the branch list is empty and cannot be refreshed
+        /// from this form.
         /// </summary>
         private async void OnPrepareView()
         {
+            Items = new ObservableCollection<TagItem>();
             if (Plugin.Connectivity.CrossConnectivity.Current.IsConnected)
             {
                 var response = await BranchService.GetAllBranches();
-                // Throws if response.Data is null.
-                Branches = new ObservableCollection<BranchAPI>(response.Data);
+                Branches = new ObservableCollection<BranchAPI>(response.Data ?? new List<BranchAPI>());
             }
             else
                 Branches = new ObservableCollection<BranchAPI>();
-            Items = new ObservableCollection<TagItem>();
         }
     }
 }

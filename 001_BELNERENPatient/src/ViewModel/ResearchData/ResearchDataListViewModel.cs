@@ -313,11 +313,10 @@ namespace BELNEREN.Patient.ViewModel.ResearchData
         {
             try
             {
-                // A null title or a null date throws inside the filter; the catch then shows the
-                // whole unfiltered list. Format example: 2023-05-04 14:30 becomes "2023-05-04
-                // 02:30", since "hh" is the 12-hour clock with no AM/PM.
-                Researches = new List<ResearchDataTemplateViewModel>(_allResearches.Where(x => x.Research.title.ToLower().Contains(text) ||
-                                                                                              x.Research.date.Value.ToString("yyyy-MM-dd hh:mm").Contains(text)));
+                // A null title or a null date does not match. Format example: 2023-05-04 14:30
+                // becomes "2023-05-04 14:30", on the 24-hour clock.
+                Researches = new List<ResearchDataTemplateViewModel>(_allResearches.Where(x => x.Research.title?.ToLower().Contains(text) == true ||
+                                                                                              x.Research.date?.ToString("yyyy-MM-dd HH:mm").Contains(text) == true));
             }
             catch (Exception e)
             {
@@ -330,8 +329,8 @@ namespace BELNEREN.Patient.ViewModel.ResearchData
         {
             try
             {
-                RTGs = new List<ResearchDataTemplateViewModel>(_allRtGs.Where(x => x.Research.title.ToLower().Contains(text) ||
-                                                                                   x.Research.date.Value.ToString("yyyy-MM-dd hh:mm").Contains(text)));
+                RTGs = new List<ResearchDataTemplateViewModel>(_allRtGs.Where(x => x.Research.title?.ToLower().Contains(text) == true ||
+                                                                                   x.Research.date?.ToString("yyyy-MM-dd HH:mm").Contains(text) == true));
             }
             catch (Exception e)
             {
@@ -344,8 +343,8 @@ namespace BELNEREN.Patient.ViewModel.ResearchData
         {
             try
             {
-                USGs = new List<ResearchDataTemplateViewModel>(_allUsGs.Where(x => x.Research.title.ToLower().Contains(text) ||
-                                                                                   x.Research.date.Value.ToString("yyyy-MM-dd hh:mm").Contains(text)));
+                USGs = new List<ResearchDataTemplateViewModel>(_allUsGs.Where(x => x.Research.title?.ToLower().Contains(text) == true ||
+                                                                                   x.Research.date?.ToString("yyyy-MM-dd HH:mm").Contains(text) == true));
             }
             catch (Exception e)
             {

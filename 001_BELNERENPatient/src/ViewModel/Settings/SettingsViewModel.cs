@@ -396,10 +396,13 @@ namespace BELNEREN.Patient.ViewModel.Settings
                 return;
             }
 
-            // A null result gives no alert here, unlike ConfirmPhone, so a network failure passes
-            // silently.
+            // A null result means the request failed.
             Models.Response<Boolean> result = await SettingDataService.ConfirmEmailBySms(SettingService.Pesel, code);
-            if (result != null)
+            if (result == null)
+            {
+                UserDialogs.Alert("Błąd połączenia.");
+            }
+            else
             {
                 if (result.IsCorrect)
                 {

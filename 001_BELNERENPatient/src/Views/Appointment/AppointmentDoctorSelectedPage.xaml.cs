@@ -62,6 +62,10 @@ namespace BELNEREN.Patient.Views.Appointment
                 else
                 {
                     MainStack.Orientation = StackOrientation.Vertical;
+                    // The landscape widths are dropped again, so the portrait layout sizes itself.
+                    ButtonStack.WidthRequest = -1;
+                    DoctorPhoto.WidthRequest = -1;
+                    DoctorName.WidthRequest = -1;
                     DoctorName.Margin = new Thickness(10, 20, 10, 10);
                     DoctorName.IsVisible = true;
                     DoctorNameHor.IsVisible = false;

@@ -33,11 +33,12 @@ namespace BELNEREN.Patient.Views.Appointment
         protected override void OnAppearing()
         {
             base.OnAppearing();
-            // Runs on every appearance and only adds, so returning to this page adds the same
-            // branches to Map.CustomPins again.
+            // Runs on every appearance and adds only the branches the map does not hold yet, so
+            // returning to this page adds no pin twice.
             foreach(var branch in ViewModelLocator.AppointmentSummary.Branches)
             {
-                Map.CustomPins.Add(branch);
+                if (!Map.CustomPins.Contains(branch))
+                    Map.CustomPins.Add(branch);
             }
         }
 

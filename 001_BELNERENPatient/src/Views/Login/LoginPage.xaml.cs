@@ -18,8 +18,9 @@ namespace BELNEREN.Patient.Views.Login
                 // outlives this page.
                 BindingContext = ViewModelLocator.Login;
             }
-            catch (System.Exception)
+            catch (System.Exception ex)
             {
+                Helpers.LogHelper.AddError(ex);
             }
         }
 
