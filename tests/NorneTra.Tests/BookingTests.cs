@@ -288,7 +288,7 @@ namespace NorneTra.Tests
             Platform.Execute("gps 52.25 21.0");
             await Open(AppPages.AppointmentSummaryPage, booking);
             Assert.Contains(screen, l => l.Contains("Marek Lewandowski"));
-            Assert.Contains(screen, l => l.Contains("[map]") && l.Contains("route of"));
+            Assert.Contains(screen, l => l.Contains("[map] 3 pins") && l.Contains("route of"));
 
             Tap("[calendar]");
             AssertPrinted($"[calendar] Wizyta BELNEREN ul. Marszałkowska 100, Warszawa: {booking.schedule.startTime:yyyy-MM-dd HH:mm}");
