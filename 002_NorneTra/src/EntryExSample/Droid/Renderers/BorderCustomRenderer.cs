@@ -55,7 +55,7 @@ namespace EntryExSample.Droid.Renderers
             }
 
             // The first matching state wins, so Focused is listed before Enabled to take priority.
-            ColorStateList pickerBorder = new ColorStateList(new int[][]{
+            ColorStateList borderColors = new ColorStateList(new int[][]{
                 new int[] {Android.Resource.Attribute.StateFocused}, // Focused
                 new int[] {Android.Resource.Attribute.StateEnabled}, // enabled
             },
@@ -70,7 +70,7 @@ namespace EntryExSample.Droid.Renderers
                 try
                 {
                     // The stroke width is truncated to whole pixels, so 1.5 becomes 1.
-                    _background.SetStroke((int)pixelBorderWidth, pickerBorder);
+                    _background.SetStroke((int)pixelBorderWidth, borderColors);
                 }
                 catch (Exception)
                 {
