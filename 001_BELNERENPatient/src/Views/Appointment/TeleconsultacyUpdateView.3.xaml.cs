@@ -1,6 +1,0 @@
-namespace BELNEREN.Patient.Views.Appointment
-{
-    public partial class TeleconsultacyUpdateView
-    {
-    }
-}
