@@ -174,8 +174,6 @@ namespace BELNEREN.Patient
             }
             catch (Exception ex)
             {
-                var data = ex.Data;
-                var message = ex.Message;
                 LogHelper.AddError(ex);
                 throw;
             }
