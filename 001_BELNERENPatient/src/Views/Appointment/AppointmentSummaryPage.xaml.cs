@@ -12,13 +12,13 @@ namespace BELNEREN.Patient.Views.Appointment
     {
         private double height;
         private double width;
-        public AppointmentSummaryPage(AppointmentRegistrationDto obj)
+        public AppointmentSummaryPage(AppointmentRegistrationDto item)
         {
             InitializeComponent();
             BindingContext = ViewModelLocator.AppointmentSummary;
             // The view model is shared through ViewModelLocator, so state from an earlier visit to
             // this page may still be present when the new parameter arrives.
-            ViewModelLocator.AppointmentSummary.OnParameterArrivedAsync(obj);
+            ViewModelLocator.AppointmentSummary.OnParameterArrivedAsync(item);
             // Only this constructor hands the map to the view model; the parameterless one leaves
             // CustomMap as it was.
             ViewModelLocator.AppointmentSummary.CustomMap = Map;
