@@ -29,9 +29,9 @@ namespace BELNEREN.Patient.Views.Appointment
             // every branch again, so pins already on the map are not removed here.
             Device.BeginInvokeOnMainThread(() => 
             {
-                foreach (var list in ViewModelLocator.AppointmentInstitutionMap.Branches)
+                foreach (var branch in ViewModelLocator.AppointmentInstitutionMap.Branches)
                 {
-                    Map.CustomPins.Add(list);
+                    Map.CustomPins.Add(branch);
                 }
                 ViewModelLocator.AppointmentInstitutionMap.initLocation();
             });
