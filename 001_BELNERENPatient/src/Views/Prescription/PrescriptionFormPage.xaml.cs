@@ -55,8 +55,8 @@ namespace BELNEREN.Patient.Views.Prescription
             ViewModelLocator.PrescriptionFormViewModel.Items.Clear();
             foreach (var view in MediListStack.Children)
             {
-                var text = (Label) ((RoundedCornerView) view).Children[0];
-                ViewModelLocator.PrescriptionFormViewModel.Items.Add(new TagItem {Name = text.Text});
+                var label = (Label) ((RoundedCornerView) view).Children[0];
+                ViewModelLocator.PrescriptionFormViewModel.Items.Add(new TagItem {Name = label.Text});
             }
         }
 
