@@ -210,15 +210,15 @@ namespace BELNEREN.Patient.ViewModel.Appointment
             }
         }
 
-        private void OnBranchArrived(BaseViewModel arg1, BranchAPI arg2)
+        private void OnBranchArrived(BaseViewModel sender, BranchAPI branch)
         {
-            BranchItemSelected = arg2;
+            BranchItemSelected = branch;
             MessagingCenter.Unsubscribe<BaseViewModel, BranchAPI>(this, "BranchSelected");
         }
 
-        private void OnServiceArrived(BaseViewModel arg1, ServiceDto arg2)
+        private void OnServiceArrived(BaseViewModel sender, ServiceDto service)
         {
-            ServiceItemSelected = arg2;
+            ServiceItemSelected = service;
             MessagingCenter.Unsubscribe<BaseViewModel, ServiceDto>(this, "ServiceSelected");
         }
 

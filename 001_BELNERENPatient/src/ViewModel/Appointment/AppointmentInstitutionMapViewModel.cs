@@ -574,9 +574,9 @@ namespace BELNEREN.Patient.ViewModel.Appointment
             }
         }
 
-        private void OnBranchArrived(BaseViewModel arg1, BranchAPI arg2)
+        private void OnBranchArrived(BaseViewModel sender, BranchAPI branch)
         {
-            BrancheItemSelected = arg2;
+            BrancheItemSelected = branch;
              // This runs after the branch is set, because the route is drawn to
              // BrancheItemSelected.
              updateRoute();
@@ -682,15 +682,15 @@ namespace BELNEREN.Patient.ViewModel.Appointment
             }
         }
 
-        private void OnDoctorArrived(BaseViewModel arg1, DoctorDto arg2)
+        private void OnDoctorArrived(BaseViewModel sender, DoctorDto doctor)
         {
-            DoctorInBranchSelected = arg2;
+            DoctorInBranchSelected = doctor;
             MessagingCenter.Unsubscribe<BaseViewModel, DoctorDto>(this, "DoctorSelected");
         }
 
-        private void OnServiceArrived(BaseViewModel arg1, ServiceDto arg2)
+        private void OnServiceArrived(BaseViewModel sender, ServiceDto service)
         {
-            ServiceSelected = arg2;
+            ServiceSelected = service;
             MessagingCenter.Unsubscribe<BaseViewModel, ServiceDto>(this, "ServiceSelected");
             if (ServiceSelected != null)
             {

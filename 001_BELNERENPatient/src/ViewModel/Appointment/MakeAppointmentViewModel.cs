@@ -220,16 +220,16 @@ namespace BELNEREN.Patient.ViewModel.Appointment
         /// One-shot handler: it unsubscribes after the first branch so repeated sends do not
         /// overwrite the choice.
         /// </summary>
-        private void OnBranchArrived(BaseViewModel arg1, BranchAPI arg2)
+        private void OnBranchArrived(BaseViewModel sender, BranchAPI branch)
         {
-            BranchItemSelected = arg2;
+            BranchItemSelected = branch;
             // FullAddress is read without a null check, so the sender must never pass null.
-            BranchSelectedText = arg2.FullAddress;
+            BranchSelectedText = branch.FullAddress;
             MessagingCenter.Unsubscribe<BaseViewModel, BranchAPI>(this, "BranchSelected");
         }
-        private void OnServiceArrived(BaseViewModel arg1, ServiceDto arg2)
+        private void OnServiceArrived(BaseViewModel sender, ServiceDto service)
         {
-            ServiceItemSelected = arg2;
+            ServiceItemSelected = service;
             MessagingCenter.Unsubscribe<BaseViewModel, ServiceDto>(this, "ServiceSelected");
         }
 
