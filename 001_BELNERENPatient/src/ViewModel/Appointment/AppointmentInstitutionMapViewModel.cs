@@ -734,15 +734,13 @@ namespace BELNEREN.Patient.ViewModel.Appointment
             }
         }
 
-        private void PinSelectedClick(Pin obj)
+        private void PinSelectedClick(Pin pin)
         {
-            if (obj != null)
+            if (pin != null)
             {
-                var hmm = obj.AutomationId;
-
                 // Convert.ToInt32 throws on a non-numeric AutomationId. If no branch matches, the
                 // setter receives null and resets to the placeholder.
-                BrancheItemSelected = FullBranchList.FirstOrDefault(s => s.id == Convert.ToInt32(hmm));
+                BrancheItemSelected = FullBranchList.FirstOrDefault(s => s.id == Convert.ToInt32(pin.AutomationId));
             }
         }
 
