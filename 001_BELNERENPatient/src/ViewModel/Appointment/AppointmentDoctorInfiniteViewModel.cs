@@ -84,15 +84,15 @@ namespace BELNEREN.Patient.ViewModel.Appointment {
                         DoctorsItemSelected = null;
                         // The doctor is looked up by Id in the full carried list, not in the
                         // possibly re-sorted Doctors collection.
-                        var v = MakeAppointmentCarryModel.DoctorsInBranchAndSpec.FirstOrDefault(p => p.Id == value.Id);
-                        var doctor = v.ToDoctorAPI();
+                        var carriedDoctor = MakeAppointmentCarryModel.DoctorsInBranchAndSpec.FirstOrDefault(p => p.Id == value.Id);
+                        var doctor = carriedDoctor.ToDoctorAPI();
                         AppointmentRegistrationDto.doctorId = doctor.id;
                         AppointmentRegistrationDto.Doctor = doctor;
                         AppointmentRegistrationDto.IsAnyBranch = MakeAppointmentCarryModel.IsAnyBranch;
                         // When any branch is allowed, the branch is taken from the facility of the
                         // doctor's earliest slot; a doctor with no slot leaves it unset.
-                        if (AppointmentRegistrationDto.IsAnyBranch && v.LastSchedule != null) {
-                            AppointmentRegistrationDto.speciality.branchId = v.LastSchedule.facilityId;
+                        if (AppointmentRegistrationDto.IsAnyBranch && carriedDoctor.LastSchedule != null) {
+                            AppointmentRegistrationDto.speciality.branchId = carriedDoctor.LastSchedule.facilityId;
                         }
                         NavigationService.NavigateTo(AppPages.AppointmentSelectPaymentPage, AppointmentRegistrationDto);
                     }
@@ -163,9 +163,9 @@ namespace BELNEREN.Patient.ViewModel.Appointment {
                             var updatedDoctor = doctorsByBranchAndSpec[i];
                             // Doctors are matched by IcId against DoctorId; those without a match
                             // keep the schedules from the first request.
-                            var d = shorterDoctorsWithSchedules.Data.Content.Find(p => p.DoctorId == updatedDoctor.IcId);
-                            if (d != null) {
-                                updatedDoctor.schedules = d.Schedules;
+                            var doctorWithSchedules = shorterDoctorsWithSchedules.Data.Content.Find(p => p.DoctorId == updatedDoctor.IcId);
+                            if (doctorWithSchedules != null) {
+                                updatedDoctor.schedules = doctorWithSchedules.Schedules;
                             }
 
                             if (updatedDoctor.schedules.Count > 0) {
