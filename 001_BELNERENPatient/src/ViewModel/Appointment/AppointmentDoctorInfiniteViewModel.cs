@@ -157,7 +157,6 @@ namespace BELNEREN.Patient.ViewModel.Appointment {
                                 makeAppointmentCarryModel.AppointmentRegistrationDto.speciality.optionId,
                                 branchApi?.facilityId ?? 0,
                                 DateTime.Now, 8, page, PageSize);
-                        var shorterNotSortedDoctorsWithSchedules = shorterDoctorsWithSchedules.Data;
                         doctorsByBranchAndSpec = schedulesRequest.Data;
                         for (int i = 0; i < doctorsByBranchAndSpec.Count; i++) {
                             var updatedDoctor = doctorsByBranchAndSpec[i];

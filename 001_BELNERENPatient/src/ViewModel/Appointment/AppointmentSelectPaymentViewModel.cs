@@ -242,7 +242,6 @@ namespace BELNEREN.Patient.ViewModel.Appointment
         {
             try
             {
-                var speciality = _appointmentTransportObject.speciality;
                 foreach (var method in _paymentMethods)
                 {
                     // A method name missing from the switch is ignored, and a button whose method

@@ -295,23 +295,11 @@ namespace BELNEREN.Patient.ViewModel.Appointment
                     if (BranchItemSelected.name == "Dowolny oddział")
                     {
                         anyBranch = true;
-                        var request = new EmployeeRequest
-                        {
-                            serviceOptionId = ServiceItemSelected.optionId,
-                            facilityId = null,
-                            locationId = null
-                        };
                         ServiceItemSelected.branchId = null;
                     }
                     else
                     {
                         anyBranch = false;
-                        var request = new EmployeeRequest
-                        {
-                            serviceOptionId = ServiceItemSelected.optionId,
-                            facilityId = BranchItemSelected.facilityId,
-                            locationId = null
-                        };
                         // Cast of a nullable id; a real branch is expected to carry an id here, or
                         // this throws.
                         ServiceItemSelected.branchId = (long)BranchItemSelected.id;
