@@ -308,7 +308,7 @@ namespace BELNEREN.Patient.ViewModel.Appointment
 
                 // The doctors list is passed on empty; the target page gets the service, branch
                 // and any-branch flag.
-                var osa = new MakeAppointmentCarryModel()
+                var carryModel = new MakeAppointmentCarryModel()
                 {
                     DoctorsInBranchAndSpec = doctors,
                     AppointmentRegistrationDto = new AppointmentRegistrationDto()
@@ -319,7 +319,7 @@ namespace BELNEREN.Patient.ViewModel.Appointment
                     },
                     IsAnyBranch = anyBranch
                 };
-                NavigationService.NavigateTo(AppPages.AppointmentDoctorInfinitePage, osa);
+                NavigationService.NavigateTo(AppPages.AppointmentDoctorInfinitePage, carryModel);
             }
             else
             {
