@@ -242,14 +242,14 @@ namespace BELNEREN.Patient.ViewModel.Appointment
                     // comes from the chosen branch id.
                     if (item.IsAnyBranch)
                     {
-                        var b = await BranchService.GetBranchByFacilityId((int)item.facilityId);
-                        _appointmentBranch = b.Data;
+                        var branchResponse = await BranchService.GetBranchByFacilityId((int)item.facilityId);
+                        _appointmentBranch = branchResponse.Data;
                     }
                     else
                     {
-                        var b = await BranchService.GetBranchById((int)item.branchId);
+                        var branchResponse = await BranchService.GetBranchById((int)item.branchId);
 
-                        _appointmentBranch = b.Data;
+                        _appointmentBranch = branchResponse.Data;
                     }
 
                     Appointment = item;
@@ -323,7 +323,7 @@ namespace BELNEREN.Patient.ViewModel.Appointment
                 // Debounced by 1000 ms so repeated taps add a single calendar entry.
                 Debouncer.Execute(1000, async () =>
                 {
-                    var c = SimpleIoc.Default.GetInstance<ICalendarAppointment>();
+                    var calendar = SimpleIoc.Default.GetInstance<ICalendarAppointment>();
                     CalendarAppointment eventData = new CalendarAppointment()
                     {
                         StartDate = this.Appointment.schedule.startTime ?? DateTime.Now,
@@ -333,7 +333,7 @@ namespace BELNEREN.Patient.ViewModel.Appointment
                         Location = this.Appointment.Branch.FullAddress
                     };
 
-                    await c.AddAppointment(eventData);
+                    await calendar.AddAppointment(eventData);
                 });
             }
             catch (Exception ex)
