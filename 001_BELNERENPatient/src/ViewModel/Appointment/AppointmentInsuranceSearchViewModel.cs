@@ -24,7 +24,7 @@ namespace BELNEREN.Patient.ViewModel.Appointment
         { }
 
         /// <summary>
-        /// Keeps the full payer list in FullServiceList and shows a copy in InsurancePayers, so
+        /// Keeps the full payer list in FullPayerList and shows a copy in InsurancePayers, so
         /// filtering never loses entries from the source list.
         /// </summary>
         public void OnParametersArrived(AppointmentRegistrationDto parameter)
@@ -37,9 +37,9 @@ namespace BELNEREN.Patient.ViewModel.Appointment
                 {
                     InsurancePayers = new ObservableCollection<PayerContractDto>(_appointmentTransportObject.InsurancePayers);
                 }
-                // FullServiceList is set even when InsurancePayers is null, to an empty list, so a
+                // FullPayerList is set even when InsurancePayers is null, to an empty list, so a
                 // later search finds nothing instead of throwing.
-                FullServiceList = _appointmentTransportObject.InsurancePayers ?? new List<PayerContractDto>();
+                FullPayerList = _appointmentTransportObject.InsurancePayers ?? new List<PayerContractDto>();
             }
         }
 
@@ -54,10 +54,10 @@ namespace BELNEREN.Patient.ViewModel.Appointment
         /// </summary>
         private void ExecuteSearchCommand()
         {
-            InsurancePayers = new ObservableCollection<PayerContractDto>(FullServiceList.Where(s => s.name.ToLower().Contains((SearchedText ?? "").ToLower())));
+            InsurancePayers = new ObservableCollection<PayerContractDto>(FullPayerList.Where(s => s.name.ToLower().Contains((SearchedText ?? "").ToLower())));
         }
 
-        public List<PayerContractDto> FullServiceList { get; set; }
+        public List<PayerContractDto> FullPayerList { get; set; }
 
         #region Properties
         [ExcludeFromCoverage]
