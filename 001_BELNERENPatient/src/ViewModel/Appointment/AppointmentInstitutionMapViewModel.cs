@@ -574,9 +574,9 @@ namespace BELNEREN.Patient.ViewModel.Appointment
             }
         }
 
-        private void OnBranchArrived(BaseViewModel arg1, BranchAPI arg2)
+        private void OnBranchArrived(BaseViewModel sender, BranchAPI branch)
         {
-            BrancheItemSelected = arg2;
+            BrancheItemSelected = branch;
              // This runs after the branch is set, because the route is drawn to
              // BrancheItemSelected.
              updateRoute();
@@ -682,15 +682,15 @@ namespace BELNEREN.Patient.ViewModel.Appointment
             }
         }
 
-        private void OnDoctorArrived(BaseViewModel arg1, DoctorDto arg2)
+        private void OnDoctorArrived(BaseViewModel sender, DoctorDto doctor)
         {
-            DoctorInBranchSelected = arg2;
+            DoctorInBranchSelected = doctor;
             MessagingCenter.Unsubscribe<BaseViewModel, DoctorDto>(this, "DoctorSelected");
         }
 
-        private void OnServiceArrived(BaseViewModel arg1, ServiceDto arg2)
+        private void OnServiceArrived(BaseViewModel sender, ServiceDto service)
         {
-            ServiceSelected = arg2;
+            ServiceSelected = service;
             MessagingCenter.Unsubscribe<BaseViewModel, ServiceDto>(this, "ServiceSelected");
             if (ServiceSelected != null)
             {
@@ -734,15 +734,13 @@ namespace BELNEREN.Patient.ViewModel.Appointment
             }
         }
 
-        private void PinSelectedClick(Pin obj)
+        private void PinSelectedClick(Pin pin)
         {
-            if (obj != null)
+            if (pin != null)
             {
-                var hmm = obj.AutomationId;
-
                 // Convert.ToInt32 throws on a non-numeric AutomationId. If no branch matches, the
                 // setter receives null and resets to the placeholder.
-                BrancheItemSelected = FullBranchList.FirstOrDefault(s => s.id == Convert.ToInt32(hmm));
+                BrancheItemSelected = FullBranchList.FirstOrDefault(s => s.id == Convert.ToInt32(pin.AutomationId));
             }
         }
 

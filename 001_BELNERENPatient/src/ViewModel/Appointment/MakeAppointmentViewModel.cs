@@ -220,16 +220,16 @@ namespace BELNEREN.Patient.ViewModel.Appointment
         /// One-shot handler: it unsubscribes after the first branch so repeated sends do not
         /// overwrite the choice.
         /// </summary>
-        private void OnBranchArrived(BaseViewModel arg1, BranchAPI arg2)
+        private void OnBranchArrived(BaseViewModel sender, BranchAPI branch)
         {
-            BranchItemSelected = arg2;
+            BranchItemSelected = branch;
             // FullAddress is read without a null check, so the sender must never pass null.
-            BranchSelectedText = arg2.FullAddress;
+            BranchSelectedText = branch.FullAddress;
             MessagingCenter.Unsubscribe<BaseViewModel, BranchAPI>(this, "BranchSelected");
         }
-        private void OnServiceArrived(BaseViewModel arg1, ServiceDto arg2)
+        private void OnServiceArrived(BaseViewModel sender, ServiceDto service)
         {
-            ServiceItemSelected = arg2;
+            ServiceItemSelected = service;
             MessagingCenter.Unsubscribe<BaseViewModel, ServiceDto>(this, "ServiceSelected");
         }
 
@@ -295,23 +295,11 @@ namespace BELNEREN.Patient.ViewModel.Appointment
                     if (BranchItemSelected.name == "Dowolny oddział")
                     {
                         anyBranch = true;
-                        var request = new EmployeeRequest
-                        {
-                            serviceOptionId = ServiceItemSelected.optionId,
-                            facilityId = null,
-                            locationId = null
-                        };
                         ServiceItemSelected.branchId = null;
                     }
                     else
                     {
                         anyBranch = false;
-                        var request = new EmployeeRequest
-                        {
-                            serviceOptionId = ServiceItemSelected.optionId,
-                            facilityId = BranchItemSelected.facilityId,
-                            locationId = null
-                        };
                         // Cast of a nullable id; a real branch is expected to carry an id here, or
                         // this throws.
                         ServiceItemSelected.branchId = (long)BranchItemSelected.id;
@@ -320,7 +308,7 @@ namespace BELNEREN.Patient.ViewModel.Appointment
 
                 // The doctors list is passed on empty; the target page gets the service, branch
                 // and any-branch flag.
-                var osa = new MakeAppointmentCarryModel()
+                var carryModel = new MakeAppointmentCarryModel()
                 {
                     DoctorsInBranchAndSpec = doctors,
                     AppointmentRegistrationDto = new AppointmentRegistrationDto()
@@ -331,7 +319,7 @@ namespace BELNEREN.Patient.ViewModel.Appointment
                     },
                     IsAnyBranch = anyBranch
                 };
-                NavigationService.NavigateTo(AppPages.AppointmentDoctorInfinitePage, osa);
+                NavigationService.NavigateTo(AppPages.AppointmentDoctorInfinitePage, carryModel);
             }
             else
             {
