@@ -315,9 +315,9 @@ namespace BELNEREN.Patient.ViewModel.Kids
         /// Turns the label red when the switch is turned off and back to the standard colour when
         /// it is turned on.
         /// </summary>
-        private void CorectnessSwitched(bool obj)
+        private void CorectnessSwitched(bool isToggled)
         {
-            if(obj)
+            if(isToggled)
             {
                 SwitchCorectnessTextColor = standardTextColor;
             } else
@@ -326,9 +326,9 @@ namespace BELNEREN.Patient.ViewModel.Kids
             }
         }
 
-        private void ProcessingSwitched(bool obj)
+        private void ProcessingSwitched(bool isToggled)
         {
-            if (obj)
+            if (isToggled)
             {
                 SwitchProcessingTextColor = standardTextColor;
             }
@@ -338,9 +338,9 @@ namespace BELNEREN.Patient.ViewModel.Kids
             }
         }
 
-        private void ContractSwitched(bool obj)
+        private void ContractSwitched(bool isToggled)
         {
-            if (obj)
+            if (isToggled)
             {
                 SwitchContractTextColor = standardTextColor;
             }

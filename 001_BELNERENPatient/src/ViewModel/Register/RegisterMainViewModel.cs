@@ -296,9 +296,9 @@ namespace BELNEREN.Patient.ViewModel.Register
 
         #region Private
 
-        private void ContractSwitched(bool obj)
+        private void ContractSwitched(bool isToggled)
         {
-            if (obj)
+            if (isToggled)
             {
                 SwitchContractTextColor = standardTextColor;
             }
@@ -308,9 +308,9 @@ namespace BELNEREN.Patient.ViewModel.Register
             }
         }
 
-        private void CorectnessSwitched(bool obj)
+        private void CorectnessSwitched(bool isToggled)
         {
-            if (obj)
+            if (isToggled)
             {
                 SwitchCorectnessTextColor = standardTextColor;
             }
@@ -325,9 +325,9 @@ namespace BELNEREN.Patient.ViewModel.Register
             NavigationService.PopModal();
         }
 
-        private void ProcessingSwitched(bool obj)
+        private void ProcessingSwitched(bool isToggled)
         {
-            if (obj)
+            if (isToggled)
             {
                 SwitchProcessingTextColor = standardTextColor;
             }
