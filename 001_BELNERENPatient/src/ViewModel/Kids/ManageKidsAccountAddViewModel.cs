@@ -211,17 +211,17 @@ namespace BELNEREN.Patient.ViewModel.Kids
             {
                 // Details are fetched for the signed-in PESEL, which is the parent because only a
                 // main account can reach this page; without them nothing is sent.
-                var r = await LoginService.GetAccountDetails(SettingService.Pesel);
-                if (r.Data == null)
+                var parentResponse = await LoginService.GetAccountDetails(SettingService.Pesel);
+                if (parentResponse.Data == null)
                 {
-                    UserDialogs.Alert("Błąd: " + r.Message);
+                    UserDialogs.Alert("Błąd: " + parentResponse.Message);
                     return;
                 }
-                User.address = r.Data.address;
-                User.city = r.Data.city;
+                User.address = parentResponse.Data.address;
+                User.city = parentResponse.Data.city;
                 User.email = null;
                 User.phone = null;
-                User.postcode = r.Data.postcode;
+                User.postcode = parentResponse.Data.postcode;
                 User.subaccount = true;
                 var response = await LoginService.RegisterSubaccount(User);
                 if (response.IsCorrect)
@@ -278,37 +278,37 @@ namespace BELNEREN.Patient.ViewModel.Kids
         /// </summary>
         bool UserValidate()
         {
-            bool temp = true;
+            bool isValid = true;
             if (!RegistrationCorectness)
             {
-                temp = false;
+                isValid = false;
                 SwitchCorectnessTextColor = errorTextColor;
             }
             if (!DataProcessing)
             {
-                temp = false;
+                isValid = false;
                 SwitchProcessingTextColor = errorTextColor;
             }
             if (!ContractAccepted)
             {
-                temp = false;
+                isValid = false;
                 SwitchContractTextColor = errorTextColor;
             }
 
             if (!User.ValidateProperties())
             {
-                temp = false;
+                isValid = false;
             }
 
             var age = ValidationHelper.ValidatePeselAge(Pesel);
             // An age of 18 or more shows an alert and fails the validation.
             if (age >= 18)
             {
-                temp = false;
+                isValid = false;
                 UserDialogs.Alert("Dziecko powinno mieć poniżej 18 lat.");
             }
 
-            return temp;
+            return isValid;
         }
 
         /// <summary>
