@@ -147,13 +147,13 @@ namespace BELNEREN.Patient.ViewModel.HistoryAppointment
                 config.Message = "Czy na pewno chcesz anulować wizytę?";
                 config.CancelText = " NIE ";
                 config.OkText = " TAK ";
-                config.OnAction = async (bool obj) =>
+                config.OnAction = async (bool confirmed) =>
                   {
-                      if (obj)
+                      if (confirmed)
                       {
                           // The result is not checked; the screen returns back whether or not
                           // cancelling succeeded.
-                          var result = await AppointmentService.CancelAppointment(Appointment);
+                          await AppointmentService.CancelAppointment(Appointment);
                           NavigationService.GoBack();
                       }
                   };
