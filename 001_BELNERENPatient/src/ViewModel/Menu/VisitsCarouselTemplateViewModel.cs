@@ -262,13 +262,12 @@ namespace BELNEREN.Patient.ViewModel.Menu
 					Message = "Czy na pewno chcesz anulować wizytę?",
 					CancelText = " NIE ",
 					OkText = " TAK ",
-					OnAction = async s =>
+					OnAction = async confirmed =>
 					{
-						if (s)
+						if (confirmed)
 						{
 							var response = await appointmentService.CancelAppointment(Visit);
-							var result = response.IsCorrect;
-							if (!result)
+							if (!response.IsCorrect)
 								UserDialogs.Alert("Nie udało się anulować wizyty.");
 
 							ViewModelLocator.Dashboard.RefreshDashboard();
