@@ -314,9 +314,9 @@ namespace BELNEREN.Patient.ViewModel.Settings
                 Title = "Wpisz kod SMS",
                 CancelText = "Anuluj",
                 OkText = "Potwierdź",
-                OnAction = (obj) =>
+                OnAction = (promptResult) =>
                 {
-                    ConfirmPhone(obj.Text);
+                    ConfirmPhone(promptResult.Text);
                 },
                 InputType = InputType.Number,
 
@@ -471,9 +471,9 @@ namespace BELNEREN.Patient.ViewModel.Settings
                         Title = "Wpisz kod SMS",
                         CancelText = "Anuluj",
                         OkText = "Potwierdź",
-                        OnAction = (obj) =>
+                        OnAction = (promptResult) =>
                         {
-                            ConfirmEmail(obj.Text);
+                            ConfirmEmail(promptResult.Text);
                         },
                         InputType = InputType.Number,
                         IsCancellable = false,
