@@ -61,13 +61,13 @@ namespace BELNEREN.Patient.ViewModel.Confirmation {
             using (var progress = Acr.UserDialogs.UserDialogs.Instance.Loading()) {
                 // The visit is identified by its icVisitId, so SelectedAppointment must be set
                 // before this command runs.
-                var r = await _appointmentService.ConfirmAppointment(SelectedAppointment.icVisitId);
+                var response = await _appointmentService.ConfirmAppointment(SelectedAppointment.icVisitId);
                 // The loader is hidden before the alert, so the alert is not shown under the
                 // loading overlay.
                 progress.Hide();
                 // Only HTTP-style status 200 counts as confirmed; any other status keeps
                 // IsConfirmed unchanged.
-                if (r.StatusNumber.Equals(200)) {
+                if (response.StatusNumber.Equals(200)) {
                     IsConfirmed = true;
                     UserDialogs.Alert("Sprawdź gabinet i numer wizyty.");
                 }

@@ -77,11 +77,11 @@ namespace BELNEREN.Patient.ViewModel.Confirmation {
                 // A correct response with a branch means the patient is at a branch; the list is
                 // then loaded for that branch name.
                 if (nearest.Branch != null && nearest.IsCorrect) {
-                    Response<System.Collections.Generic.IList<AppointmentDto>> r =
+                    Response<System.Collections.Generic.IList<AppointmentDto>> response =
                         await _appointmentService.GetCurrentAppointments(nearest.Branch.name);
                     // The whole collection is replaced, so the bound list refreshes through the
                     // property change.
-                    UpcomingAppointments = new ObservableCollection<AppointmentDto>(r.Data ?? new AppointmentDto[0]);
+                    UpcomingAppointments = new ObservableCollection<AppointmentDto>(response.Data ?? new AppointmentDto[0]);
                 }
                 else if (nearest.IsCorrect && nearest.Branch == null) {
                     UserDialogs.Alert("Musisz znajdować się w obrębie placówki BELNEREN");
