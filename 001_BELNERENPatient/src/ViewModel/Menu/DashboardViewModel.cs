@@ -320,8 +320,7 @@ namespace BELNEREN.Patient.ViewModel.Menu
             {
                 // The tap follows whichever slide the timer is on. An index out of range is caught
                 // and logged.
-                int i = CarouselAdPosition;
-                DeviceService.OpenUri(new Uri(AdsCarouselTemplateViewModels[i].RedirectUrl));
+                DeviceService.OpenUri(new Uri(AdsCarouselTemplateViewModels[CarouselAdPosition].RedirectUrl));
             }
             catch (Exception e)
             {
