@@ -172,8 +172,6 @@ namespace BELNEREN.Patient.ViewModel.Prescription
                     }
                     else
                     {
-                        var response = new Response<bool>();
-
                         if (Prescription.branch != null)
                         {
                             Prescription.status = PrescriptionStatus.NEW;
@@ -210,7 +208,7 @@ namespace BELNEREN.Patient.ViewModel.Prescription
 
                             Prescription.drugs = drugs.ToArray();
 
-                            response = await PrescriptionService.OrderPrescription(Prescription);
+                            var response = await PrescriptionService.OrderPrescription(Prescription);
                             // On success the form closes. On failure the server message is shown
                             // and the form stays open for a retry.
                             if (response.IsCorrect)
