@@ -33,7 +33,7 @@ namespace BELNEREN.Patient.ViewModel.Login
             INavigationService navigationService,
             IUserDialogs userDialogs,
             ISettingService settingService,
-            IConnectivity connt,
+            IConnectivity connectivity,
             IFingerprint fingerprint,
             ILoginService loginService,
             IPermissionService permissionService,
@@ -47,7 +47,7 @@ namespace BELNEREN.Patient.ViewModel.Login
             {
                 LoginService = loginService;
                 LoginUser = new LoginUser();
-                Connectivity = connt;
+                Connectivity = connectivity;
                 LoginCommand = new RelayCommand(LoginCommandClick);
                 RegisterCommand = new RelayCommand(RegisterCommandClick);
                 PasswordReminderCommand = new RelayCommand(PasswordReminderCommandClick);
