@@ -35,9 +35,9 @@ namespace BELNEREN.Patient.ViewModel
         /// Both entry points just assign Url, so the setter raises the change notification and the
         /// bound view reloads.
         /// </summary>
-        public void OnParametersArrived(string s)
+        public void OnParametersArrived(string url)
         {
-            Url = s;
+            Url = url;
         }
 
         public void RefreshPdf(string url)
