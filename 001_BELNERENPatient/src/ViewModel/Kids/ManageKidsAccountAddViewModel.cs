@@ -188,7 +188,7 @@ namespace BELNEREN.Patient.ViewModel.Kids
         {
             GoBackCommand = new RelayCommand(GoBackClick);
             RegisterButton = new RelayCommand(RegisterButtonClickAsync);
-            SwitchTextColor = "#000000";
+            SwitchTextColor = standardTextColor;
             SwitchCorectnessTextColor = standardTextColor;
             SwitchProcessingTextColor = standardTextColor;
             SwitchContractTextColor = standardTextColor;

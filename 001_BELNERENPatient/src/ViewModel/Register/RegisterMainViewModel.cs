@@ -46,7 +46,7 @@ namespace BELNEREN.Patient.ViewModel.Register
             GoBackCommand = new RelayCommand(GoBackClick);
             // The string parameter names the agreement link tapped; see RegisterContractClick.
             RegisterContractButton = new RelayCommand<string>(RegisterContractClick);
-            SwitchTextColor = "#000000";
+            SwitchTextColor = standardTextColor;
             SwitchCorectnessTextColor = standardTextColor;
             SwitchProcessingTextColor = standardTextColor;
             SwitchContractTextColor = standardTextColor;
