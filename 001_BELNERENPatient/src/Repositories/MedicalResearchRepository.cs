@@ -37,7 +37,7 @@ namespace BELNEREN.Patient.Repositories
                 AuthenticationHeaderValue header = networkClient.GetAuthHeader();
                 // The downloader is resolved from SimpleIoc when this runs, so it must be
                 // registered before any download.
-                await (SimpleIoc.Default.GetInstance<IDownloader>() as IDownloader).DownloadAndShowPDF(downloadString, header);
+                await SimpleIoc.Default.GetInstance<IDownloader>().DownloadAndShowPDF(downloadString, header);
             }
             catch (Exception ex) 
             { 
@@ -52,7 +52,7 @@ namespace BELNEREN.Patient.Repositories
             {
                 var downloadString = $"{MobileUrl}/profile/{settingsService.Pesel}/rtg/single/{rtg.id.Value}";
                 AuthenticationHeaderValue header = networkClient.GetAuthHeader();
-                await (SimpleIoc.Default.GetInstance<IDownloader>() as IDownloader).DownloadAndShowPDF(downloadString, header);
+                await SimpleIoc.Default.GetInstance<IDownloader>().DownloadAndShowPDF(downloadString, header);
             }
             catch (Exception ex) 
             { 
@@ -67,7 +67,7 @@ namespace BELNEREN.Patient.Repositories
             {
                 var downloadString = $"{MobileUrl}/profile/{settingsService.Pesel}/usg/{usg.id.Value}";
                 AuthenticationHeaderValue header = networkClient.GetAuthHeader();
-                await (SimpleIoc.Default.GetInstance<IDownloader>() as IDownloader).DownloadAndShowPDF(downloadString, header);
+                await SimpleIoc.Default.GetInstance<IDownloader>().DownloadAndShowPDF(downloadString, header);
             }
             catch (Exception ex) 
             { 
