@@ -91,8 +91,6 @@ namespace BELNEREN.Patient.Repositories
         /// </summary>
         public async Task<Response<PageDto<AppointmentDto>>> GetPatientsAppointments(HistoryRequest request = null, int page = 0, int size = 1000)
         {
-            var toReturn = new PageDto<AppointmentDto>();
-
             try
             {
                 // A null request is replaced with one whose date and search are null, so the

@@ -28,12 +28,10 @@ namespace BELNEREN.Patient.Repositories
             try
             {
                 string url = $"{MobileUrl}/profile/{settingsService.Pesel}/diets/{(int)Diet.id}/download";
-                Dictionary<string, string> headers = new Dictionary<string, string>();
 
                 // The PDF is fetched by the downloader rather than the network client, so the auth
                 // header is handed over explicitly.
                 AuthenticationHeaderValue header = networkClient.GetAuthHeader();
-                headers.Add("Authorization", "Basic " + header.Parameter);
 
                 // The downloader is resolved from SimpleIoc at call time, so it must be registered
                 // before the first download.
