@@ -29,8 +29,7 @@ namespace BELNEREN.Patient.Services.DataServices
                 minPatientAge = null,
                 speciality = null
             };
-            var doctors = await doctorRepository.SearchDoctors(searchDto, page, size);
-            return doctors;
+            return await doctorRepository.SearchDoctors(searchDto, page, size);
         }
 
         public async Task<Response<DoctorDto>> GetDoctorProfile(long doctorId) => 
@@ -42,8 +41,7 @@ namespace BELNEREN.Patient.Services.DataServices
         /// </summary>
         public async Task<Response<System.Collections.Generic.List<DoctorDto>>> GetDoctorsByBranchBySpeciality(EmployeeRequest employeeRequest, int page = 0, int size = 10000)
         {
-            var doctor = await doctorRepository.GetDoctorsByBranchBySpeciality(employeeRequest, page, size);
-            return doctor;
+            return await doctorRepository.GetDoctorsByBranchBySpeciality(employeeRequest, page, size);
         }
     }
 }
