@@ -134,11 +134,9 @@ namespace BELNEREN.Patient.Models
             doc.branches = branches.Select(x => x.id.Value).ToList();
         
             // A null list stays null instead of becoming empty.
-            var tmpPaymentMethods = paymentMethods?.Select(s => s.id).ToList();
-            doc.paymentMethods = tmpPaymentMethods;
+            doc.paymentMethods = paymentMethods?.Select(s => s.id).ToList();
 
-            var tmpSpecialities = specialities?.Select(s => s.id).ToList();
-            doc.specialities = tmpSpecialities;
+            doc.specialities = specialities?.Select(s => s.id).ToList();
             return doc;
         }
     }
