@@ -149,8 +149,8 @@ namespace BELNEREN.Patient.Services
 
                     // "as Page" yields null when the registered type is not a Page.
                     var page = constructor.Invoke(parameter is null ? new object[] { } : new[] { parameter }) as Page;
-                    var stackPageCount = _navigation.Navigation.NavigationStack;
-                    var currentPage = stackPageCount[stackPageCount.Count -1];
+                    var navigationStack = _navigation.Navigation.NavigationStack;
+                    var currentPage = navigationStack[navigationStack.Count -1];
                     if (page != currentPage)
                     {
                         // Not awaited, so the caller continues before the push finishes.
@@ -251,8 +251,8 @@ namespace BELNEREN.Patient.Services
         /// </summary>
         public void RemovePageBetween()
         {
-            var length = _navigation.Navigation.NavigationStack;
-            _navigation.Navigation.RemovePage(length[length.Count - 2]);
+            var navigationStack = _navigation.Navigation.NavigationStack;
+            _navigation.Navigation.RemovePage(navigationStack[navigationStack.Count - 2]);
         }
     }
 }
