@@ -83,14 +83,14 @@ namespace BELNEREN.Patient.Services.DataServices
                 {
                     // The device position does not change between iterations, so this only needs
                     // to be built once.
-                    GeoCoordinate a = new GeoCoordinate(response.Data.Latitude, response.Data.Longitude);
+                    GeoCoordinate devicePosition = new GeoCoordinate(response.Data.Latitude, response.Data.Longitude);
 
                     // The casts throw if a branch has a null latitude or longitude, assuming these
                     // are nullable.
-                    GeoCoordinate b = new GeoCoordinate((double)branch.latitude, (double)branch.longitude);
+                    GeoCoordinate branchPosition = new GeoCoordinate((double)branch.latitude, (double)branch.longitude);
 
                     // GetDistanceTo returns metres, so the limit is 200 metres.
-                    if (a.GetDistanceTo(b) < 200d)
+                    if (devicePosition.GetDistanceTo(branchPosition) < 200d)
                     {
                         return new BranchGeoResponse()
                         {
