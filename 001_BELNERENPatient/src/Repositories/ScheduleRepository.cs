@@ -20,11 +20,11 @@ namespace BELNEREN.Patient.Repositories
         /// <summary>
         /// The request object is posted as the body.
         /// </summary>
-        public async Task<Response<List<ScheduleAPI>>> GetSchedules(ScheduleRequest app)
+        public async Task<Response<List<ScheduleAPI>>> GetSchedules(ScheduleRequest scheduleRequest)
         {
             var url = MobileUrl + "/schedules";
             LogHelper.AddInfo("In repo");
-            return await networkClient.SendToApi<List<ScheduleAPI>>(url, app, true);
+            return await networkClient.SendToApi<List<ScheduleAPI>>(url, scheduleRequest, true);
         }
 
         /// <summary>

@@ -11,7 +11,7 @@ namespace BELNEREN.Patient.Repositories.Interfaces {
     /// throwing on a failed request.
     /// </summary>
     public interface IScheduleRepository {
-        Task<Response<List<ScheduleAPI>>> GetSchedules(ScheduleRequest app);
+        Task<Response<List<ScheduleAPI>>> GetSchedules(ScheduleRequest scheduleRequest);
         /// <summary>
         /// Paged query: page and offset select the slice, dayOffset shifts the searched day range.
         /// </summary>

@@ -12,7 +12,7 @@ namespace BELNEREN.Patient.Services.DataServices {
     /// </summary>
     public interface IScheduleService {
 
-        Task<Response<List<ScheduleAPI>>> GetSchedules(ScheduleRequest app);
+        Task<Response<List<ScheduleAPI>>> GetSchedules(ScheduleRequest scheduleRequest);
 
         /// <summary>
         /// The date range is given by dateFrom and dateTo; the doctor and service come from the

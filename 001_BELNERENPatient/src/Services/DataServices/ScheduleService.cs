@@ -23,10 +23,10 @@ namespace BELNEREN.Patient.Services.DataServices
         {
             this.scheduleRepository = scheduleRepository;
         }
-        public async Task<Response<List<ScheduleAPI>>> GetSchedules(ScheduleRequest app)
+        public async Task<Response<List<ScheduleAPI>>> GetSchedules(ScheduleRequest scheduleRequest)
         {
             LogHelper.AddInfo("In service");
-            return await scheduleRepository.GetSchedules(app);
+            return await scheduleRepository.GetSchedules(scheduleRequest);
         }
         public async Task<Response<List<DoctorDto>>> GetSchedulesOrdered(int serviceOptionId, int facilityId, int dayOffset, int page, int offset)
         {
